@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class rotation : MonoBehaviour {
+
+	public float xRotation;
+	public float yRotation;
+	public float zRotation;
+
+	void Start ()
+	{
+		// 0.0167 s is about 60 calls a second. Each call adds the fixed angles, so speed is not
+		// scaled by frame time.
+		InvokeRepeating("rotate", 0f, 0.0167f);
+	}
+		
+	void OnDisable ()
+	{
+		CancelInvoke ();
+	}
+
+	/// <summary>
+	/// Each call adds another repeating invoke on top of any running one. clickOff or disabling
+	/// cancels all of them.
+	/// </summary>
+	public void clickOn ()
+	{
+		InvokeRepeating("rotate", 0f, 0.0167f);
+	}
+
+	public void clickOff ()
+	{
+		CancelInvoke();
+	}
+
+	void rotate ()
+	{
+		transform.localEulerAngles += new Vector3 (xRotation, yRotation, zRotation);
+	}
+}
