@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// The wander target: its object moves to a random point of the scene's lists when a character
+/// asks for a new place to go.
+/// </summary>
+public class AILocationSelectorScript : MonoBehaviour
+{
+    public Transform[] newLocation;
+    public Transform[] hallwayLocation;
+
+    public void GetNewTarget()
+    {
+        transform.position = newLocation[Random.Range(0, newLocation.Length)].position;
+    }
+
+    public void GetNewTargetHallway()
+    {
+        transform.position = hallwayLocation[Random.Range(0, hallwayLocation.Length)].position;
+    }
+}

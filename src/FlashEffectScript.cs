@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds how long a flash lasts.
+/// </summary>
+public class FlashEffectScript : MonoBehaviour
+{
+    public float FlashTimer;
+}

@@ -1,0 +1,263 @@
+// A stand-in for the Unity engine: the immediate-mode GUI. Each OnGUI pass records what it draws for the host;
+// a button returns true once when the host clicks its label, and a slider, grid or text field returns what the host sets.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    // One control that an OnGUI pass drew: its kind (label, box, button, textfield, slider, grid, toggle, texture), text and value.
+    public sealed class GuiItem
+    {
+        public string kind, text;
+        public float value;
+        public Rect rect;
+        public override string ToString() => $"{kind}: {text}";
+    }
+
+    public class GUIStyleState
+    {
+        public Color textColor = Color.black;
+        public Texture2D background;
+    }
+
+    public class RectOffset
+    {
+        public int left, right, top, bottom;
+        public RectOffset() { }
+        public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
+    }
+
+    public class GUIStyle
+    {
+        public string name = "";
+        public int fontSize;
+        public FontStyle fontStyle;
+        public TextAnchor alignment;
+        public Font font;
+        public bool wordWrap, richText = true, stretchWidth = true, stretchHeight;
+        public float fixedWidth, fixedHeight;
+        public GUIStyleState normal = new GUIStyleState(), hover = new GUIStyleState(), active = new GUIStyleState(), focused = new GUIStyleState(),
+            onNormal = new GUIStyleState(), onHover = new GUIStyleState(), onActive = new GUIStyleState();
+        public RectOffset padding = new RectOffset(), margin = new RectOffset(), border = new RectOffset(), overflow = new RectOffset();
+        public GUIStyle() { }
+        public GUIStyle(GUIStyle other)
+        {
+            name = other.name; fontSize = other.fontSize; fontStyle = other.fontStyle; alignment = other.alignment; font = other.font;
+            wordWrap = other.wordWrap; richText = other.richText; fixedWidth = other.fixedWidth; fixedHeight = other.fixedHeight;
+            normal = Copy(other.normal); hover = Copy(other.hover); active = Copy(other.active); focused = Copy(other.focused);
+            onNormal = Copy(other.onNormal); onHover = Copy(other.onHover); onActive = Copy(other.onActive);
+            padding = new RectOffset(other.padding.left, other.padding.right, other.padding.top, other.padding.bottom);
+            margin = new RectOffset(other.margin.left, other.margin.right, other.margin.top, other.margin.bottom);
+        }
+        static GUIStyleState Copy(GUIStyleState s) => new GUIStyleState { textColor = s.textColor, background = s.background };
+        public static GUIStyle none => new GUIStyle();
+        public static implicit operator GUIStyle(string name) => new GUIStyle { name = name };
+        public Vector2 CalcSize(GUIContent content) => new Vector2((content.text?.Length ?? 0) * Math.Max(fontSize, 12) * 0.6f, Math.Max(fontSize, 12) * 1.5f);
+    }
+
+    public class GUISkin : Object
+    {
+        public Font font;
+        public GUIStyle label = new GUIStyle { name = "label", normal = { textColor = Color.white }, wordWrap = true },
+            button = new GUIStyle { name = "button", normal = { textColor = Color.white }, alignment = TextAnchor.MiddleCenter },
+            box = new GUIStyle { name = "box", normal = { textColor = Color.white }, alignment = TextAnchor.UpperCenter },
+            textField = new GUIStyle { name = "textfield", normal = { textColor = Color.white } },
+            textArea = new GUIStyle { name = "textarea", normal = { textColor = Color.white } },
+            toggle = new GUIStyle { name = "toggle", normal = { textColor = Color.white } },
+            window = new GUIStyle { name = "window", normal = { textColor = Color.white } },
+            horizontalSlider = new GUIStyle { name = "horizontalslider" },
+            horizontalSliderThumb = new GUIStyle { name = "horizontalsliderthumb" },
+            verticalScrollbar = new GUIStyle { name = "verticalscrollbar" },
+            scrollView = new GUIStyle { name = "scrollview" };
+    }
+
+    public class GUIContent
+    {
+        public string text = "", tooltip = "";
+        public Texture image;
+        public GUIContent() { }
+        public GUIContent(string text) { this.text = text; }
+        public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
+        public GUIContent(Texture image) { this.image = image; }
+        public static GUIContent none => new GUIContent();
+    }
+
+    public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+
+    public static class GUI
+    {
+        internal static List<GuiItem> drawn = new List<GuiItem>(), lastPass = new List<GuiItem>();
+        internal static readonly List<(string label, int n)> clicks = new List<(string, int)>();
+        internal static readonly Dictionary<(string kind, int n), object> values = new Dictionary<(string, int), object>();
+        internal static readonly List<(string label, int n)> clicked = new List<(string, int)>();
+        static readonly Dictionary<string, int> seenLabels = new Dictionary<string, int>();
+        static readonly Dictionary<string, int> seenKinds = new Dictionary<string, int>();
+        static GUISkin defaultSkin;
+
+        public static GUISkin skin { get; set; }
+        public static Color color = Color.white, backgroundColor = Color.white, contentColor = Color.white;
+        public static bool changed, enabled = true;
+        public static int depth;
+        public static Matrix4x4 matrix = Matrix4x4.identity;
+        public static string tooltip = "";
+
+        internal static void Reset()
+        {
+            drawn = new List<GuiItem>(); lastPass = new List<GuiItem>();
+            clicks.Clear(); values.Clear(); clicked.Clear();
+            defaultSkin = new GUISkin(); skin = defaultSkin;
+        }
+
+        // One GUI pass a frame: every live script's OnGUI, with the state the engine gives each call.
+        internal static void Pass()
+        {
+            drawn = new List<GuiItem>();
+            seenLabels.Clear(); seenKinds.Clear(); clicked.Clear();
+            GUILayout.Reset();
+            Engine.OnGUIAll();
+            lastPass = drawn;
+            clicks.Clear(); values.Clear();
+        }
+        internal static void BeginCall()
+        {
+            changed = false; enabled = true; depth = 0;
+            color = backgroundColor = contentColor = Color.white;
+            matrix = Matrix4x4.identity;
+            skin ??= defaultSkin ??= new GUISkin();
+        }
+
+        internal static void Record(string kind, string text, Rect rect, float value = 0) =>
+            drawn.Add(new GuiItem { kind = kind, text = text ?? "", rect = rect, value = value });
+
+        // Whether the host clicked the button with this label (the n-th of that label in the pass).
+        internal static bool Clicked(string label)
+        {
+            label ??= "";
+            int n = seenLabels.TryGetValue(label, out int c) ? c : 0;
+            seenLabels[label] = n + 1;
+            if (!enabled || !clicks.Contains((label, n))) return false;
+            clicks.Remove((label, n));
+            clicked.Add((label, n));
+            changed = true;
+            return true;
+        }
+
+        // The value the host set for the n-th control of this kind in the pass, if any.
+        internal static T Value<T>(string kind, T current)
+        {
+            int n = seenKinds.TryGetValue(kind, out int c) ? c : 0;
+            seenKinds[kind] = n + 1;
+            if (!enabled || !values.TryGetValue((kind, n), out object v)) return current;
+            values.Remove((kind, n));
+            T t = (T)Convert.ChangeType(v, typeof(T));
+            if (!Equals(t, current)) changed = true;
+            return t;
+        }
+
+        public static void Label(Rect r, string text) => Record("label", text, r);
+        public static void Label(Rect r, string text, GUIStyle style) => Record("label", text, r);
+        public static void Label(Rect r, GUIContent content) => Record("label", content.text, r);
+        public static void Label(Rect r, GUIContent content, GUIStyle style) => Record("label", content.text, r);
+        public static void Box(Rect r, string text) => Record("box", text, r);
+        public static void Box(Rect r, string text, GUIStyle style) => Record("box", text, r);
+        public static void Box(Rect r, GUIContent content) => Record("box", content.text, r);
+        public static void Box(Rect r, GUIContent content, GUIStyle style) => Record("box", content.text, r);
+        public static bool Button(Rect r, string text) { Record("button", text, r); return Clicked(text); }
+        public static bool Button(Rect r, string text, GUIStyle style) { Record("button", text, r); return Clicked(text); }
+        public static bool Button(Rect r, GUIContent content) { Record("button", content.text, r); return Clicked(content.text); }
+        public static bool Button(Rect r, GUIContent content, GUIStyle style) { Record("button", content.text, r); return Clicked(content.text); }
+        public static string TextField(Rect r, string text) => TextField(r, text, -1);
+        public static string TextField(Rect r, string text, GUIStyle style) => TextField(r, text, -1);
+        public static string TextField(Rect r, string text, int maxLength, GUIStyle style) => TextField(r, text, maxLength);
+        public static string TextField(Rect r, string text, int maxLength)
+        {
+            string v = Value("textfield", text ?? "");
+            if (maxLength >= 0 && v.Length > maxLength) v = v.Substring(0, maxLength);
+            Record("textfield", v, r);
+            return v;
+        }
+        public static float HorizontalSlider(Rect r, float value, float left, float right)
+        {
+            float v = Mathf.Clamp(Value("slider", value), Math.Min(left, right), Math.Max(left, right));
+            Record("slider", v.ToString(System.Globalization.CultureInfo.InvariantCulture), r, v);
+            return v;
+        }
+        public static bool Toggle(Rect r, bool value, string text)
+        {
+            Record("toggle", text, r, value ? 1 : 0);
+            return Clicked(text) ? !value : value;
+        }
+        public static void DrawTexture(Rect r, Texture image) => Record("texture", image?.name, r);
+        public static void DrawTexture(Rect r, Texture image, ScaleMode mode) => Record("texture", image?.name, r);
+        public static void SetNextControlName(string name) { }
+        public static void FocusControl(string name) { }
+        public static string GetNameOfFocusedControl() => "";
+    }
+
+    public sealed class GUILayoutOption
+    {
+        internal readonly string kind;
+        internal readonly float value;
+        internal GUILayoutOption(string kind, float value) { this.kind = kind; this.value = value; }
+    }
+
+    // Layout controls flow down the screen from the area they are in; each takes its asked-for size or a line's.
+    public static class GUILayout
+    {
+        static readonly Stack<(Rect area, float y)> areas = new Stack<(Rect, float)>();
+        static Rect area;
+        static float y;
+        internal static void Reset() { areas.Clear(); area = new Rect(0, 0, Screen.width, Screen.height); y = 0; }
+
+        static Rect Next(GUILayoutOption[] options)
+        {
+            float w = area.width, h = 21;
+            foreach (var o in options) { if (o.kind == "w") w = o.value; if (o.kind == "h") h = o.value; }
+            var r = new Rect(area.x, area.y + y, w, h);
+            y += h;
+            return r;
+        }
+
+        public static GUILayoutOption Width(float w) => new GUILayoutOption("w", w);
+        public static GUILayoutOption Height(float h) => new GUILayoutOption("h", h);
+        public static GUILayoutOption MinWidth(float w) => new GUILayoutOption("minw", w);
+        public static GUILayoutOption MinHeight(float h) => new GUILayoutOption("minh", h);
+        public static GUILayoutOption ExpandWidth(bool e) => new GUILayoutOption("ew", e ? 1 : 0);
+        public static GUILayoutOption ExpandHeight(bool e) => new GUILayoutOption("eh", e ? 1 : 0);
+
+        public static void Label(string text, params GUILayoutOption[] o) => GUI.Label(Next(o), text);
+        public static void Label(string text, GUIStyle style, params GUILayoutOption[] o) => GUI.Label(Next(o), text);
+        public static void Label(Texture image, params GUILayoutOption[] o) => GUI.DrawTexture(Next(o), image);
+        public static void Box(string text, params GUILayoutOption[] o) => GUI.Box(Next(o), text);
+        public static void Box(string text, GUIStyle style, params GUILayoutOption[] o) => GUI.Box(Next(o), text);
+        public static bool Button(string text, params GUILayoutOption[] o) => GUI.Button(Next(o), text);
+        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] o) => GUI.Button(Next(o), text);
+        public static string TextField(string text, params GUILayoutOption[] o) => GUI.TextField(Next(o), text);
+        public static string TextField(string text, GUIStyle style, params GUILayoutOption[] o) => GUI.TextField(Next(o), text);
+        public static string TextField(string text, int maxLength, params GUILayoutOption[] o) => GUI.TextField(Next(o), text, maxLength);
+        public static float HorizontalSlider(float value, float left, float right, params GUILayoutOption[] o) => GUI.HorizontalSlider(Next(o), value, left, right);
+        public static bool Toggle(bool value, string text, params GUILayoutOption[] o) => GUI.Toggle(Next(o), value, text);
+        public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] o)
+        {
+            Rect r = Next(o);
+            int v = GUI.Value("grid", selected);
+            foreach (var t in texts) GUI.Record("grid", t, r, v);
+            for (int i = 0; i < texts.Length; i++)
+                if (GUI.Clicked(texts[i]) && i != selected) v = i;
+            return v;
+        }
+        public static void Space(float pixels) => y += pixels;
+        public static void FlexibleSpace() { }
+        public static void BeginArea(Rect r) { areas.Push((area, y)); area = r; y = 0; }
+        public static void EndArea() { if (areas.Count > 0) (area, y) = areas.Pop(); }
+        public static void BeginHorizontal(params GUILayoutOption[] o) { }
+        public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] o) { }
+        public static void EndHorizontal() { }
+        public static void BeginVertical(params GUILayoutOption[] o) { }
+        public static void BeginVertical(GUIStyle style, params GUILayoutOption[] o) { }
+        public static void EndVertical() { }
+        public static Vector2 BeginScrollView(Vector2 scroll, params GUILayoutOption[] o) => scroll;
+        public static void EndScrollView() { }
+    }
+}

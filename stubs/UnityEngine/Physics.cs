@@ -1,0 +1,446 @@
+// A stand-in for the Unity engine: colliders as axis-aligned boxes, raycasts, rigidbodies, contacts and mouse events.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+    [Flags] public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
+    public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
+    public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic, ContinuousSpeculative }
+    [Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+
+    public class PhysicMaterial : Object { public float dynamicFriction = 0.6f, staticFriction = 0.6f, bounciness; }
+
+    public class Collider : Component
+    {
+        bool enabledField = true;
+        public bool isTrigger;
+        public PhysicMaterial material, sharedMaterial;
+        public bool enabled { get => enabledField; set => enabledField = value; }
+        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
+        internal bool Active => enabledField && !destroyed && gameObject != null && gameObject.activeInHierarchy;
+
+        // The collider's shape in its own space, as a box: centre and size.
+        internal virtual Bounds LocalBox => new Bounds(Vector3.zero, Vector3.one);
+
+        public Bounds bounds
+        {
+            get
+            {
+                Bounds l = LocalBox;
+                Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue), max = -min;
+                for (int i = 0; i < 8; i++)
+                {
+                    Vector3 corner = l.center + Vector3.Scale(l.extents, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1));
+                    Vector3 w = transform.TransformPoint(corner);
+                    min = Vector3.Min(min, w); max = Vector3.Max(max, w);
+                }
+                return new Bounds((min + max) / 2, max - min);
+            }
+        }
+
+        public Vector3 ClosestPoint(Vector3 p)
+        {
+            Bounds b = bounds;
+            return Vector3.Max(b.min, Vector3.Min(b.max, p));
+        }
+
+        public bool Raycast(Ray ray, out RaycastHit hit, float maxDistance)
+        {
+            hit = default;
+            if (!Physics.HitBox(bounds, ray, out float d, out Vector3 n) || d > maxDistance) return false;
+            hit = new RaycastHit { collider = this, distance = d, point = ray.GetPoint(d), normal = n };
+            return true;
+        }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center, size = Vector3.one;
+        internal override Bounds LocalBox => new Bounds(center, size);
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f;
+        internal override Bounds LocalBox => new Bounds(center, Vector3.one * radius * 2);
+    }
+
+    public class CapsuleCollider : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f, height = 2f;
+        public int direction = 1;
+        internal override Bounds LocalBox
+        {
+            get
+            {
+                Vector3 s = Vector3.one * radius * 2;
+                s[direction] = Math.Max(height, radius * 2);
+                return new Bounds(center, s);
+            }
+        }
+    }
+
+    public class MeshCollider : Collider
+    {
+        public Mesh sharedMesh;
+        public bool convex;
+        internal override Bounds LocalBox => sharedMesh != null && sharedMesh.vertices.Length > 0 ? sharedMesh.bounds : base.LocalBox;
+    }
+
+    public class CharacterController : Collider
+    {
+        public float radius = 0.5f, height = 2f, slopeLimit = 45f, stepOffset = 0.3f, skinWidth = 0.08f, minMoveDistance;
+        public Vector3 center;
+        public bool isGrounded { get; private set; }
+        public Vector3 velocity { get; private set; }
+        public CollisionFlags collisionFlags { get; private set; }
+        internal override Bounds LocalBox => new Bounds(center, new Vector3(radius * 2, Math.Max(height, radius * 2), radius * 2));
+
+        // Moves the transform; a downward move stops on top of a solid collider below.
+        public CollisionFlags Move(Vector3 motion)
+        {
+            Vector3 before = transform.position;
+            Bounds b = bounds;
+            transform.position = before + motion;
+            collisionFlags = CollisionFlags.None;
+            if (motion.y <= 0 && Physics.Support(this, b, bounds, out float top))
+            {
+                transform.position += new Vector3(0, top - bounds.min.y, 0);
+                collisionFlags = CollisionFlags.Below;
+            }
+            isGrounded = collisionFlags == CollisionFlags.Below;
+            velocity = Time.deltaTime > 0 ? (transform.position - before) / Time.deltaTime : Vector3.zero;
+            return collisionFlags;
+        }
+
+        public bool SimpleMove(Vector3 speed)
+        {
+            Move((speed + Physics.gravity) * Time.deltaTime);
+            return isGrounded;
+        }
+    }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity, angularVelocity;
+        public float mass = 1f, drag, angularDrag = 0.05f, maxAngularVelocity = 7f, sleepThreshold = 0.005f;
+        public bool useGravity = true, isKinematic, detectCollisions = true;
+        public RigidbodyConstraints constraints;
+        public RigidbodyInterpolation interpolation;
+        public CollisionDetectionMode collisionDetectionMode;
+        public Vector3 centerOfMass;
+        internal Vector3 pendingVelocity, pendingAngular;
+        internal Vector3? movePosition;
+        internal Quaternion? moveRotation;
+        bool sleeping;
+
+        public float linearDamping { get => drag; set => drag = value; }
+        public Vector3 linearVelocity { get => velocity; set => velocity = value; }
+        public bool freezeRotation
+        {
+            get => (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation;
+            set => constraints = value ? constraints | RigidbodyConstraints.FreezeRotation : constraints & ~RigidbodyConstraints.FreezeRotation;
+        }
+        public Vector3 position { get => transform.position; set => transform.position = value; }
+        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
+
+        public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
+        public void AddForce(float x, float y, float z) => AddForce(new Vector3(x, y, z), ForceMode.Force);
+        public void AddForce(float x, float y, float z, ForceMode mode) => AddForce(new Vector3(x, y, z), mode);
+        public void AddForce(Vector3 force, ForceMode mode) { sleeping = false; pendingVelocity += Change(force, mode); }
+        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => AddForce(transform.TransformDirection(force), mode);
+        public void AddTorque(Vector3 torque) => AddTorque(torque, ForceMode.Force);
+        public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddTorque(new Vector3(x, y, z), mode);
+        public void AddTorque(Vector3 torque, ForceMode mode) { sleeping = false; pendingAngular += Change(torque, mode); }
+        public void AddExplosionForce(float force, Vector3 at, float radius, float upwards = 0, ForceMode mode = ForceMode.Force)
+        {
+            Vector3 d = transform.position - at;
+            if (radius > 0 && d.magnitude > radius) return;
+            float falloff = radius > 0 ? 1 - d.magnitude / radius : 1;
+            AddForce((d.normalized + Vector3.up * upwards).normalized * force * falloff, mode);
+        }
+
+        // A force becomes a change of velocity at the next fixed step.
+        Vector3 Change(Vector3 f, ForceMode mode)
+        {
+            float dt = Time.fixedDeltaTime;
+            switch (mode)
+            {
+                case ForceMode.Force: return f / mass * dt;
+                case ForceMode.Acceleration: return f * dt;
+                case ForceMode.Impulse: return f / mass;
+                default: return f;
+            }
+        }
+
+        public void MovePosition(Vector3 p) => movePosition = p;
+        public void MoveRotation(Quaternion q) => moveRotation = q;
+        public void Sleep() { sleeping = true; velocity = angularVelocity = Vector3.zero; }
+        public void WakeUp() => sleeping = false;
+        public bool IsSleeping() => sleeping;
+
+        internal void Step(float dt)
+        {
+            if (movePosition.HasValue) { transform.position = movePosition.Value; movePosition = null; }
+            if (moveRotation.HasValue) { transform.rotation = moveRotation.Value; moveRotation = null; }
+            if (isKinematic) { pendingVelocity = pendingAngular = Vector3.zero; return; }
+            if (sleeping && pendingVelocity == Vector3.zero) return;
+            Bounds before = Physics.BodyBounds(this);
+            velocity += pendingVelocity + (useGravity ? Physics.gravity * dt : Vector3.zero);
+            angularVelocity += pendingAngular;
+            pendingVelocity = pendingAngular = Vector3.zero;
+            velocity *= Math.Max(0, 1 - drag * dt);
+            angularVelocity *= Math.Max(0, 1 - angularDrag * dt);
+            if (angularVelocity.magnitude > maxAngularVelocity) angularVelocity = angularVelocity.normalized * maxAngularVelocity;
+            if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) velocity.x = 0;
+            if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) velocity.y = 0;
+            if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) velocity.z = 0;
+            if (freezeRotation) angularVelocity = Vector3.zero;
+            transform.position += velocity * dt;
+            if (angularVelocity.sqrMagnitude > 0)
+                transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * dt * Mathf.Rad2Deg, angularVelocity) * transform.rotation;
+            Collider own = GetComponentsInChildren<Collider>().FirstOrDefault(c => !c.isTrigger && c.Active);
+            if (own != null && velocity.y <= 0 && Physics.Support(own, before, own.bounds, out float top))
+            {
+                transform.position += new Vector3(0, top - own.bounds.min.y, 0);
+                velocity.y = 0;
+            }
+        }
+    }
+
+    public class Rigidbody2D : Component
+    {
+        public Vector2 velocity;
+        public float gravityScale = 1f, mass = 1f, angularVelocity;
+        public bool isKinematic;
+        public void AddForce(Vector2 force) => velocity += force / mass * Time.fixedDeltaTime;
+        public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
+        public void MovePosition(Vector2 p) => position = p;
+    }
+
+    public struct RaycastHit
+    {
+        public Collider collider;
+        public Vector3 point, normal;
+        public float distance;
+        public Transform transform => collider?.transform;
+        public Rigidbody rigidbody => collider?.attachedRigidbody;
+    }
+
+    public struct ContactPoint
+    {
+        public Vector3 point, normal;
+        public Collider thisCollider, otherCollider;
+    }
+
+    public class Collision
+    {
+        public Collider collider { get; internal set; }
+        public GameObject gameObject => collider.gameObject;
+        public Transform transform => collider.transform;
+        public Rigidbody rigidbody => collider.attachedRigidbody;
+        public Vector3 relativeVelocity { get; internal set; }
+        public ContactPoint[] contacts { get; internal set; }
+        public int contactCount => contacts.Length;
+        public ContactPoint GetContact(int i) => contacts[i];
+    }
+
+    public static class Physics
+    {
+        public const int DefaultRaycastLayers = ~4;
+        public const int IgnoreRaycastLayer = 4;
+        public const int AllLayers = ~0;
+        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+        public static bool queriesHitTriggers = true;
+        internal static string[] layerNames = DefaultLayers();
+        static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
+        static readonly HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)>();
+        static GameObject mouseOver, mousePressed;
+
+        static string[] DefaultLayers()
+        {
+            var n = new string[32];
+            for (int i = 0; i < 32; i++) n[i] = "";
+            n[0] = "Default"; n[1] = "TransparentFX"; n[2] = "Ignore Raycast"; n[4] = "Water"; n[5] = "UI";
+            return n;
+        }
+
+        internal static void Reset()
+        {
+            gravity = new Vector3(0, -9.81f, 0); queriesHitTriggers = true; layerNames = DefaultLayers();
+            contacts.Clear(); ignored.Clear(); mouseOver = mousePressed = null;
+        }
+
+        internal static List<Collider> AllColliders() => Engine.FindAll<Collider>(false).Where(c => c.Active).ToList();
+
+        public static void IgnoreCollision(Collider a, Collider b, bool ignore = true)
+        {
+            if (ignore) { ignored.Add((a, b)); ignored.Add((b, a)); } else { ignored.Remove((a, b)); ignored.Remove((b, a)); }
+        }
+
+        // ---- queries ----
+        internal static bool HitBox(Bounds b, Ray ray, out float distance, out Vector3 normal)
+        {
+            distance = 0; normal = Vector3.zero;
+            if (b.Contains(ray.origin)) return false;
+            float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
+            int axis = 0;
+            for (int i = 0; i < 3; i++)
+            {
+                float o = ray.origin[i], d = ray.direction[i], lo = b.min[i], hi = b.max[i];
+                if (Math.Abs(d) < 1e-9f) { if (o < lo || o > hi) return false; continue; }
+                float t1 = (lo - o) / d, t2 = (hi - o) / d;
+                if (t1 > t2) (t1, t2) = (t2, t1);
+                if (t1 > tmin) { tmin = t1; axis = i; }
+                tmax = Math.Min(tmax, t2);
+                if (tmin > tmax) return false;
+            }
+            if (tmin < 0) return false;
+            distance = tmin;
+            normal = Vector3.zero;
+            normal[axis] = ray.direction[axis] > 0 ? -1 : 1;
+            return true;
+        }
+
+        static bool Counts(Collider c, int mask, QueryTriggerInteraction q) =>
+            (mask & (1 << c.gameObject.layer)) != 0 &&
+            (!c.isTrigger || (q == QueryTriggerInteraction.Collide || (q == QueryTriggerInteraction.UseGlobal && queriesHitTriggers)));
+
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+        {
+            var hits = new List<RaycastHit>();
+            foreach (var c in AllColliders())
+                if (Counts(c, layerMask, q) && c.Raycast(ray, out RaycastHit h, maxDistance)) hits.Add(h);
+            return hits.OrderBy(h => h.distance).ToArray();
+        }
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
+            RaycastAll(new Ray(origin, direction), maxDistance, layerMask);
+
+        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+        {
+            var all = RaycastAll(ray, maxDistance, layerMask, q);
+            hit = all.FirstOrDefault();
+            return all.Length > 0;
+        }
+        public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Raycast(ray, out _, maxDistance, layerMask);
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) =>
+            Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask, q);
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) =>
+            Raycast(new Ray(origin, direction), out _, maxDistance, layerMask, q);
+
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) =>
+            AllColliders().Where(c => Counts(c, layerMask, q) && (c.ClosestPoint(position) - position).sqrMagnitude <= radius * radius).ToArray();
+
+        // ---- bodies ----
+        internal static Bounds BodyBounds(Rigidbody rb)
+        {
+            Collider c = rb.GetComponentsInChildren<Collider>().FirstOrDefault(x => !x.isTrigger && x.Active);
+            return c != null ? c.bounds : new Bounds(rb.transform.position, Vector3.zero);
+        }
+
+        // Whether a body that moved from one box to another came down onto a solid collider; the top it rests on.
+        internal static bool Support(Collider self, Bounds before, Bounds after, out float top)
+        {
+            top = float.NegativeInfinity;
+            Rigidbody own = self.attachedRigidbody;
+            foreach (var c in AllColliders())
+            {
+                if (c == self || c.isTrigger || (own != null && c.attachedRigidbody == own) || ignored.Contains((self, c))) continue;
+                Bounds b = c.bounds;
+                bool overXZ = after.min.x < b.max.x && after.max.x > b.min.x && after.min.z < b.max.z && after.max.z > b.min.z;
+                if (overXZ && after.min.y < b.max.y && before.min.y >= b.max.y - 0.05f && b.max.y > top) top = b.max.y;
+            }
+            return !float.IsNegativeInfinity(top);
+        }
+
+        static bool IsBody(Collider c) => c is CharacterController || c.attachedRigidbody != null;
+
+        static bool Touching(Bounds a, Bounds b)
+        {
+            const float e = 0.01f;
+            return a.min.x <= b.max.x + e && a.max.x >= b.min.x - e && a.min.y <= b.max.y + e && a.max.y >= b.min.y - e
+                && a.min.z <= b.max.z + e && a.max.z >= b.min.z - e;
+        }
+
+        internal static void Step(float dt)
+        {
+            foreach (var rb in Engine.FindAll<Rigidbody>(false).ToList()) if (!rb.destroyed) rb.Step(dt);
+            var cols = AllColliders();
+            var now = new HashSet<(Collider, Collider)>();
+            for (int i = 0; i < cols.Count; i++)
+                for (int j = i + 1; j < cols.Count; j++)
+                {
+                    Collider a = cols[i], b = cols[j];
+                    if (!IsBody(a) && !IsBody(b)) continue;
+                    if (a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody) continue;
+                    if (ignored.Contains((a, b)) || !Touching(a.bounds, b.bounds)) continue;
+                    now.Add((a, b));
+                }
+            foreach (var p in now) Notify(p, contacts.Contains(p) ? "Stay" : "Enter");
+            foreach (var p in contacts)
+                if (!now.Contains(p) && p.Item1.Active && p.Item2.Active) Notify(p, "Exit");
+            contacts = now;
+        }
+
+        static void Notify((Collider a, Collider b) p, string phase)
+        {
+            if (p.a.destroyed || p.b.destroyed) return;
+            bool trigger = p.a.isTrigger || p.b.isTrigger;
+            Deliver(p.a, p.b, trigger, phase);
+            if (!p.a.destroyed && !p.b.destroyed) Deliver(p.b, p.a, trigger, phase);
+        }
+
+        static void Deliver(Collider self, Collider other, bool trigger, string phase)
+        {
+            object arg = other;
+            if (!trigger)
+            {
+                Vector3 point = other.ClosestPoint(self.bounds.center);
+                arg = new Collision
+                {
+                    collider = other,
+                    relativeVelocity = (other.attachedRigidbody?.velocity ?? Vector3.zero) - (self.attachedRigidbody?.velocity ?? Vector3.zero),
+                    contacts = new[] { new ContactPoint { point = point, normal = (self.bounds.center - point).normalized, thisCollider = self, otherCollider = other } }
+                };
+            }
+            string message = (trigger ? "OnTrigger" : "OnCollision") + phase;
+            Engine.Send(self.gameObject, message, arg);
+            Rigidbody rb = self.attachedRigidbody;
+            if (rb != null && rb.gameObject != self.gameObject && !self.destroyed) Engine.Send(rb.gameObject, message, arg);
+        }
+
+        // The collider under the mouse, through the main camera, gets the mouse messages.
+        internal static void MouseEvents()
+        {
+            Camera cam = Camera.main;
+            GameObject over = null;
+            if (cam != null && Raycast(cam.ScreenPointToRay(Input.mousePosition), out RaycastHit hit)) over = hit.collider.gameObject;
+            if (mouseOver != null && mouseOver.destroyed) mouseOver = null;
+            if (over != mouseOver)
+            {
+                if (mouseOver != null) Engine.Send(mouseOver, "OnMouseExit");
+                mouseOver = over;
+                if (over != null) Engine.Send(over, "OnMouseEnter");
+            }
+            if (over != null) Engine.Send(over, "OnMouseOver");
+            if (Input.GetMouseButtonDown(0) && over != null) { mousePressed = over; Engine.Send(over, "OnMouseDown"); }
+            else if (Input.GetMouseButton(0) && mousePressed != null && !mousePressed.destroyed) Engine.Send(mousePressed, "OnMouseDrag");
+            if (Input.GetMouseButtonUp(0) && mousePressed != null)
+            {
+                GameObject pressed = mousePressed;
+                mousePressed = null;
+                if (!pressed.destroyed)
+                {
+                    Engine.Send(pressed, "OnMouseUp");
+                    if (pressed == over) Engine.Send(pressed, "OnMouseUpAsButton");
+                }
+            }
+        }
+    }
+}
