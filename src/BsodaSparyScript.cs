@@ -76,6 +76,8 @@ public class BsodaSparyScript : MonoBehaviour
         }
     }
 
+    void OnTriggerStay(Collider other) => Touch(other);
+
     /// <summary>
     /// Each touch by Baldi outside debug mode takes two frame-deltas off WoodTimer when Lemon is 0
     /// and one otherwise. Update destroys the spray once WoodTimer goes below 0.
