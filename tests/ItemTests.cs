@@ -273,7 +273,7 @@ public class ItemTests
         Assert.Equal("staffHand", gc.Hand.texture.name);
         Assert.Equal(new Vector2(200, 100), gc.Hand.rectTransform.sizeDelta);
         Assert.Equal(new Vector3(4, 4, 0), gc.Hand.transform.localScale);
-        Host.MouseDown(1); Host.Step(); Host.MouseUp(1); Host.Step();
+        Click(1);
         Assert.Equal("f0", gc.Hand.texture.name);
         Assert.Equal(Vector3.zero, ps.transform.position);
         Host.Run(0.2f);
