@@ -66,23 +66,31 @@ namespace UnityEngine
         // ---- life cycle ----
         internal static Component AddComponent(GameObject go, Type type)
         {
-            if (type == typeof(Transform)) return go.transform;
+            if (typeof(Transform).IsAssignableFrom(type))
+            {
+                if (type == typeof(RectTransform) && go.transform is not RectTransform) MakeRect(go);
+                return go.transform;
+            }
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var t in rc.types)
                     if (go.GetComponent(t) == null) AddComponent(go, t);
             Host.SeeType(type);
             var c = (Component)Activator.CreateInstance(type, true);
-            if (c is IRectComponent && go.transform is not RectTransform)
-            {
-                var rt = new RectTransform();
-                rt.TakePlacement(go.transform);
-                go.transform.destroyed = true;
-                go.Attach(rt);
-            }
+            if (c is IRectComponent && go.transform is not RectTransform) MakeRect(go);
             go.Attach(c);
             if (c is ParticleSystem && go.GetComponent<ParticleSystemRenderer>() == null) AddComponent(go, typeof(ParticleSystemRenderer));
             Refresh(c);
             return c;
+        }
+
+        // A UI part turns its object's Transform into a RectTransform in the same place.
+        static RectTransform MakeRect(GameObject go)
+        {
+            var rt = new RectTransform();
+            rt.TakePlacement(go.transform);
+            go.transform.destroyed = true;
+            go.Attach(rt);
+            return rt;
         }
 
         // Brings a component's awake/enabled state in line with its object's and its own flags.
@@ -225,10 +233,8 @@ namespace UnityEngine
             map[src] = go;
             if (src.transform is RectTransform srt)
             {
-                var rt = new RectTransform { sizeDelta = srt.sizeDelta, anchorMin = srt.anchorMin, anchorMax = srt.anchorMax, pivot = srt.pivot };
-                rt.TakePlacement(go.transform);
-                go.transform.destroyed = true;
-                go.Attach(rt);
+                var rt = MakeRect(go);
+                rt.sizeDelta = srt.sizeDelta; rt.anchorMin = srt.anchorMin; rt.anchorMax = srt.anchorMax; rt.pivot = srt.pivot;
             }
             Transform t = go.transform, st = src.transform;
             if (parent != null) t.SetParent(parent, false);
