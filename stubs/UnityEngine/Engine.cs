@@ -11,6 +11,7 @@ namespace UnityEngine
     internal static class Engine
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
+        internal static readonly List<Object> assets = new List<Object>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly List<(Object obj, double due)> destroyQueue = new List<(Object, double)>();
@@ -22,7 +23,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             foreach (var go in objects.ToArray()) go.destroyed = true;
-            objects.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); pendingLife.Clear();
+            objects.Clear(); assets.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); pendingLife.Clear();
             building = false; fixedAccumulator = 0; frameTime = 0.02f;
         }
 

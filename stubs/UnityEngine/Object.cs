@@ -16,6 +16,9 @@ namespace UnityEngine
         internal bool destroyed;
         public HideFlags hideFlags;
 
+        // What is neither a scene object nor a component (a texture, material, clip...) is a loaded asset until destroyed.
+        public Object() { if (this is not GameObject && this is not Component) Engine.assets.Add(this); }
+
         public virtual string name { get => objectName; set => objectName = value; }
         public int GetInstanceID() => id;
 
@@ -230,7 +233,8 @@ namespace UnityEngine
 
     public static class Resources
     {
-        public static T[] FindObjectsOfTypeAll<T>() where T : Object => Engine.FindAll<T>(true).ToArray();
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object =>
+            Engine.FindAll<T>(true).Concat(Engine.assets.OfType<T>().Where(a => !a.destroyed)).ToArray();
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path) => Load(path, typeof(Object));
         public static Object Load(string path, Type type) => Assets.Load(path, type);
