@@ -8,6 +8,14 @@ public class SaveTests
 {
     static int Coins => PlayerPrefs.GetInt("BCoins");
 
+    // The game started again over the same saves, with the scene built by build.
+    static void Relaunch(string scene, System.Action build)
+    {
+        Host.Reset(Application.persistentDataPath);
+        Host.Register(scene, build);
+        Host.Load(scene);
+    }
+
     [Fact]
     public void E1_BCoin()
     {
@@ -69,6 +77,7 @@ public class SaveTests
                 panel = Ui<Image>("SodaPanel").gameObject;
                 var shop = Add<ButtonManager>("Shop");
                 shop.items.Add(new ButtonManager.ItemData { itemId = "sodas", cost = 20, button = Ui<Button>("BuySodas"), panelToDestroy = panel });
+                shop.items.Add(new ButtonManager.ItemData { itemId = "camera" });
             });
             Host.Step();
             Assert.True(Host.Click("BuySodas"));
@@ -78,6 +87,7 @@ public class SaveTests
             Assert.Equal(had < 20, (bool)panel);
         }
         Assert.True(Host.Logged(LogType.Log, "Not enough BCoins for sodas"));
+        Assert.True(Host.Logged(LogType.Warning, "Missing button for item: camera"));
     }
 
     static void Gift() => Add<DailyGiftManager>("Gift").dailyGiftButton = Ui<Button>("GiftButton");
@@ -112,14 +122,12 @@ public class SaveTests
         // Next start: a fresh claim keeps the gift locked; an unreadable one counts as a day ago.
         foreach (var (claim, ready) in new[] { (saved, false), ("soon", true) })
         {
-            Host.Reset(Application.persistentDataPath);
-            PlayerPrefs.SetString("DailyGiftLastClaimed", claim);
-            Host.Register("Menu", Gift);
-            Host.Load("Menu");
+            Relaunch("Menu", () => { PlayerPrefs.SetString("DailyGiftLastClaimed", claim); Gift(); Add<DailyGiftManager>("NoButton"); });
             Host.Step();
             Assert.Equal(ready, Host.Click("GiftButton"));
         }
         Assert.True(Host.Logged(LogType.Error, "Failed to parse last claimed time string: soon"));
+        Assert.True(Host.Logged(LogType.Error, "Daily Gift Button not assigned"));
     }
 
     static MouseSliderScript CoinPanel(int coins, float fieldTrips)
@@ -129,6 +137,7 @@ public class SaveTests
         {
             PlayerPrefs.SetInt("BCoins", coins);
             PlayerPrefs.SetFloat("test51", 1);
+            PlayerPrefs.SetFloat("MouseSensitivity", 0);
             var slider = Ui<Slider>("Sensitivity");
             slider.maxValue = 20;
             m = slider.gameObject.AddComponent<MouseSliderScript>();
@@ -186,6 +195,7 @@ public class SaveTests
         Assert.Equal(0.5f, keeper.GetCategoryProgress(AchievementScript.AchievementCategory.Math));
         int logs = Host.Log.Count;
         keeper.UnlockAchievement("a");
+        keeper.UnlockAchievement("");
         Assert.Equal(logs, Host.Log.Count);
         keeper.ResetAllAchievements();
         Assert.False(PlayerPrefs.HasKey("ACHV_a") || a.activeSelf);
@@ -196,15 +206,13 @@ public class SaveTests
         Assert.Null(GameObject.Find("Copy"));
         Assert.Same(keeper, AchievementScript.Instance);
         // Next launch, the keeper in "OutsideMenu": the objects are bound by id as the scene loads, then it goes.
-        Host.Reset(Application.persistentDataPath);
-        Host.Register("OutsideMenu", () =>
+        Relaunch("OutsideMenu", () =>
         {
             a = Trophy("a"); b = Trophy("b");
             keeper = Add<AchievementScript>("Achievements");
             keeper.allAchievements.Add(new AchievementScript.Achievement { id = "a" });
             keeper.allAchievements.Add(new AchievementScript.Achievement { id = "b" });
         });
-        Host.Load("OutsideMenu");
         Assert.True(a.activeSelf && !b.activeSelf);
         Assert.Same(a, keeper.allAchievements[0].achievementObject);
         Host.Step();
@@ -233,6 +241,9 @@ public class SaveTests
         Host.Step();
         Assert.False(PlayerPrefs.HasKey("Jump") || PlayerPrefs.HasKey("MouseSensitivity"));
         Assert.Contains("Jump: Space", Host.GuiTexts);
+        Start(() => Add<OptionsScript>("Options"));
+        Host.Step(2);
+        Assert.Contains("PlayerScript not found.", Host.GuiTexts);
     }
 
     static AudioSource Source(string name, bool loop = false)
@@ -257,15 +268,14 @@ public class SaveTests
         Host.Step();
         var gc = Object.FindObjectOfType<GameControllerScript>();
         var music = GameObject.Find("Music").GetComponent<AudioSource>();
-        Cursor.lockState = CursorLockMode.Locked;
         Host.Tap(KeyCode.Q);
         Assert.Equal(0f, Time.timeScale);
-        Assert.False(music.isPlaying);
-        Assert.True(gc.gamePaused && Cursor.visible && Cursor.lockState == CursorLockMode.None);
+        Assert.True(gc.gamePaused && !music.isPlaying);
         Host.Tap(KeyCode.Q);
         Assert.Equal(1f, Time.timeScale);
-        Assert.True(music.isPlaying && !gc.gamePaused && Cursor.lockState == CursorLockMode.Locked);
+        Assert.True(music.isPlaying && !gc.gamePaused && Cursor.lockState == CursorLockMode.Locked && !Cursor.visible);
         Host.Tap(KeyCode.Q);
+        Assert.True(Cursor.visible && Cursor.lockState == CursorLockMode.None);
         Assert.True(Host.ClickGUI("RESUME"));
         Assert.Equal(1f, Time.timeScale);
         Host.Tap(KeyCode.Q);
@@ -301,20 +311,20 @@ public class SaveTests
         Assert.Empty(Host.Gui);
     }
 
-    static Slider[] Graphics(int quality, bool settings)
+    static Slider[] Graphics(bool relaunch)
     {
         var gra = new Slider[5];
-        Host.Register("Menu", () =>
+        System.Action build = () =>
         {
+            if (!relaunch) { PlayerPrefs.SetFloat("Gra1", 0.3f); Obj("Settings"); }
             for (int i = 0; i < 5; i++) { gra[i] = Ui<Slider>("Gra" + (i + 1)); gra[i].value = 0.7f; }
-            if (settings) Obj("Settings");
             var o = Add<GameOptimizer>("Optimizer");
-            o.qualityLevel = quality; o.lightSourceDistance = 35; o.anisoLevel = 4;
+            o.qualityLevel = 2; o.lightSourceDistance = 35; o.anisoLevel = 4;
             Add<Light>("Lamp"); Add<Light>("Sun").type = LightType.Directional;
             Ui<RawImage>("Poster").texture = new Texture2D(512, 512);
             Ui<RawImage>("Strip").texture = new Texture2D(300, 512);
-        });
-        Host.Load("Menu");
+        };
+        if (relaunch) Relaunch("Menu", build); else Start(build, "Menu");
         Host.Step();
         return gra;
     }
@@ -322,9 +332,7 @@ public class SaveTests
     [Fact]
     public void E8_Graphics()
     {
-        Host.Reset();
-        PlayerPrefs.SetFloat("Gra1", 0.3f);
-        var gra = Graphics(2, true);
+        var gra = Graphics(false);
         Assert.Equal(new[] { 0.3f, 0.7f }, new[] { gra[0].value, gra[1].value });
         Assert.Equal(0, QualitySettings.GetQualityLevel());
         Assert.All(Object.FindObjectsOfType<Light>(), l => Assert.Equal(35, l.range));
@@ -336,11 +344,58 @@ public class SaveTests
         gra[1].value = 0.1f;
         Host.Quit();
         // Next launch: no longer the first, the sliders come back; without "Settings" P only warns.
-        Host.Reset(Application.persistentDataPath);
-        gra = Graphics(2, false);
+        gra = Graphics(true);
         Assert.Equal(2, QualitySettings.GetQualityLevel());
         Assert.Equal(0.1f, gra[1].value);
         Host.Tap(KeyCode.P);
         Assert.True(Host.Logged(LogType.Warning, "Settings GameObject not found!"));
+    }
+
+    [Fact]
+    public void E9_DifficultySlider()
+    {
+        DifficultySliderScript d = null;
+        Start(() =>
+        {
+            var slider = Ui<Slider>("Difficulty");
+            slider.maxValue = 10; slider.value = 4;
+            d = Add<DifficultySliderScript>("Setter");
+            d.slider = slider;
+            Add<DifficultySliderScript>("NoSlider");
+        });
+        Host.Step();
+        Assert.Equal(4, d.Difficulty);
+        Assert.True(Host.Logged(LogType.Warning, "Slider not assigned!"));
+        d.slider.value = 5;
+        Assert.Equal(5, d.Difficulty);
+        d.slider.value = 9;
+        Assert.Equal(6, d.Difficulty);
+        Assert.Equal(9, d.YourAnswer);
+        d.SetDifficulty(7);
+        Assert.Equal((6f, 9f, 9f), (d.Difficulty, d.YourAnswer, d.slider.value));
+        d.SetDifficulty(4);
+        Assert.Equal((4f, 4f, 4f), (d.Difficulty, d.YourAnswer, d.slider.value));
+    }
+
+    [Fact]
+    public void E10_FrameRates()
+    {
+        Start(() =>
+        {
+            Add<FPS60>("Fps60");
+            Add<FPSCounter>("Counter").FPSCounterText = Ui<TMPro.TextMeshProUGUI>("FpsText");
+            Add<TrueClouds.FPSDisplay>("Display");
+        });
+        Host.Step();
+        Assert.Equal(-1, Application.targetFrameRate);
+        Assert.Equal("FPS: 50", Object.FindObjectOfType<FPSCounter>().FPSCounterText.text);
+        Assert.Contains("20.0 ms (50 fps)", Host.GuiTexts);
+        Host.FrameTime = 0.04f;
+        Host.Step(9);
+        Assert.Equal("FPS: 25", Object.FindObjectOfType<FPSCounter>().FPSCounterText.text);
+        Assert.Contains("40.0 ms (25 fps)", Host.GuiTexts);
+        Host.FrameTime = 0.02f;
+        Host.Step();
+        Assert.Equal("FPS: 25", Object.FindObjectOfType<FPSCounter>().FPSCounterText.text);
     }
 }
