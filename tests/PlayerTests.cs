@@ -7,7 +7,7 @@ using static TestScene;
 public class PlayerTests
 {
     // "Player" on a floor, walked by PlayerPhysicsScript, which ActivatePlayerHeightControl turns on at 0.5 s.
-    static PlayerScript Walker()
+    static PlayerScript Walker(System.Action<GameObject> more = null)
     {
         PlayerScript ps = null;
         Start(() =>
@@ -19,6 +19,7 @@ public class PlayerTests
             Add<ActivatePlayerHeightControl>("HeightControl");
             Ui<InputField>("SpeedInputField");
             Ui<Button>("ApplySpeedButton");
+            more?.Invoke(ps.gameObject);
         });
         Host.Run(0.6f);
         return ps;
@@ -152,5 +153,163 @@ public class PlayerTests
         float vy = rb.velocity.y;
         Host.Tap(KeyCode.Space);
         Assert.True(rb.velocity.y < vy);
+    }
+
+    [Fact]
+    public void P5_SecondController()
+    {
+        SPlayerScript sp = null; SCameraScript cam = null;
+        var wood = Clip("wood");
+        Start(() =>
+        {
+            Box("Floor", new Vector3(0, -0.5f, 0), new Vector3(200, 1, 200), "Wood");
+            var body = Obj("Player", "Player", new Vector3(0, 0.2f, 0));
+            body.AddComponent<Rigidbody>();
+            body.AddComponent<CapsuleCollider>().center = new Vector3(0, 0.8f, 0);
+            sp = body.AddComponent<SPlayerScript>();
+            sp.woodStep = wood;
+            sp.staminaSlider = Ui<Slider>("Stamina");
+            cam = Add<SCameraScript>("Camera");
+            cam.transform.SetParent(body.transform);
+            cam.player = body.transform;
+        });
+        var t = sp.transform;
+        Host.Step(5);
+        Host.Press(KeyCode.W);
+        Host.Run(1);
+        Assert.Equal(4f, t.position.z, 0.2f);
+        Assert.True(Host.PlayedClip(wood));
+        Host.Press(KeyCode.LeftShift);
+        Host.Run(1);
+        Assert.Equal(11f, t.position.z, 0.3f);
+        Assert.Equal(90f, sp.staminaSlider.value, 0.5f);
+        Host.Release(KeyCode.LeftShift); Host.Release(KeyCode.W);
+        Host.Press(KeyCode.LeftControl);
+        Host.Step();
+        Assert.Equal(1f, t.GetComponent<CapsuleCollider>().height);
+        Host.Release(KeyCode.LeftControl);
+        Host.Run(1);
+        Assert.Equal(2f, t.GetComponent<CapsuleCollider>().height);
+        Assert.Equal(95f, sp.staminaSlider.value, 0.5f);
+        Host.Tap(KeyCode.Space);
+        Assert.True(t.GetComponent<Rigidbody>().velocity.y > 4);
+        Host.Run(2);
+        Host.MouseAxes(10, 5);
+        Host.Step();
+        Assert.Equal(20f, t.eulerAngles.y, 0.01f);
+        Assert.Equal(350f, cam.transform.localEulerAngles.x, 0.01f);
+    }
+
+    [Fact]
+    public void P6_FollowCamera()
+    {
+        CameraScript cs = null; Animator anim = null;
+        Start(() =>
+        {
+            var ps = Player(new Vector3(0, 1, 0));
+            cs = MainCamera(new Vector3(0, 2, -3)).gameObject.AddComponent<CameraScript>();
+            cs.player = ps.gameObject; cs.ps = ps;
+            cs.baldi = Obj("Baldi", position: new Vector3(10, 0, 10)).transform;
+            var ud = Add<PlayUDScript>("Hand");
+            anim = ud.animator = ud.gameObject.AddComponent<Animator>();
+        });
+        var player = cs.player.transform;
+        Host.Press(KeyCode.W);
+        float roll = 0;
+        for (int i = 0; i < 50; i++) { Host.Step(); roll = Mathf.Max(roll, Mathf.Abs(Mathf.DeltaAngle(0, cs.transform.eulerAngles.z))); }
+        Assert.Equal(5f, player.position.z, 0.1f);
+        Assert.Equal(player.position + new Vector3(0, 1, -3), cs.transform.position);
+        Assert.InRange(roll, 0.5f, 0.75f);
+        Assert.Equal(10f, anim.speed);
+        Host.Press(KeyCode.LeftShift);
+        Host.Step();
+        Assert.Equal(16f, anim.speed);
+        Host.Release(KeyCode.W); Host.Release(KeyCode.LeftShift);
+        Host.Run(2);
+        Assert.Equal(0.4f, anim.speed);
+        Assert.Equal(0f, Mathf.DeltaAngle(0, cs.transform.eulerAngles.z), 0.01f);
+        cs.ps.gameOver = true;
+        Host.Step();
+        Assert.Equal(new Vector3(10, 5, 13), cs.transform.position);
+        Assert.Equal(180f, cs.transform.eulerAngles.y, 0.01f);
+
+        Start(() => MainCamera().gameObject.AddComponent<RotateCamera>());
+        Host.MouseAxes(10, 5);
+        Host.Step();
+        Assert.True(Camera.main.transform.eulerAngles == new Vector3(352, 16, 0));
+    }
+
+    [Fact]
+    public void P7_Sweep()
+    {
+        SweepScript1 sw = null;
+        Start(() =>
+        {
+            sw = Add<SweepScript1>("Sweep");
+            sw.ps = Player(); sw.ps.sweeping = true;
+            sw.SweepSpace = Obj("SweepSpace");
+            sw.spaceSlider = Ui<Slider>("SpaceSlider"); sw.spaceSlider.maxValue = 4;
+        });
+        Host.Step();
+        Assert.True(sw.SweepSpace.activeSelf);
+        Host.Press(KeyCode.Space);
+        Host.Run(0.2f);
+        Assert.Equal(0.14f, sw.Space, 0.01f);
+        Host.Release(KeyCode.Space);
+        Host.Step();
+        for (int i = 0; i < 6; i++) Host.Tap(KeyCode.Space);
+        Assert.True(sw.ps.sweeping);
+        Host.Tap(KeyCode.Space);
+        Assert.False(sw.ps.sweeping);
+        Assert.Equal(3f, sw.ps.Sweeper);
+        Assert.Equal(sw.Space, sw.spaceSlider.value);
+        Assert.False(sw.SweepSpace.activeSelf);
+    }
+
+    [Fact]
+    public void P8_RunningSound()
+    {
+        var clip = Clip("run");
+        var ps = Walker(p =>
+        {
+            p.GetComponent<PlayerScript>().guilt = 1;
+            p.AddComponent<AudioSource>();
+            p.AddComponent<PhysicsScript>().soundClip = clip;
+        });
+        var audio = ps.GetComponent<AudioSource>();
+        Host.Press(KeyCode.W);
+        Assert.True(Host.RunUntil(() => audio.isPlaying, 1));
+        Assert.True(ps.playerSpeed >= 11);
+        Host.Run(2);
+        Assert.Single(Host.Played);
+        Assert.True(audio.isPlaying && audio.loop);
+        Host.Release(KeyCode.W);
+        Assert.True(Host.RunUntil(() => !audio.isPlaying, 1));
+        Assert.True(ps.playerSpeed < 11);
+        ps.guilt = 0;
+        Host.Press(KeyCode.W);
+        Host.Run(1);
+        Assert.False(audio.isPlaying);
+    }
+
+    [Fact]
+    public void P9_Conveyor()
+    {
+        Conveyor belt = null; Rigidbody crate = null;
+        Start(() =>
+        {
+            var box = Box("Belt", new Vector3(0, -0.5f, 0), new Vector3(20, 1, 20));
+            box.transform.rotation = Quaternion.Euler(0, 90, 0);
+            box.gameObject.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
+            belt = box.gameObject.AddComponent<Conveyor>();
+            belt.speed = 5; belt.visualSpeedScalar = 0.1f;
+            crate = Box("Crate", new Vector3(0, 0.5f, 0), Vector3.one).gameObject.AddComponent<Rigidbody>();
+        });
+        Host.Run(1);
+        Assert.Equal(-0.5f, belt.GetComponent<Renderer>().material.mainTextureOffset.x, 0.001f);
+        Assert.Equal(5f, crate.velocity.x, 0.3f);
+        Assert.Equal(2.5f, crate.position.x, 0.3f);
+        Assert.Equal(0f, crate.position.z, 0.001f);
+        Assert.Equal(0.5f, crate.position.y, 0.001f);
     }
 }
