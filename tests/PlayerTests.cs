@@ -63,6 +63,12 @@ public class PlayerTests
         Host.Type("SpeedInputField", "abc");
         Host.Click("ApplySpeedButton");
         Assert.True(Host.Logged(LogType.Warning, "Invalid input"));
+        Start(() => { Player(); Add<PlayerPhysicsScript>("Physics"); });
+        Host.Step();
+        Assert.True(Host.Logged(LogType.Warning, "ApplySpeedButton not found"));
+        Start(() => Add<ActivatePlayerHeightControl>("HeightControl"));
+        Host.Step();
+        Assert.True(Host.Logged(LogType.Error, "PlayerPhysicsScript component not found!"));
     }
 
     [Fact]
@@ -83,6 +89,9 @@ public class PlayerTests
         ps.stamina = 1;
         Host.Run(1);
         Assert.Equal(0f, ps.stamina);
+        Start(() => Add<PlayerHeightControlScript>("HeightControl"));
+        Host.Step();
+        Assert.True(Host.Logged(LogType.Error, "Player GameObject not found!"));
     }
 
     [Fact]
@@ -153,6 +162,10 @@ public class PlayerTests
         float vy = rb.velocity.y;
         Host.Tap(KeyCode.Space);
         Assert.True(rb.velocity.y < vy);
+        Start(() => { Add<PlayerController>("Controller"); Add<Rigidbody>("Body").gameObject.AddComponent<JumpScript>(); });
+        Host.Step();
+        Assert.True(Host.Logged(LogType.Error, "Player GameObject not found!"));
+        Assert.True(Host.Logged(LogType.Error, "PlayerScript not found"));
     }
 
     [Fact]
@@ -311,5 +324,216 @@ public class PlayerTests
         Assert.Equal(2.5f, crate.position.x, 0.3f);
         Assert.Equal(0f, crate.position.z, 0.001f);
         Assert.Equal(0.5f, crate.position.y, 0.001f);
+    }
+
+    // A sliding door 2 ahead of the player and the camera, with its sounds.
+    static DoorMovement Door(System.Action<DoorMovement> set = null)
+    {
+        DoorMovement d = null;
+        Start(() =>
+        {
+            Controller();
+            var cam = MainCamera(new Vector3(0, 1, -2));
+            var box = Box("Door", new Vector3(0, 1, 0), new Vector3(2, 2, 0.2f));
+            box.gameObject.AddComponent<AudioSource>();
+            d = box.gameObject.AddComponent<DoorMovement>();
+            d.player = Player(new Vector3(0, 1, -2)).transform; d.mainCamera = cam;
+            d.doorOpenSound = Clip("open"); d.doorCloseSound = Clip("close"); d.Inactive = Clip("inactive"); d.DoorBreaking = Clip("break");
+            set?.Invoke(d);
+        });
+        Host.Step();
+        return d;
+    }
+
+    static int Count(AudioClip clip) => Host.Played.Count(p => p.clip == clip);
+
+    static void Opens(DoorMovement d, bool opens = true)
+    {
+        Host.Run(1.1f);
+        Assert.Equal(opens ? 0.349f : 0f, d.transform.position.x, 0.001f);
+    }
+
+    [Fact]
+    public void D1_SlidingDoor()
+    {
+        var d = Door(x => x.OpenAtNotebooks = 2);
+        Assert.Contains("E: Locked", Host.GuiTexts);
+        Host.Tap(KeyCode.E);
+        Assert.Equal(1, Count(d.Inactive));
+        Opens(d, false);
+        d.gc.notebooks = 2;
+        Host.Step();
+        Assert.Contains("E: Open", Host.GuiTexts);
+        Host.Tap(KeyCode.E);
+        Opens(d);
+        Assert.Equal(1, Count(d.doorOpenSound));
+        d.player.position = new Vector3(0, 1, -10);
+        Opens(d, false);
+        Assert.Equal(1, Count(d.doorCloseSound));
+        d.player.position = new Vector3(0, 1, -2);
+        d.LockedFor = 5;
+        Host.Tap(KeyCode.E);
+        Assert.Equal(2, Count(d.Inactive));
+        Opens(d, false);
+        d.LockedFor = 0;
+        d.gc.item[0] = 8;
+        Host.MouseDown(1);
+        Host.Step();
+        Assert.Equal(0, d.gc.item[0]);
+        Host.Tap(KeyCode.E);
+        Opens(d);
+        Assert.Equal(1, Count(d.doorOpenSound));
+    }
+
+    [Fact]
+    public void D1_KeysLocksAndCharacters()
+    {
+        Start(() => Add<DoorMovement>("Door"));
+        Host.Step();
+        Assert.True(Host.Logged(LogType.Error, "GameControllerScript not found in the scene."));
+        var d = Door(x => x.RequiredKey = true);
+        Assert.Contains("E: Need Key", Host.GuiTexts);
+        Host.Tap(KeyCode.E);
+        Opens(d, false);
+        d.gc.item[0] = 3;
+        Host.Step();
+        Assert.Contains("E: Open", Host.GuiTexts);
+        Host.Tap(KeyCode.E);
+        Opens(d);
+
+        d = Door(x => { x.RequiredKey = x.TutorialKey = true; x.gc = Object.FindObjectOfType<GameControllerScript>(); x.gc.item[0] = 3; });
+        Host.Tap(KeyCode.E);
+        Opens(d, false);
+        d.gc.item[0] = 41;
+        Host.Tap(KeyCode.E);
+        Opens(d);
+
+        d = Door(x => x.npcActivationDistance = 3);
+        Host.Build(() => Box("Kid", new Vector3(0, 1, 2.6f), Vector3.one * 0.2f, "NPC"));
+        Opens(d);
+
+        DoorScript lockDoor = null;
+        d = Door(x => { x.isPrincipals = x.NotebookRequirements = true; x.door = lockDoor = Add<DoorScript>("Office"); lockDoor.lockTime = 3; });
+        Assert.Equal(lockDoor.lockTime, d.LockedFor, 0.03f);
+        Assert.Contains("E: Locked", Host.GuiTexts);
+        Host.Tap(KeyCode.E);
+        Assert.True(Count(d.Inactive) > 0);
+        Opens(d, false);
+        Host.Run(2);
+        Host.Tap(KeyCode.E);
+        Opens(d);
+
+        foreach (var (name, clip) in new[] { ("Baldi", "inactive"), ("Silinda", "break") })
+        {
+            d = Door(x => { x.gc = Object.FindObjectOfType<GameControllerScript>(); x.gc.notebooks = 20; x.gc.difficulty = 1; });
+            Host.Build(() => { var b = Box(name, new Vector3(0, 1, 0.5f), Vector3.one); b.isTrigger = true; b.gameObject.AddComponent<Rigidbody>().isKinematic = true; });
+            Host.Step();
+            Assert.Equal(1, Host.Played.Count(p => p.clip.name == clip));
+            Host.Run(4.1f);
+            Assert.False(d);
+        }
+    }
+
+    [Fact]
+    public void D2_SlideDoorWithoutLocks()
+    {
+        DoorMovementUpDown d = null;
+        var open = Clip("open"); var close = Clip("close");
+        Start(() =>
+        {
+            var box = Box("Door", new Vector3(0, 1, 0), new Vector3(2, 2, 0.2f));
+            box.gameObject.AddComponent<AudioSource>();
+            d = box.gameObject.AddComponent<DoorMovementUpDown>();
+            d.player = Player(new Vector3(0, 1, -2)).transform;
+            d.mainCamera = MainCamera(new Vector3(0, 1, -2));
+            d.doorOpenSound = open; d.doorCloseSound = close;
+        });
+        Host.Tap(KeyCode.E);
+        Host.Run(2);
+        Assert.Equal(0.349f, d.transform.position.z, 0.001f);
+        Assert.True(Host.PlayedClip(open));
+        d.player.position = new Vector3(0, 1, -10);
+        Host.Run(1.1f);
+        Assert.Equal(0f, d.transform.position.z, 0.001f);
+        Assert.True(Host.PlayedClip(close));
+        Host.Tap(KeyCode.E);
+        Host.Run(1.1f);
+        Assert.Equal(0f, d.transform.position.z, 0.001f);
+        Host.Build(() => Box("Kid", new Vector3(0, 1, 1.5f), Vector3.one * 0.2f, "NPC"));
+        Host.Run(1.1f);
+        Assert.Equal(0.349f, d.transform.position.z, 0.001f);
+    }
+
+    [Fact]
+    public void D3_ElevatorDoor()
+    {
+        Animator anim = null; Transform player = null;
+        Start(() =>
+        {
+            player = Player(new Vector3(0, 1, -4)).transform;
+            MainCamera(new Vector3(0, 1, -4));
+            var door = Add<El_DoorScript>("Elevator", position: new Vector3(0, 1, 0));
+            door.player = player;
+            door.doorAnimator = anim = door.gameObject.AddComponent<Animator>();
+            Box("EL_Door", new Vector3(0, 1, 0), new Vector3(2, 2, 0.2f));
+        });
+        Host.Tap(KeyCode.E);
+        Assert.Equal(new[] { "Open" }, Host.AnimatorLog(anim));
+        Host.Run(1.9f);
+        Assert.Single(Host.AnimatorLog(anim));
+        Host.Run(0.1f);
+        Assert.Equal(new[] { "Open", "Close" }, Host.AnimatorLog(anim));
+        player.position = new Vector3(0, 1, -6);
+        Host.Tap(KeyCode.E);
+        Assert.Equal(2, Host.AnimatorLog(anim).Count);
+        Host.Build(() => Obj("Kid", "NPC", new Vector3(6.5f, 1, 0)));
+        Host.Step();
+        Assert.Equal("Open", Host.AnimatorLog(anim).Last());
+        Start(() => { Add<El_DoorScript>("Elevator"); Obj("Kid", "NPC"); });
+        Host.Step();
+        Assert.True(Host.Logged(LogType.Error, "Door Animator not assigned."));
+    }
+
+    [Fact]
+    public void D4_Detention()
+    {
+        DoorScript door = null; Text text = null;
+        Start(() =>
+        {
+            door = Add<DoorScript>("Door");
+            door.lockTime = 3.2f;
+            text = Ui<Text>("DetentionText");
+            text.gameObject.AddComponent<DetentionTextScript>().door = door;
+        });
+        Host.Step();
+        Assert.Equal(" \n4 seconds ", text.text);
+        Host.Run(1);
+        Assert.Equal(" \n3 seconds ", text.text);
+        Host.Run(2.2f);
+        Assert.Equal(0f, door.lockTime);
+        Assert.Equal("", text.text);
+    }
+
+    [Fact]
+    public void D5_Tilt()
+    {
+        TiltAnimation tilt = null;
+        Start(() =>
+        {
+            tilt = Add<TiltAnimation>("Desk", position: new Vector3(0, 0, 9));
+            tilt.player = Player().gameObject;
+            tilt.tiltCurve = AnimationCurve.Linear(0, 0, 1, 1);
+        });
+        Host.Tap(KeyCode.E);
+        Host.Step(5);
+        Assert.Equal(Quaternion.identity, tilt.transform.rotation);
+        tilt.player.transform.position = new Vector3(0, 0, 2);
+        Host.Tap(KeyCode.E);
+        float most = 0;
+        for (int i = 0; i < 100; i++) { Host.Step(); most = Mathf.Max(most, Quaternion.Angle(Quaternion.identity, tilt.transform.rotation)); }
+        Assert.Equal(Quaternion.Angle(Quaternion.identity, Quaternion.Euler(-30, 0, 30)), most, 0.1f);
+        Assert.False(tilt.transform.rotation == Quaternion.identity);
+        Host.Run(1.3f);
+        Assert.True(tilt.transform.rotation == Quaternion.identity);
     }
 }
