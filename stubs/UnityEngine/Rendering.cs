@@ -176,7 +176,16 @@ namespace UnityEngine
         public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
         static Texture2D white;
         public static Texture2D whiteTexture => white ??= new Texture2D(4, 4) { name = "UnityWhite" };
-        int Index(int x, int y) => Mathf.Clamp(y, 0, h - 1) * w + Mathf.Clamp(x, 0, w - 1);
+        // A coordinate off the texture is clamped or repeated by its wrap mode, as the engine does.
+        int Index(int x, int y) => Wrap(y, h) * w + Wrap(x, w);
+        int Wrap(int i, int n)
+        {
+            if (wrapMode == TextureWrapMode.Clamp) return Mathf.Clamp(i, 0, n - 1);
+            if (wrapMode == TextureWrapMode.MirrorOnce) return Mathf.Clamp(i < 0 ? -i - 1 : i, 0, n - 1);
+            if (wrapMode == TextureWrapMode.Repeat) return (i % n + n) % n;
+            i = (i % (2 * n) + 2 * n) % (2 * n);
+            return i < n ? i : 2 * n - 1 - i;
+        }
         public Color GetPixel(int x, int y)
         {
             if (!isReadable) throw new UnityException($"Texture '{name}' is not readable.");
