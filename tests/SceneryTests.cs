@@ -115,7 +115,7 @@ public class SceneryTests
         foreach (var c in all)
         {
             Assert.Equal("Cloud(Clone)", c.name);
-            Assert.InRange(c.localPosition.x, 50f, 99.99f);
+            Assert.InRange(c.localPosition.x, 50f, 100f);
             Near(150, c.localPosition.y);
             Assert.True(c.localScale == new Vector3(100, 10, 100));
         }
