@@ -156,4 +156,160 @@ public class LearningTests
         Assert.Equal(Color.cyan, colors.First(c => c != Color.green));
         Assert.Equal(2, baldi.baldiAnger);
     }
+
+    static (CustomGUI, Text, CanvasGroup) Colours(bool hardcore)
+    {
+        CustomGUI gui = null; Text hint = null; GameObject shown = null;
+        Start(() =>
+        {
+            Controller().notebooks = 10;
+            MainCamera();
+            gui = Add<CustomGUI>("ColourPuzzle");
+            gui.targetObject = Box("Puzzle", new Vector3(0, 0, 10), Vector3.one).gameObject;
+            gui.Hardcore = hardcore;
+            var d = Add<AnswerDisplay>("AnswerDisplay");
+            d.customGUI = gui;
+            d.gc = Object.FindObjectOfType<GameControllerScript>();
+            d.answerText = hint = Ui<Text>("Hint");
+            d.targetObject = shown = Box("HintBoard", new Vector3(0, 0, 5), Vector3.one).gameObject;
+            d.Shuama = Obj("Shuama");
+        });
+        Host.Register("NormalResults", () => { });
+        Host.Register("BigSchoolH", () => { });
+        Host.Step();
+        Host.Tap(KeyCode.E);
+        return (gui, hint, shown.GetComponent<CanvasGroup>());
+    }
+
+    static void Pick(List<string> order)
+    {
+        for (int i = 0; i < 5; i++) Assert.True(Host.ClickGUI(order[i], i));
+        Host.ClickGUI("Check");
+    }
+
+    [Fact]
+    public void L4_ColourOrder()
+    {
+        var (gui, hint, fade) = Colours(false);
+        Assert.Equal(gui.correctOrder[0], hint.text);
+        Host.Run(0.5f);
+        Assert.InRange(fade.alpha, 0.01f, 0.99f);
+        Host.Run(2f);
+        Assert.Equal(1f, fade.alpha);
+        Assert.False(Host.ClickGUI("Check"));
+        Host.Tap(KeyCode.E);
+        Assert.Equal(1f, Object.FindObjectOfType<GameControllerScript>().Yeah);
+        var colours = new List<string> { "Red", "Yellow", "Green", "Blue", "Pink" };
+        var wrong = gui.correctOrder.ToList();
+        wrong[2] = colours[(colours.IndexOf(wrong[2]) + 1) % 5];
+        Pick(wrong);
+        Assert.True(Host.Logged(LogType.Log, "Wrong answer!"));
+        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+        Assert.False(Host.ClickGUI("Check"));
+        Host.Tap(KeyCode.E);
+        Assert.True(Host.ClickGUI("Reset"));
+        Pick(gui.correctOrder);
+        Host.Step();
+        Assert.Equal("NormalResults", Host.Scene);
+        (gui, _, _) = Colours(true);
+        Host.Run(0.5f);
+        Host.Tap(KeyCode.E);
+        Pick(gui.correctOrder);
+        Host.Step();
+        Assert.Equal("BigSchoolH", Host.Scene);
+    }
+
+    [Fact]
+    public void L5_NumberPad()
+    {
+        MathProblemGames quiz = null; GameObject panel = null; Camera view = null, ending = null; Text shown = null;
+        Start(() =>
+        {
+            var gc = Controller();
+            gc.notebooks = 19;
+            quiz = Add<MathProblemGames>("MathProblems");
+            var ps = Player();
+            view = MainCamera();
+            ending = Add<Camera>("EndingCamera");
+            ending.enabled = false;
+            var cs = Add<CameraSwitch>("CameraSwitch");
+            cs.playerCamera = view;
+            cs.endingCamera = ending;
+            panel = Obj("NumberPad", position: new Vector3(0, 0, 5));
+            panel.AddComponent<Canvas>().renderMode = RenderMode.WorldSpace;
+            var pad = Add<MathNumberManager>("PadManager");
+            pad.panel = panel;
+            pad.player = ps.transform;
+            pad.ps = ps;
+            pad.playerAnswer = Ui<InputField>("PadAnswer");
+            pad.checkButton = Ui<Button>("PadCheck");
+            pad.displayNumberText = shown = Ui<Text>("PadText");
+            foreach (var c in new Component[] { pad.playerAnswer, pad.checkButton, shown }) c.transform.SetParent(panel.transform);
+        });
+        Host.Step();
+        Host.Tap(KeyCode.E);
+        Assert.False(panel.activeSelf);
+        Object.FindObjectOfType<GameControllerScript>().notebooks = 20;
+        Host.Tap(KeyCode.E);
+        Assert.True(panel.activeSelf);
+        Assert.Equal("Enter the number: " + quiz.randomNumber, shown.text);
+        foreach (var wrong in new[] { (quiz.randomNumber + 1).ToString(), "", "abc" })
+        {
+            Host.Type("PadAnswer", wrong);
+            Assert.True(Host.Click("PadCheck"));
+            Assert.True(view.enabled);
+            Assert.False(ending.enabled);
+        }
+        Host.Type("PadAnswer", quiz.randomNumber.ToString());
+        Host.Click("PadCheck");
+        Assert.False(view.enabled);
+        Assert.True(ending.enabled);
+    }
+
+    [Fact]
+    public void L6_CodePanel()
+    {
+        NumControllerScript code = null; RandomNumberController rnc = null; AudioSource music = null; BaldiScript baldi = null;
+        var success = Clip("success");
+        Start(() =>
+        {
+            var gc = Controller();
+            gc.notebooks = 20;
+            var ps = Player();
+            rnc = Add<RandomNumberController>("RandomNumbers");
+            music = Add<AudioSource>("FCMusic");
+            Add<Animator>("Silinda");
+            baldi = Add<BaldiScript>("Baldi");
+            baldi.gameObject.AddComponent<UnityEngine.AI.NavMeshAgent>();
+            Add<UnityEngine.AI.NavMeshAgent>("Sweep");
+            code = Add<NumControllerScript>("CodeController");
+            code.panel = Box("CodePanel", new Vector3(0, 0, 5), Vector3.one).gameObject;
+            code.mainCamera = MainCamera();
+            code.player = ps.transform;
+            code.ps = ps;
+            code.gc = gc;
+            code.audioSource = Add<AudioSource>("PanelSound");
+            code.successSound = success;
+        });
+        Host.Step();
+        Host.Tap(KeyCode.E);
+        Assert.Equal(20, Host.Gui.Count(g => g.kind == "slider"));
+        Host.SetGUI("slider", 3, (rnc.randomNumbers[3] + 1) % 11);
+        for (int i = 0; i < 20; i++) if (i != 3) Host.SetGUI("slider", i, rnc.randomNumbers[i]);
+        Assert.True(Host.ClickGUI("Check Values"));
+        Assert.True(Host.Logged(LogType.Log, "Values do not match!"));
+        Host.Step();
+        Assert.Empty(Host.Gui);
+        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+        Host.Tap(KeyCode.E);
+        Host.SetGUI("slider", 3, rnc.randomNumbers[3]);
+        Assert.True(Host.ClickGUI("Check Values"));
+        Host.Step();
+        Assert.Empty(Host.Gui);
+        Assert.True(Host.PlayedClip(success));
+        Assert.Equal(0f, music.volume);
+        Assert.Empty(Object.FindObjectsOfType<UnityEngine.AI.NavMeshAgent>());
+        Assert.NotNull(GameObject.Find("HappySilinda"));
+        Assert.False(baldi.enabled);
+    }
 }
