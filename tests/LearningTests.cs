@@ -312,4 +312,171 @@ public class LearningTests
         Assert.NotNull(GameObject.Find("HappySilinda"));
         Assert.False(baldi.enabled);
     }
+
+    // What dragging a slider does: only an active, interactable slider of that name moves.
+    static void Drag(string name, float value)
+    {
+        var s = Object.FindObjectsOfType<Slider>().Single(x => x.name == name);
+        Assert.True(s.isActiveAndEnabled && s.IsInteractable());
+        s.value = value;
+    }
+
+    static Slider Bar(string name, float min, float max)
+    {
+        var s = Ui<Slider>(name);
+        s.minValue = min; s.maxValue = max; s.wholeNumbers = true;
+        return s;
+    }
+
+    [Fact]
+    public void L7_SliderCode()
+    {
+        RandomNumberController rnc = null; SliderController sc = null;
+        Start(() =>
+        {
+            rnc = Add<RandomNumberController>("RandomNumbers");
+            sc = Add<SliderController>("SliderCode");
+            sc.randomNumberController = rnc;
+            for (int i = 0; i < 11; i++) { sc.sliders[i] = Bar("Slider" + i, 0, 10); sc.sliderValues[i] = Ui<Text>("Value" + i); }
+            sc.incorrectSlidersText = Ui<Text>("Incorrect");
+            sc.allCorrectText = Ui<Text>("AllCorrect");
+        });
+        Host.Register("Results2", () => { });
+        Host.Step();
+        int[] code = rnc.randomNumbers;
+        int wrong = (code[4] + 1) % 11;
+        Drag("Slider4", wrong);
+        for (int i = 0; i < 11; i++) if (i != 4) Drag("Slider" + i, code[i]);
+        Assert.Equal($"Incorrect Sliders: 5 ({wrong}) [{code[4]}]", sc.incorrectSlidersText.text);
+        Assert.False(sc.allCorrectText.gameObject.activeSelf);
+        Drag("Slider4", code[4]);
+        Assert.Equal("All Correct!", sc.allCorrectText.text);
+        Host.Step();
+        Assert.Equal("Results2", Host.Scene);
+    }
+
+    [Fact]
+    public void L8_TwoSliders()
+    {
+        PlayerScript ps = null; NumberSlider2 ns2 = null;
+        Start(() =>
+        {
+            ps = Player();
+            var ns = Add<NumberSlider>("NumberSlider");
+            ns2 = Add<NumberSlider2>("NumberSlider2");
+            ns.slider = Bar("First", 100, 150);
+            ns2.slider = Bar("Second", 100, 150);
+            ns.player = ns2.player = ps;
+            ns.ns2 = ns2;
+            ns.NumberText = Ui<Text>("FirstNumber");
+            ns2.NumberText = Ui<Text>("SecondNumber");
+            ns.RightAnswer = Ui<Text>("RightAnswer");
+        });
+        Host.Register("Results2", () => { });
+        Host.Step();
+        int a = ps.RandomNumber, b = ps.RandomNumber2;
+        int off(int x) => x < 150 ? x + 1 : x - 1;
+        Drag("First", off(a));
+        Drag("Second", b);
+        Drag("Second", off(b));
+        Drag("First", a);
+        Assert.Equal(1f, ns2.OtherSlider);
+        Assert.Equal($"{a}&{b}", GameObject.Find("RightAnswer").GetComponent<Text>().text);
+        Host.Step();
+        Assert.Equal("Test", Host.Scene);
+        Drag("Second", b);
+        Host.Step();
+        Assert.Equal("Results2", Host.Scene);
+    }
+
+    // Moves a slider off the value, then onto it, so a change lands on it.
+    static void Match(string name, int value)
+    {
+        Drag(name, value < 10 ? value + 1 : value - 1);
+        Drag(name, value);
+    }
+
+    [Fact]
+    public void L9_ArtSliders()
+    {
+        PlayerScript ps = null; ArtSlider art = null;
+        Start(() =>
+        {
+            ps = Player();
+            art = Add<ArtSlider>("Art1");
+            art.slider = Bar("Art1", 0, 10);
+            art.player = ps;
+            art.NumberText = Ui<Text>("ArtNumber");
+            art.RightAnswer = Ui<Text>("ArtAnswer");
+            var a2 = Add<ArtSlider2>("Art2"); var a3 = Add<ArtSlider3>("Art3"); var a4 = Add<ArtSlider4>("Art4"); var a5 = Add<ArtSlider5>("Art5");
+            (a2.slider, a3.slider, a4.slider, a5.slider) = (Bar("Art2", 0, 10), Bar("Art3", 0, 10), Bar("Art4", 0, 10), Bar("Art5", 0, 10));
+            a2.player = a3.player = a4.player = a5.player = ps;
+            a2.art2 = a3.art2 = a4.art2 = a5.art2 = art;
+            (a5.art02, a5.art03, a5.art04) = (a2, a3, a4);
+        });
+        Host.Register("Results Art", () => { });
+        Host.Step();
+        Assert.Equal($"{ps.ANum1}&{ps.ANum2}&{ps.ANum3}&{ps.ANum4}&{ps.ANum5}", art.RightAnswer.text);
+        Drag("Art1", ps.ANum1);
+        Host.Step();
+        Match("Art5", ps.ANum5);
+        Host.Step();
+        Assert.Equal("Test", Host.Scene);
+        Match("Art2", ps.ANum2);
+        Match("Art3", ps.ANum3);
+        Match("Art4", ps.ANum4);
+        Match("Art5", ps.ANum5);
+        Host.Step();
+        Assert.Equal("Results Art", Host.Scene);
+    }
+
+    [Fact]
+    public void L10_LanguageDoors()
+    {
+        LanguageDoorBehavior doors = null; GameControllerScript gc = null; GameObject baldi = null;
+        Start(() =>
+        {
+            gc = Controller();
+            doors = Add<LanguageDoorBehavior>("LanguageDoors");
+            doors.gc = gc;
+            doors.mgs = Add<MathGameScript>("MathGame");
+            (doors.Locked1, doors.Locked2, doors.Locked3, doors.FinalChaseLock) = (Obj("Locked1"), Obj("Locked2"), Obj("Locked3"), Obj("FinalChaseLock"));
+            (doors.NiceSilinda, doors.Numbers, doors.FCMusic, doors.FCDoor, doors.NFCDoor) = (Obj("NiceSilinda"), Obj("Numbers"), Obj("FCMusic"), Obj("FCDoor"), Obj("NFCDoor"));
+            doors.FCMusic.SetActive(false);
+            doors.FCDoor.SetActive(false);
+            foreach (var n in new[] { "Principal of the Thing", "Sweep", "Sam", "Flasic", "Phonty", "Baldi" }) Add<UnityEngine.AI.NavMeshAgent>(n);
+            baldi = GameObject.Find("Baldi");
+        });
+        Host.Step();
+        Assert.True(doors.Numbers.activeSelf);
+        Assert.True(doors.Locked1.activeSelf);
+        doors.mgs.problem = 4;
+        Host.Step();
+        Assert.False(doors.Numbers.activeSelf);
+        gc.ActivateSpoopMode();
+        Host.Step();
+        Assert.False(doors.Locked1.activeSelf || doors.NiceSilinda.activeSelf);
+        Assert.True(doors.Locked2.activeSelf);
+        gc.notebooks = 19;
+        Host.Step();
+        Assert.False(doors.Locked2.activeSelf || doors.Locked3.activeSelf);
+        gc.notebooks = 20;
+        Host.Step();
+        foreach (var n in new[] { "Principal of the Thing", "Sweep", "Sam", "Flasic", "Phonty" })
+        {
+            var c = GameObject.Find(n);
+            Assert.Equal(new Vector3(5600f, 200f, 150f), c.transform.position);
+            Assert.Null(c.GetComponent<UnityEngine.AI.NavMeshAgent>());
+        }
+        Assert.NotNull(baldi.GetComponent<UnityEngine.AI.NavMeshAgent>());
+        Assert.Equal(Vector3.zero, baldi.transform.position);
+        Host.Run(7.9f);
+        Assert.False(doors.FCMusic.activeSelf);
+        Assert.True(doors.FinalChaseLock.activeSelf);
+        Host.Run(0.2f);
+        Assert.True(doors.FCMusic.activeSelf);
+        Host.Run(7f);
+        Assert.False(doors.FinalChaseLock.activeSelf || doors.NFCDoor.activeSelf);
+        Assert.True(doors.FCDoor.activeSelf);
+    }
 }
