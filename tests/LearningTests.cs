@@ -479,4 +479,46 @@ public class LearningTests
         Assert.False(doors.FinalChaseLock.activeSelf || doors.NFCDoor.activeSelf);
         Assert.True(doors.FCDoor.activeSelf);
     }
+
+    static Campfire Fire(float beatTimer)
+    {
+        Campfire cf = null;
+        Start(() =>
+        {
+            var gc = Controller();
+            gc.notebooks = 3;
+            MainCamera();
+            var ps = Player();
+            cf = Box("FireObject", new Vector3(0, 0, 5), Vector3.one).gameObject.AddComponent<Campfire>();
+            (cf.gc, cf.player, cf.Baldi, cf.Text, cf.BeatTimer) = (gc, ps.transform, Obj("Baldi"), Ui<Text>("BeatText"), beatTimer);
+            cf.DSS = Add<DifficultySliderScript>("DifficultySlider");
+            cf.DSS.slider = Bar("Difficulty", 4, 6);
+            Add<FireSizeScript>("Fire").cf = cf;
+        });
+        Host.Register("GameOver", () => { });
+        Host.Register("ResultsMG", () => { });
+        Host.Step();
+        return cf;
+    }
+
+    [Fact]
+    public void L11_Campfire()
+    {
+        var cf = Fire(100f);
+        var fire = GameObject.Find("Fire").transform;
+        Host.Run(1f);
+        Assert.Equal(29f, cf.Timerz, 1);
+        Assert.Equal(cf.Timerz / 5f, fire.localScale.x, 3);
+        float before = cf.Timerz;
+        Host.Tap(KeyCode.E);
+        Assert.Equal(before + 3 * 5 + 0.01f + 4 * 5 - 0.04f, cf.Timerz, 3);
+        Host.Run(1.5f);
+        Assert.Equal(0, cf.gc.notebooks);
+        before = cf.Timerz;
+        Host.Tap(KeyCode.E);
+        Assert.Equal(before - 0.04f, cf.Timerz, 3);
+        Assert.True(Host.RunUntil(() => Host.Scene == "GameOver", 70f));
+        Fire(1f);
+        Assert.True(Host.RunUntil(() => Host.Scene == "ResultsMG", 1.1f));
+    }
 }
