@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.AI;
 using UnityEngine.UI;
 using Xunit;
 using static TestScene;
@@ -131,7 +133,7 @@ public class LearningTests
             mgs = Add<MathGameScript>("MathGame");
             mgs.playerAnswer = Ui<InputField>("AnswerField");
             baldi = Add<BaldiScript>("Baldi");
-            baldi.gameObject.AddComponent<UnityEngine.AI.NavMeshAgent>();
+            baldi.gameObject.AddComponent<NavMeshAgent>();
             pad = Add<LanguagePadScript>("LanguagePad");
             pad.sentences = new List<string> { line };
             pad.checkButton = Ui<Button>("LangCheck");
@@ -143,7 +145,7 @@ public class LearningTests
         for (int n = 1; n < blanks.Count; n++) Host.SetGUI("textfield", n, line[(int)(blanks[n].rect.x - 10) / 40].ToString().ToLower());
         Host.Step();
         Assert.True(Host.Click("LangCheck"));
-        var colors = (List<Color>)typeof(LanguagePadScript).GetField("inputColors", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(pad);
+        var colors = (List<Color>)typeof(LanguagePadScript).GetField("inputColors", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pad);
         var blankColors = Enumerable.Range(0, colors.Count).Where(i => colors[i] != Color.green).Select(i => colors[i]).ToList();
         Assert.Equal(Color.red, blankColors[0]);
         Assert.All(blankColors.Skip(1), c => Assert.Equal(Color.cyan, c));
@@ -280,8 +282,8 @@ public class LearningTests
             music = Add<AudioSource>("FCMusic");
             Add<Animator>("Silinda");
             baldi = Add<BaldiScript>("Baldi");
-            baldi.gameObject.AddComponent<UnityEngine.AI.NavMeshAgent>();
-            Add<UnityEngine.AI.NavMeshAgent>("Sweep");
+            baldi.gameObject.AddComponent<NavMeshAgent>();
+            Add<NavMeshAgent>("Sweep");
             code = Add<NumControllerScript>("CodeController");
             code.panel = Box("CodePanel", new Vector3(0, 0, 5), Vector3.one).gameObject;
             code.mainCamera = MainCamera();
@@ -308,7 +310,7 @@ public class LearningTests
         Assert.Empty(Host.Gui);
         Assert.True(Host.PlayedClip(success));
         Assert.Equal(0f, music.volume);
-        Assert.Empty(Object.FindObjectsOfType<UnityEngine.AI.NavMeshAgent>());
+        Assert.Empty(Object.FindObjectsOfType<NavMeshAgent>());
         Assert.NotNull(GameObject.Find("HappySilinda"));
         Assert.False(baldi.enabled);
     }
@@ -444,7 +446,7 @@ public class LearningTests
             (doors.NiceSilinda, doors.Numbers, doors.FCMusic, doors.FCDoor, doors.NFCDoor) = (Obj("NiceSilinda"), Obj("Numbers"), Obj("FCMusic"), Obj("FCDoor"), Obj("NFCDoor"));
             doors.FCMusic.SetActive(false);
             doors.FCDoor.SetActive(false);
-            foreach (var n in new[] { "Principal of the Thing", "Sweep", "Sam", "Flasic", "Phonty", "Baldi" }) Add<UnityEngine.AI.NavMeshAgent>(n);
+            foreach (var n in new[] { "Principal of the Thing", "Sweep", "Sam", "Flasic", "Phonty", "Baldi" }) Add<NavMeshAgent>(n);
             baldi = GameObject.Find("Baldi");
         });
         Host.Step();
@@ -466,9 +468,9 @@ public class LearningTests
         {
             var c = GameObject.Find(n);
             Assert.Equal(new Vector3(5600f, 200f, 150f), c.transform.position);
-            Assert.Null(c.GetComponent<UnityEngine.AI.NavMeshAgent>());
+            Assert.Null(c.GetComponent<NavMeshAgent>());
         }
-        Assert.NotNull(baldi.GetComponent<UnityEngine.AI.NavMeshAgent>());
+        Assert.NotNull(baldi.GetComponent<NavMeshAgent>());
         Assert.Equal(Vector3.zero, baldi.transform.position);
         Host.Run(7.9f);
         Assert.False(doors.FCMusic.activeSelf);
@@ -520,5 +522,56 @@ public class LearningTests
         Assert.True(Host.RunUntil(() => Host.Scene == "GameOver", 70f));
         Fire(1f);
         Assert.True(Host.RunUntil(() => Host.Scene == "ResultsMG", 1.1f));
+    }
+
+    [Fact]
+    public void L12_Phonty()
+    {
+        GameControllerScript gc = null; PhontyDown down = null;
+        Start(() =>
+        {
+            gc = Controller();
+            var ps = Player();
+            ps.mouseSensitivity = 1f;
+            MainCamera().transform.SetParent(ps.transform);
+            var slider = Ui<Slider>("WindSlider");
+            Add<WindingPhontyNewScript>("Winder").slider = slider;
+            var pt = Add<PhontyTimer>("PhontyTimer");
+            (pt.slider, pt.gc, pt.player) = (slider, gc, ps);
+            Box("Phonty", new Vector3(0, 0, 10), Vector3.one, "Phonty");
+            down = Add<PhontyDown>("PhontyDown");
+            (down.PhontyPhonograph, down.WindUp, down.playerTransform) = (Obj("Phonograph"), Obj("WindUp"), ps.transform);
+            down.PhontyPhonograph.SetActive(false);
+            down.WindUp.SetActive(false);
+        });
+        Host.Step();
+        Drag("WindSlider", 60f);
+        Assert.Equal(60f, gc.PhontyTimer);
+        Host.Run(1f);
+        Assert.Equal(59f, gc.PhontyTimer, 2);
+        Assert.Equal(gc.PhontyTimer, GameObject.Find("WindSlider").GetComponent<Slider>().value);
+        Assert.True(down.WindUp.activeSelf);
+        Assert.False(down.PhontyPhonograph.activeSelf);
+        Host.MouseAxes(180f, 0f);
+        Host.Step(2);
+        Assert.True(down.PhontyPhonograph.activeSelf);
+
+        PhontyWakeUp wake = null;
+        Start(() =>
+        {
+            MainCamera();
+            wake = Add<PhontyWakeUp>("PhontyWakeUp");
+            (wake.Phonty, wake.PhontyPhonograph, wake.WindUp) = (Obj("Phonty"), Obj("Phonograph"), Obj("WindUp"));
+            wake.Phonty.SetActive(false);
+            wake.WindUp.SetActive(false);
+        });
+        Host.Run(1.9f);
+        Assert.True(wake.PhontyPhonograph.activeSelf);
+        Host.Run(0.2f);
+        Assert.False(wake.PhontyPhonograph.activeSelf);
+        Host.Run(4.5f);
+        Assert.False(wake.Phonty.activeSelf || wake.WindUp.activeSelf);
+        Host.Run(0.1f);
+        Assert.True(wake.Phonty.activeSelf && wake.WindUp.activeSelf);
     }
 }
