@@ -54,6 +54,7 @@ public class LearningTests
         Assert.EndsWith(" =", quiz.questionText.text);
         Answer((Solve(quiz) + 1).ToString());
         Assert.EndsWith("(Wrong)\n", quiz.resultList.text);
+        Assert.True(gc.learningActive);
         Host.Run(0.5f);
         Answer("abc");
         Assert.EndsWith("Invalid Input (Wrong)\n", quiz.resultList.text);
