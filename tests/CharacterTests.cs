@@ -100,4 +100,111 @@ public class CharacterTests
         Host.Run(1);
         Assert.True(Vector3.Distance(baldi.transform.position, b.transform.position) < 25);
     }
+
+    [Fact]
+    public void C2_Clock()
+    {
+        ClockScript clock = null;
+        Start(() =>
+        {
+            var bs = Teacher(new Vector3(20, 0, 20));
+            bs.baldiAnger = 3; bs.baldiTempAnger = 1;
+            clock = Add<ClockScript>("Clock");
+            clock.gameObject.AddComponent<AudioSource>();
+            clock.rawImage = Ui<RawImage>("ClockFace");
+            clock.bs = bs; clock.baldi = bs.gameObject;
+            clock.player = Player().gameObject;
+            clock.rotationSound = Clip("tick");
+            Obj("El_Door (1)", "Untagged", new Vector3(5, 0, 0));
+            Obj("El_Door (2)", "Untagged", new Vector3(50, 0, 0));
+        });
+        Host.Run(0.61f);
+        Assert.Equal(345f, clock.rawImage.rectTransform.rotation.eulerAngles.z, 1);
+        Assert.Single(Host.Played, p => p.clip == clock.rotationSound);
+        Host.Run(10.1f);
+        Assert.Equal(17, Host.Played.Count(p => p.clip == clock.rotationSound));
+        Assert.Equal(new Vector3(20, 0, 20), clock.baldi.transform.position);
+        Host.Run(0.6f);
+        Assert.True(clock.isRotationBetween85And95);
+        Assert.Equal(new Vector3(5, 0, 0), clock.baldi.transform.position);
+        clock.rotationSound = null;
+        Host.Run(0.6f);
+        Assert.True(Host.Logged(LogType.Warning, "AudioClip or AudioSource is missing!"));
+    }
+
+    // A feeding scene: the controller holding items, the player, Baldi 5 away and the two Baldi objects.
+    static (GameControllerScript, BaldiScript) Feeding(System.Action<GameObject, BaldiScript> add, params int[] items)
+    {
+        GameControllerScript gc = null; BaldiScript bs = null;
+        Start(() =>
+        {
+            gc = Controller();
+            items.CopyTo(gc.item, 0);
+            bs = Teacher(new Vector3(0, 0, 5), 6);
+            add(Player().gameObject, bs);
+        });
+        Host.Step();
+        return (gc, bs);
+    }
+
+    static void RightClick() { Host.MouseDown(1); Host.Step(); Host.MouseUp(1); Host.Step(); }
+
+    [Fact]
+    public void C3_Feeding()
+    {
+        BaldiFoodScript food = null;
+        var (gc, bs) = Feeding((player, bs) =>
+        {
+            food = Add<BaldiFoodScript>("BaldiFood");
+            food.player = player; food.silinda = bs.gameObject;
+            food.Baldi = Obj("BaldiModel"); food.NiceBaldi = Obj("NiceBaldi");
+            bs.FoodCounter = 3;
+        }, 12, 12);
+        Host.Tap(KeyCode.Alpha3); RightClick();
+        Assert.Equal(3, bs.FoodCounter);
+        Host.Tap(KeyCode.Alpha1); RightClick();
+        Assert.True(Host.PlayedClip(bs.Meat4));
+        Assert.Equal(4, bs.FoodCounter);
+        Assert.True(bs.GivenFood);
+        Assert.Equal(0, gc.item[0]);
+        Host.Run(8.1f);
+        Assert.False(bs.GivenFood);
+        Assert.True(Host.PlayedClip(bs.DIE));
+        Host.Tap(KeyCode.Alpha2); RightClick();
+        Assert.True(Host.PlayedClip(bs.Regret));
+        Assert.Equal(24f, bs.GetComponent<NavMeshAgent>().speed);
+        Assert.False(food.Baldi.activeSelf || food.NiceBaldi.activeSelf);
+        gc.mnotebooks = 1; Host.Step();
+        Assert.True(food.Baldi.activeSelf && !food.NiceBaldi.activeSelf);
+        gc.mnotebooks = 20; Host.Step();
+        Assert.True(!food.Baldi.activeSelf && food.NiceBaldi.activeSelf);
+
+        (gc, bs) = Feeding((player, bs) =>
+        {
+            var s = Add<SilindaFoodScript>("SilindaFood");
+            s.player = player; s.silinda = bs.gameObject;
+            s.Baldi = Obj("BaldiModel"); s.NiceBaldi = Obj("NiceBaldi");
+        }, 28);
+        RightClick();
+        Assert.True(Host.PlayedClip(bs.Meat1));
+        Assert.Equal(1, bs.FoodCounter);
+        Host.Run(1);
+        Assert.True(bs.GivenFood);
+        Assert.Equal(60f, bs.GetComponent<NavMeshAgent>().speed);
+
+        AlbertSpawnScript albert = null;
+        (gc, bs) = Feeding((player, bs) =>
+        {
+            albert = Add<AlbertSpawnScript>("AlbertSpawn");
+            albert.player = player; albert.silinda = bs.gameObject;
+            albert.Baldi = Obj("BaldiModel"); albert.NiceBaldi = Obj("NiceBaldi");
+            albert.audioDevice = albert.gameObject.AddComponent<AudioSource>();
+            albert.Spawn = Clip("Spawn");
+            albert.ALBRT = Obj("ALBRT");
+            albert.ALBRT.SetActive(false);
+        }, 30);
+        RightClick();
+        Assert.True(gc.AlbertEnding && albert.ALBRT.activeSelf);
+        Assert.True(Host.PlayedClip(albert.Spawn));
+    }
 }
