@@ -37,6 +37,8 @@ public class CharacterTests
         Host.Run(0.5f);
     }
 
+    static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 0.01f, expected + " vs " + actual);
+
     static float Z => GameObject.Find("Player").transform.position.z;
 
     static LastDoorScript Door(string name, float z, GameControllerScript gc, BaldiScript baldi)
@@ -206,5 +208,49 @@ public class CharacterTests
         RightClick();
         Assert.True(gc.AlbertEnding && albert.ALBRT.activeSelf);
         Assert.True(Host.PlayedClip(albert.Spawn));
+    }
+
+    [Fact]
+    public void C4_Lisca()
+    {
+        LiscaScript lisca = null; BaldiScript bs = null; PlayerScript ps = null;
+        Start(() =>
+        {
+            var gc = Add<GameControllerScript>("GameController");
+            gc.difficulty = 3; gc.spoopMode = true;
+            ps = Player(new Vector3(10, 0, 30));
+            ps.OutsideRoom = true;
+            bs = Teacher(new Vector3(50, 0, 50));
+            lisca = Add<LiscaScript>("Lisca");
+            lisca.gameObject.AddComponent<NavMeshAgent>().speed = 4;
+            lisca.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            lisca.gameObject.AddComponent<AudioSource>();
+            lisca.location1 = Obj("L1").transform;
+            lisca.location2 = Obj("L2", "Untagged", new Vector3(10, 0, 0)).transform;
+            lisca.location3 = lisca.location4 = lisca.location1;
+            lisca.audioInitialWarning = Clip("initial"); lisca.audioCheckingWarning = Clip("checking");
+            lisca.audioChaseWarning = Clip("chase"); lisca.audioPlayerInsideClass = Clip("inside");
+            lisca.Baldi = Clip("baldi");
+            lisca.BaldiScript = bs;
+        });
+        var src = lisca.GetComponent<AudioSource>();
+        var agent = lisca.GetComponent<NavMeshAgent>();
+        Host.Step();
+        Assert.True(src.mute);
+        Host.Run(10.1f);
+        Assert.False(src.mute);
+        Assert.True(Host.PlayedClip(lisca.audioInitialWarning));
+        Host.Run(60 + 285);
+        Assert.False(Host.PlayedClip(lisca.audioCheckingWarning));
+        Assert.True(Host.RunUntil(() => Host.PlayedClip(lisca.audioChaseWarning), 25));
+        Near(new Vector3(10, 0, 0), lisca.transform.position);
+        Host.Run(5.1f);
+        Assert.Equal("Liscar", lisca.name);
+        Assert.Equal(6f, agent.speed, 3);
+        Assert.True(Host.RunUntil(() => lisca.name == "Lisca", 10));
+        Assert.Equal(5f, bs.baldiTempAnger);
+        Assert.True(Host.PlayedClip(lisca.Baldi));
+        Assert.Equal(Vector3.zero, agent.destination);
+        Assert.Equal(4f, agent.speed, 3);
     }
 }
