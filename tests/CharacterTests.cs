@@ -253,4 +253,62 @@ public class CharacterTests
         Assert.Equal(Vector3.zero, agent.destination);
         Assert.Equal(4f, agent.speed, 3);
     }
+
+    static KottiScript Kotti(int item, bool spoop)
+    {
+        KottiScript k = null;
+        Start(() =>
+        {
+            var gc = Controller();
+            gc.item[0] = item; gc.spoopMode = spoop;
+            Player(new Vector3(0, 0, 100));
+            var w = Add<AILocationSelectorScript>("Wanderer");
+            w.hallwayLocation = new[] { Obj("Hall").transform };
+            w.hallwayLocation[0].position = new Vector3(0, 0, 70);
+            k = Add<KottiScript>("Kotti");
+            k.gameObject.AddComponent<NavMeshAgent>();
+            k.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            k.audioSource = k.gameObject.AddComponent<AudioSource>();
+            k.touchSound = Clip("touch"); k.eatSound = Clip("eat");
+            k.wanderer = w; k.wanderTarget = w.transform; k.gc = gc;
+        });
+        Host.Register("GameOver", () => { });
+        Host.Step();
+        return k;
+    }
+
+    [Fact]
+    public void C5_Kotti()
+    {
+        var k = Kotti(0, false);
+        var agent = k.GetComponent<NavMeshAgent>();
+        var player = GameObject.Find("Player").transform;
+        Assert.False(agent.enabled);
+        k.gc.spoopMode = true; Host.Step();
+        Assert.True(agent.enabled);
+        Near(new Vector3(0, 0, 70), agent.destination);
+        Assert.Equal(15f, agent.speed);
+        Assert.True(Host.RunUntil(() => agent.speed == 35f, 6));
+        Assert.True(k.transform.position.z > 59);
+        Assert.True(Host.RunUntil(() => player.localScale.y < 1, 3));
+        Assert.True(Host.PlayedClip(k.touchSound));
+        Host.Run(4.9f);
+        Assert.Equal(0.5f, Object.FindObjectOfType<CanvasGroup>().alpha, 1);
+        Assert.Equal(0.6f, player.localScale.y, 2);
+        Host.Run(1.2f);
+        Assert.Equal("GameOver", Host.Scene);
+
+        k = Kotti(42, true);
+        agent = k.GetComponent<NavMeshAgent>();
+        Assert.True(Host.RunUntil(() => Host.PlayedClip(k.touchSound), 10));
+        RightClick();
+        Assert.True(Host.PlayedClip(k.eatSound));
+        Assert.True(agent.isStopped);
+        Assert.Equal(0, k.gc.item[0]);
+        Host.Run(3);
+        Assert.False(agent.isStopped);
+        Assert.Equal(1f, GameObject.Find("Player").transform.localScale.y);
+        k.gc.notebooks = 20; Host.Step();
+        Assert.False(GameObject.Find("Kotti"));
+    }
 }
