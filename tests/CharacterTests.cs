@@ -311,4 +311,27 @@ public class CharacterTests
         k.gc.notebooks = 20; Host.Step();
         Assert.False(GameObject.Find("Kotti"));
     }
+
+    [Fact]
+    public void C6_Muti()
+    {
+        MutiScript muti = null;
+        Start(() =>
+        {
+            muti = Add<MutiScript>("Muti");
+            muti.gameObject.AddComponent<NavMeshAgent>();
+            muti.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            muti.gameObject.AddComponent<FlashEffectScript>().FlashTimer = 5;
+            muti.player = Player(new Vector3(0, 0, 20)).gameObject;
+        });
+        Host.Register("GameOver", () => { });
+        var agent = muti.GetComponent<NavMeshAgent>();
+        Host.Press(KeyCode.S); Host.Run(1);
+        Assert.False(muti.isChasing);
+        Assert.Equal(4f, muti.GetComponent<FlashEffectScript>().FlashTimer, 1);
+        Host.Release(KeyCode.S); Host.Press(KeyCode.W); Host.Step(2);
+        Assert.True(muti.isChasing);
+        Assert.Equal(10.5f, agent.speed, 3);
+        Assert.True(Host.RunUntil(() => Host.Scene == "GameOver", 3));
+    }
 }
