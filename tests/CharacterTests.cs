@@ -334,4 +334,49 @@ public class CharacterTests
         Assert.Equal(10.5f, agent.speed, 3);
         Assert.True(Host.RunUntil(() => Host.Scene == "GameOver", 3));
     }
+
+    // A NavMeshAgent character that AgentTest drives toward the player on sight, else around two points.
+    static AgentTest Agent(string name, Vector3 position, Transform player)
+    {
+        var a = Add<AgentTest>(name, "Untagged", position);
+        a.gameObject.AddComponent<NavMeshAgent>();
+        a.wanderer = Add<AILocationSelectorScript>(name + " Target");
+        a.wanderer.newLocation = new[] { Obj("Point A", "Untagged", new Vector3(-1, 0, 0)).transform, Obj("Point B", "Untagged", new Vector3(1, 0, 0)).transform };
+        a.wanderTarget = a.wanderer.transform;
+        a.player = player;
+        return a;
+    }
+
+    [Fact]
+    public void C7_MrJumpscare()
+    {
+        MrJumpscareScript mj = null; PlayerScript ps = null;
+        Start(() =>
+        {
+            ps = Player();
+            ps.mouseSensitivity = 1;
+            mj = Agent("MrJumpscare, Its a Bully", new Vector3(0, 0, 20), ps.transform).gameObject.AddComponent<MrJumpscareScript>();
+            mj.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            mj.gameObject.AddComponent<Rigidbody2D>();
+            mj.gameObject.AddComponent<Animator>();
+            mj.gameObject.AddComponent<AudioSource>();
+            mj.jumpscareClip = Clip("scare");
+            mj.jumpscareSprite = Sprite.Create(Tex("scare"), default, default);
+            mj.spriteGameObject = Add<SpriteRenderer>("ScareSprite").gameObject;
+        });
+        var agent = mj.GetComponent<NavMeshAgent>();
+        Host.Step();
+        Assert.Equal(14f, agent.speed);
+        Host.MouseAxes(180, 0); Host.Step();
+        Assert.Equal(3f, agent.speed);
+        Assert.True(Host.RunUntil(() => ps.ExtraSpeed == -200, 8));
+        Assert.True(Host.PlayedClip(mj.jumpscareClip));
+        Assert.Same(mj.jumpscareSprite, mj.spriteGameObject.GetComponent<SpriteRenderer>().sprite);
+        Assert.False(agent.enabled || mj.GetComponent<Animator>().enabled);
+        Host.Run(9.9f);
+        Assert.False(agent.enabled);
+        Host.Run(0.2f);
+        Assert.True(agent.enabled && !agent.isStopped && mj.GetComponent<Animator>().enabled);
+        Assert.Equal(0, ps.ExtraSpeed);
+    }
 }
