@@ -379,4 +379,55 @@ public class CharacterTests
         Assert.True(agent.enabled && !agent.isStopped && mj.GetComponent<Animator>().enabled);
         Assert.Equal(0, ps.ExtraSpeed);
     }
+
+    static ProPigScript Pig(bool hardcore, bool touching)
+    {
+        ProPigScript pig = null;
+        Start(() =>
+        {
+            Player(new Vector3(0, 0, touching ? 0.5f : 30));
+            pig = Box("ProPig", Vector3.zero, Vector3.one).gameObject.AddComponent<ProPigScript>();
+            pig.gameObject.AddComponent<NavMeshAgent>().speed = 10;
+            pig.gameObject.AddComponent<AudioSource>();
+            pig.maxHealth = 2; pig.Hardcore = hardcore;
+            pig.healthSlider = Ui<Slider>("PigHealth");
+            pig.achievementTextPrefab = Obj("AchievementText");
+            pig.achievementTextPrefab.AddComponent<Text>();
+            pig.achievementTextPrefab.SetActive(false);
+            for (int i = 1; i <= 2; i++)
+                Box("AntiProPigObject", new Vector3(0, 2 * i, 0), Vector3.one * 0.5f).gameObject.AddComponent<Rigidbody>();
+        });
+        Host.Register("Results4", () => { });
+        Host.Register("Results5", () => { });
+        return pig;
+    }
+
+    [Fact]
+    public void C8_ProPig()
+    {
+        var pig = Pig(false, false);
+        var agent = pig.GetComponent<NavMeshAgent>();
+        Assert.True(Host.RunUntil(() => pig.healthSlider.value == 1, 2));
+        Assert.Equal(7f, agent.speed, 3);
+        Assert.True(Host.RunUntil(() => pig.healthSlider.value == 0, 2));
+        Assert.Equal(0f, agent.speed);
+        Assert.Equal("BossDefeated", pig.name);
+        Assert.False(GameObject.Find("AntiProPigObject"));
+        Assert.True(new[] { "test51", "test52", "test53", "test54", "test55" }.All(k => PlayerPrefs.GetFloat(k) == 1));
+        Assert.Equal(1, PlayerPrefs.GetInt("Planet2"));
+        Assert.Contains(Object.FindObjectsOfType<Text>(), t => t.text == "Achievement Get!");
+        Host.Run(4.9f);
+        Assert.Equal("Test", Host.Scene);
+        Host.Run(0.2f);
+        Assert.Equal("Results4", Host.Scene);
+        Pig(true, false);
+        Host.Run(7);
+        Assert.Equal("Results5", Host.Scene);
+
+        Pig(false, true);
+        PlayerPrefs.SetInt("Planet2", 1);
+        Host.Step();
+        Assert.False(PlayerPrefs.HasKey("Planet2"));
+        Assert.Equal(0, PlayerPrefs.GetFloat("test51", 5));
+    }
 }
