@@ -46,7 +46,6 @@ public class AgentTest : MonoBehaviour
         }
         else
         {
-            TargetPlayer();
             // In this branch coolDown drops in both Update and FixedUpdate.
             if (coolDown > 0) { coolDown -= 1f * Time.deltaTime; }
             Vector3 dirToPlayer = player.position - transform.position;

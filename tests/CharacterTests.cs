@@ -430,4 +430,38 @@ public class CharacterTests
         Assert.False(PlayerPrefs.HasKey("Planet2"));
         Assert.Equal(0, PlayerPrefs.GetFloat("test51", 5));
     }
+
+    static AgentTest Wanderer(string name, float playerZ, bool wall)
+    {
+        AgentTest a = null;
+        Start(() =>
+        {
+            a = Agent(name, Vector3.zero, Player(new Vector3(0, 0, playerZ)).transform);
+            if (wall) Box("Wall", new Vector3(0, 0, 10), new Vector3(6, 4, 1));
+        });
+        Host.Step(2);
+        return a;
+    }
+
+    [Fact]
+    public void C9_Wanderer()
+    {
+        var a = Wanderer("Wanderer", 20, true);
+        bool atA = false, atB = false;
+        Assert.True(Host.RunUntil(() =>
+        {
+            Assert.False(a.db);
+            atA |= a.transform.position.x < -0.99f; atB |= a.transform.position.x > 0.99f;
+            return atA && atB;
+        }, 30));
+        a = Wanderer("Wanderer", 20, false);
+        Assert.True(a.db);
+        Near(new Vector3(0, 0, 20), a.GetComponent<NavMeshAgent>().destination);
+        a = Wanderer("TutorBaldi", 10, false);
+        Assert.False(a.db);
+        Near(Vector3.zero, a.GetComponent<NavMeshAgent>().destination);
+        a = Wanderer("TutorBaldi", 30, true);
+        Assert.True(a.db);
+        Near(new Vector3(0, 0, 30), a.GetComponent<NavMeshAgent>().destination);
+    }
 }
