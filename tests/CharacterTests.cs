@@ -464,4 +464,91 @@ public class CharacterTests
         Assert.True(a.db);
         Near(new Vector3(0, 0, 30), a.GetComponent<NavMeshAgent>().destination);
     }
+
+    [Fact]
+    public void C10_Crafters()
+    {
+        CraftersTriggerScript trigger = null;
+        Start(() =>
+        {
+            Walker();
+            trigger = Box("CraftersTrigger", new Vector3(0, 0, 8), new Vector3(4, 4, 4)).gameObject.AddComponent<CraftersTriggerScript>();
+            trigger.GetComponent<BoxCollider>().isTrigger = true;
+            trigger.crafters = Add<CraftersScript>("Crafters", "Untagged", new Vector3(30, 0, 0));
+            trigger.crafters.gameObject.AddComponent<NavMeshAgent>();
+            trigger.goTarget = Obj("Go", "Untagged", new Vector3(0, 0, 20)).transform;
+            trigger.fleeTarget = Obj("Flee", "Untagged", new Vector3(60, 0, 0)).transform;
+        });
+        var agent = trigger.crafters.GetComponent<NavMeshAgent>();
+        Host.Step();
+        Assert.False(agent.hasPath);
+        Walk(KeyCode.W, () => Z > 6.5f);
+        Near(trigger.goTarget.position, agent.destination);
+        Walk(KeyCode.W, () => Z > 11);
+        Near(trigger.fleeTarget.position, agent.destination);
+    }
+
+    // The school at its last notebook: the quiz solved to problem 5, the final chase manager and the listed characters.
+    static FinalChaseManager FinalChase(float difficulty)
+    {
+        FinalChaseManager f = null; MathProblemGames quiz = null;
+        Start(() =>
+        {
+            var gc = Controller(difficulty);
+            MainCamera(); Player();
+            var answer = Ui<InputField>("AnswerField");
+            Add<MathGameScript>("MathGame").playerAnswer = answer;
+            quiz = Add<MathProblemGames>("MathProblems");
+            quiz.questionText = Ui<Text>("Question");
+            quiz.playerAnswer = answer;
+            quiz.checkButton = Ui<Button>("CheckButton");
+            quiz.resultList = Ui<Text>("Results");
+            Box("Notebook", new Vector3(0, 0, 3), Vector3.one, "Notebook");
+            Obj("FinalChaseDoor19"); Obj("Nawi").AddComponent<MeshRenderer>(); Obj("Liscar");
+            f = Add<FinalChaseManager>("FinalChase");
+            f.gc = gc;
+            f.audioSource = f.gameObject.AddComponent<AudioSource>();
+            f.firstVoiceline = Clip("first", 2); f.secondVoiceline = Clip("second", 3);
+            f.activatableObject = Obj("FinalChaseObject"); f.activatableObject.SetActive(false);
+            f.baldiObject = Obj("FinalBaldi"); f.baldiObject.SetActive(false);
+        });
+        Host.Step();
+        for (int i = 0; i < 5; i++)
+        {
+            var p = quiz.questionText.text.TrimEnd('=', ' ').Split(' ');
+            int a = p.Length == 1 ? 666 : p[1] == "+" ? int.Parse(p[0]) + int.Parse(p[2]) : int.Parse(p[0]) - int.Parse(p[2]);
+            Host.Type("AnswerField", a.ToString());
+            Assert.True(Host.Click("CheckButton"));
+            Host.Run(0.5f);
+        }
+        Assert.Equal(5, quiz.currentProblem);
+        return f;
+    }
+
+    [Fact]
+    public void C11_FinalChase()
+    {
+        foreach (float d in new[] { 1f, -1f })
+        {
+            var f = FinalChase(d);
+            var nawi = GameObject.Find("Nawi");
+            Host.Tap(KeyCode.L);
+            Assert.Equal(19, f.gc.notebooks);
+            Assert.False(f.activatableObject.activeSelf);
+            Host.Tap(KeyCode.E);
+            Assert.Equal(20, f.gc.notebooks);
+            Assert.True(f.activatableObject.activeSelf);
+            Assert.False(GameObject.Find("FinalChaseDoor19"));
+            Near(new Vector3(10000, 100, -6000), nawi.transform.position);
+            Near(new Vector3(10000, 100, -6000), GameObject.Find("Liscar").transform.position);
+            Assert.True(f.audioSource.isPlaying);
+            Assert.True(Host.RunUntil(() => !nawi.activeSelf, 2.1f));
+            Assert.False(nawi.GetComponent<MeshRenderer>().enabled || GameObject.Find("Liscar"));
+            Assert.Same(f.secondVoiceline, f.audioSource.clip);
+            Host.Run(d == 1 ? 13.9f : 14.9f);
+            Assert.False(f.baldiObject.activeSelf);
+            Host.Run(0.2f);
+            Assert.True(f.baldiObject.activeSelf);
+        }
+    }
 }
