@@ -69,7 +69,7 @@ public class LastDoorScript : MonoBehaviour
 		{
 			this.UnlockDoor();
 		}
-		if (this.openTime <= 10f && this.bDoorOpen && !this.bDoorLocked)
+		if (this.openTime <= 0f && this.bDoorOpen && !this.bDoorLocked)
 		{
 			this.bDoorOpen = false;
 			this.inside.sharedMaterial = this.closed;

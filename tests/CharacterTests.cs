@@ -551,4 +551,52 @@ public class CharacterTests
             Assert.True(f.baldiObject.activeSelf);
         }
     }
+
+    [Fact]
+    public void C12_Exits()
+    {
+        GameControllerScript gc = null; BaldiScript baldi = null; LastDoorScript door = null; NearExitTriggerScript exit = null;
+        Start(() =>
+        {
+            gc = Controller();
+            gc.notebooks = 9; gc.item[0] = 2; gc.finaleMode = true; gc.exitsReached = -1;
+            gc.baldiScrpt = baldi = Teacher(new Vector3(30, 0, 0));
+            Walker();
+            door = Door("LastDoor", 6, gc, baldi);
+            exit = Box("NearExit", new Vector3(0, 0, 20), Vector3.one * 4).gameObject.AddComponent<NearExitTriggerScript>();
+            exit.GetComponent<BoxCollider>().isTrigger = true;
+            exit.gc = gc;
+            exit.es = Add<EntranceScript>("Entrance", "Untagged", new Vector3(0, 0, 25));
+        });
+        var agent = baldi.GetComponent<NavMeshAgent>();
+        Host.Step();
+        Assert.True(door.barrier.enabled && door.obstacle.activeSelf);
+        gc.notebooks = 10; Host.Step();
+        Assert.False(door.barrier.enabled || door.obstacle.activeSelf);
+        Host.Tap(KeyCode.E);
+        Assert.Same(door.locked, door.inside.sharedMaterial);
+        Assert.True(door.barrier.enabled);
+        Assert.Equal(0, gc.item[0]);
+        Walk(KeyCode.W, () => Z > 3.6f);
+        Assert.Same(door.locked, door.outside.sharedMaterial);
+        Assert.False(Host.PlayedClip(door.doorOpen));
+        Assert.True(Host.RunUntil(() => door.inside.sharedMaterial == door.open, 5));
+        Assert.False(door.barrier.enabled);
+        Host.Run(1);
+        Assert.Same(door.open, door.outside.sharedMaterial);
+        Walk(KeyCode.W, () => Z > 9.5f);
+        Assert.Same(door.open, door.inside.sharedMaterial);
+        Host.Run(1.6f);
+        Assert.Same(door.closed, door.inside.sharedMaterial);
+        Assert.False(agent.hasPath);
+        Walk(KeyCode.S, () => Z < 8);
+        Assert.True(Host.PlayedClip(door.doorOpen));
+        Near(door.transform.position, agent.destination);
+        Walk(KeyCode.W, () => Z > 18.5f);
+        Assert.Equal(0, gc.exitsReached);
+        Near(new Vector3(0, -10, 25), exit.es.transform.position);
+        Near(exit.transform.position, agent.destination);
+        Walk(KeyCode.S, () => Z < 16); Walk(KeyCode.W, () => Z > 18.5f);
+        Assert.Equal(0, gc.exitsReached);
+    }
 }
