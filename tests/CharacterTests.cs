@@ -599,4 +599,57 @@ public class CharacterTests
         Walk(KeyCode.S, () => Z < 16); Walk(KeyCode.W, () => Z > 18.5f);
         Assert.Equal(0, gc.exitsReached);
     }
+
+    static EventsScript Events(bool spoop)
+    {
+        EventsScript ev = null;
+        Start(() =>
+        {
+            var gc = Controller(3);
+            gc.spoopMode = spoop;
+            Teacher();
+            ev = Add<EventsScript>("Events");
+            ev.eventDisplayObject = Obj("EventDisplay");
+            ev.eventDisplayObject.SetActive(false);
+            ev.eventText = Ui<Text>("EventText");
+            ev.floodEffectObject = Obj("Flood");
+            ev.floodEffectObject.SetActive(false);
+            ev.thunderstormAudio = ev.gameObject.AddComponent<AudioSource>();
+            ev.thunderstormAudio.clip = Clip("storm", 60); ev.thunderstormAudio.playOnAwake = false;
+        });
+        Host.FrameTime = 0.5f;
+        Host.Step();
+        return ev;
+    }
+
+    [Fact]
+    public void C13_RandomEvents()
+    {
+        var ev = Events(false);
+        var seen = new System.Collections.Generic.HashSet<bool>();
+        Assert.False(Host.RunUntil(() => ev.eventDisplayObject.activeSelf, 499));
+        for (int i = 0; i < 20 && seen.Count < 2; i++)
+        {
+            Assert.True(Host.RunUntil(() => ev.eventDisplayObject.activeSelf, 700));
+            bool lights = ev.eventText.text.Contains("lights are off");
+            seen.Add(lights);
+            Host.Run(6);
+            Assert.False(ev.eventDisplayObject.activeSelf);
+            if (lights) Assert.True(RenderSettings.fog && RenderSettings.fogDensity == 0.2f);
+            else Assert.True(ev.floodEffectObject.activeSelf && ev.ThunderstormFlood && ev.thunderstormAudio.isPlaying);
+            Host.Run(53);
+            Assert.False(RenderSettings.fog || ev.floodEffectObject.activeSelf || ev.ThunderstormFlood);
+            Assert.Equal(0.01f, RenderSettings.fogDensity);
+        }
+        Assert.Equal(2, seen.Count);
+
+        ev = Events(true);
+        var bs = Object.FindObjectOfType<BaldiScript>();
+        Host.Run(1199);
+        Assert.Equal(0f, bs.baldiTempAnger);
+        Assert.True(Host.RunUntil(() => ev.eventText.text.StartsWith("I'm late"), 2));
+        Assert.True(Host.RunUntil(() => bs.baldiTempAnger > 0, 6));
+        Host.Run(10);
+        Assert.Equal(1.1f, bs.baldiTempAnger, 3);
+    }
 }
