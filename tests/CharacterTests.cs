@@ -652,4 +652,40 @@ public class CharacterTests
         Host.Run(10);
         Assert.Equal(1.1f, bs.baldiTempAnger, 3);
     }
+
+    [Fact]
+    public void C14_Subtitles()
+    {
+        SubTitlesScript sub = null; BaldiScript bs = null;
+        Start(() =>
+        {
+            Controller().spoopMode = true;
+            Player();
+            bs = Teacher();
+            sub = Add<SubTitlesScript>("Subtitles");
+            sub.bg = Ui<Image>("SubtitleBg").gameObject;
+            sub.Sub = Add<Text>("Subtitle");
+            sub.Sub.transform.SetParent(sub.bg.transform);
+        });
+        Host.Step();
+        Assert.Equal("Hey,", sub.Sub.text);
+        Assert.True(sub.bg.activeSelf);
+        Assert.True(Host.RunUntil(() => sub.Sub.text.StartsWith("Hey, didn't I tell you"), 0.6f));
+        Host.Run(4.8f);
+        Assert.StartsWith("Hey, didn't", sub.Sub.text);
+        Host.Run(0.2f);
+        Assert.Equal("To Violence!", sub.Sub.text);
+        Host.Run(8f);
+        Assert.True(sub.bg.activeSelf);
+        Host.Run(0.3f);
+        Assert.False(sub.bg.activeSelf);
+        Assert.Equal(0, sub.Subt);
+        bs.Talked = 1; Host.Step();
+        Assert.StartsWith("Hey, I want to make the game", sub.Sub.text);
+        Host.Run(9.8f);
+        Assert.True(sub.bg.activeSelf);
+        Host.Run(0.3f);
+        Assert.False(sub.bg.activeSelf);
+        Assert.Equal(2, bs.Talked);
+    }
 }
