@@ -688,4 +688,53 @@ public class CharacterTests
         Assert.False(sub.bg.activeSelf);
         Assert.Equal(2, bs.Talked);
     }
+
+    [Fact]
+    public void C15_ModMenu()
+    {
+        var names = new[] { "Baldi", "Playtime", "Principal of the Thing", "1st Prize", "Gotta Sweep", "Nawi" };
+        Slider[] sliders = null; GameObject[] chars = null; GameObject menu = null;
+        Start(() =>
+        {
+            Player();
+            menu = Ui<Image>("ModMenu").gameObject;
+            sliders = new[] { "Rat", "Rat1", "Rat2", "Rat3", "Rat4", "Rat5" }.Select(n => Ui<Slider>(n)).ToArray();
+            foreach (var s in sliders) { s.maxValue = 2; s.transform.SetParent(menu.transform); }
+            Ui<Button>("DeactivateButton").transform.SetParent(menu.transform);
+            chars = names.Select(n => Obj(n)).ToArray();
+            Add<CharacterActivator>("CharacterActivator");
+        });
+        Host.Step();
+        Assert.DoesNotContain(chars, c => c.activeSelf);
+        sliders[2].value = 1; sliders[5].value = 1; sliders[4].value = 1.5f;
+        Host.Step();
+        Assert.Equal(new[] { false, false, true, false, false, true }, chars.Select(c => c.activeSelf));
+        sliders[2].value = 0; Host.Step();
+        Assert.False(chars[2].activeSelf);
+        Assert.True(Host.Click("DeactivateButton"));
+        Assert.False(menu.activeSelf);
+    }
+
+    [Fact]
+    public void C16_SilindaLook()
+    {
+        SilindaLookScript look = null;
+        Start(() =>
+        {
+            var ps = Player();
+            ps.mouseSensitivity = 1;
+            look = Add<SilindaLookScript>("Silinda");
+            look.mainCamera = MainCamera();
+            look.mainCamera.transform.SetParent(ps.transform);
+            look.baldi = Obj("Baldi", "Untagged", new Vector3(3, 1, 20)).transform;
+        });
+        Host.Step();
+        Assert.Equal(1, look.isLooking);
+        Host.MouseAxes(90, 0); Host.Step();
+        Assert.Equal(0, look.isLooking);
+        Host.MouseAxes(-90, 0); Host.Step();
+        Assert.Equal(1, look.isLooking);
+        Host.MouseAxes(180, 0); Host.Step();
+        Assert.Equal(0, look.isLooking);
+    }
 }
