@@ -80,6 +80,8 @@ public class CharacterTests
             tape.baldi = baldi;
             a = Door("DoorA", 10, gc, baldi);
             b = Door("DoorB", 20, gc, baldi);
+            var pause = Add<PauseMenu>("PauseMenu");
+            pause.pauseSound = pause.selectedAudioSource = pause.gameObject.AddComponent<AudioSource>();
         });
         var audio = tape.GetComponent<AudioSource>();
         Host.Step(); Host.Tap(KeyCode.Alpha2); Host.Tap(KeyCode.E);
@@ -88,9 +90,9 @@ public class CharacterTests
         Assert.Same(tape.closedSprite, tape.sprite.sprite);
         Assert.True(audio.isPlaying);
         Assert.Equal(30f, baldi.antiHearingTime, 1);
-        Time.timeScale = 0; Host.Step();
+        Host.Tap(KeyCode.Q);
         Assert.False(audio.isPlaying);
-        Time.timeScale = 1; Host.Step();
+        Host.Tap(KeyCode.Q);
         Assert.True(audio.isPlaying);
         Walk(KeyCode.W, () => Z > 9);
         Assert.True(Host.PlayedClip(a.doorOpen));
