@@ -4,8 +4,7 @@ using UnityEngine.UI;
 /// <summary>
 /// The game's state, on "Game Controller": notebook and exit counts, the difficulty and mode flags,
 /// the item slots with their icons and the hand, pausing and the mouse lock. It also counts a
-/// notebook when the player clicks or presses E on one within reach, and the same way puts the
-/// held tape (item 6) into a tape player or the held door lock (item 2) on a last door.
+/// notebook when the player clicks or presses E on one within reach.
 /// </summary>
 public class GameControllerScript : MonoBehaviour
 {
@@ -74,16 +73,6 @@ public class GameControllerScript : MonoBehaviour
             {
                 notebooks++;
                 hit.collider.gameObject.SetActive(false);
-            }
-            else if (hit.collider != null && item[itemSelected] == 6 && hit.collider.GetComponent<TapePlayerScript>() != null)
-            {
-                hit.collider.GetComponent<TapePlayerScript>().Play();
-                ResetItem();
-            }
-            else if (hit.collider != null && item[itemSelected] == 2 && hit.collider.GetComponent<LastDoorScript>() != null)
-            {
-                hit.collider.GetComponent<LastDoorScript>().LockDoor(5f);
-                ResetItem();
             }
         }
     }

@@ -69,7 +69,7 @@ public class CharacterTests
         Start(() =>
         {
             var gc = Controller();
-            gc.notebooks = 10; gc.item[0] = 6;
+            gc.notebooks = 10;
             baldi = Teacher(V(20, 0, 0));
             Walker();
             tape = Box("TapePlayer", V(0, 0, 3), Vector3.one).gameObject.AddComponent<TapePlayerScript>();
@@ -84,9 +84,8 @@ public class CharacterTests
             pause.pauseSound = pause.selectedAudioSource = pause.gameObject.AddComponent<AudioSource>();
         });
         var audio = tape.GetComponent<AudioSource>();
-        Host.Step(); Host.Tap(KeyCode.Alpha2); Host.Tap(KeyCode.E);
-        Assert.False(audio.isPlaying);
-        Host.Tap(KeyCode.Alpha1); Host.Tap(KeyCode.E);
+        Host.Step();
+        tape.Play();
         Assert.Same(tape.closedSprite, tape.sprite.sprite);
         Assert.True(audio.isPlaying);
         Assert.Equal(30f, baldi.antiHearingTime, 1);
@@ -505,7 +504,7 @@ public class CharacterTests
         Start(() =>
         {
             gc = Controller();
-            gc.notebooks = 9; gc.item[0] = 2; gc.finaleMode = true; gc.exitsReached = -1;
+            gc.notebooks = 9; gc.finaleMode = true; gc.exitsReached = -1;
             gc.baldiScrpt = baldi = Teacher(V(30, 0, 0));
             Walker();
             door = Door("LastDoor", 6, gc, baldi);
@@ -517,8 +516,8 @@ public class CharacterTests
         Assert.True(door.barrier.enabled && door.obstacle.activeSelf);
         gc.notebooks = 10; Host.Step();
         Assert.False(door.barrier.enabled || door.obstacle.activeSelf);
-        Host.Tap(KeyCode.E);
-        Assert.True(door.inside.sharedMaterial == door.locked && door.barrier.enabled && gc.item[0] == 0);
+        door.LockDoor(5f);
+        Assert.True(door.inside.sharedMaterial == door.locked && door.barrier.enabled);
         Walk(KeyCode.W, () => Z > 3.6f);
         Assert.Same(door.locked, door.outside.sharedMaterial);
         Assert.False(Host.PlayedClip(door.doorOpen));
