@@ -5,7 +5,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum AudioRolloffMode { Logarithmic, Linear, Custom }
 
     public class AudioClip : Object
     {
@@ -33,8 +32,6 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f, pitch = 1f, spatialBlend, minDistance = 1f, maxDistance = 500f, dopplerLevel = 1f, panStereo;
         public bool loop, mute, playOnAwake = true, ignoreListenerPause, bypassEffects;
-        public int priority = 128;
-        public AudioRolloffMode rolloffMode;
         bool playing, paused;
         double startedAt, end, remaining, oneShotEnd;
 
@@ -62,7 +59,6 @@ namespace UnityEngine
             startedAt = Now; end = Now + Duration(clip);
             played.Add(new PlayedSound { source = this, clip = clip, time = Time.time });
         }
-        public void PlayDelayed(float delay) => Play();
         public void PlayOneShot(AudioClip c) => PlayOneShot(c, 1f);
         public void PlayOneShot(AudioClip c, float volumeScale)
         {

@@ -344,7 +344,6 @@ namespace UnityEngine
                 co.wait = y;
                 if (y is IEnumerator nested && y is not CustomYieldInstruction) { co.stack.Push(nested); co.wait = null; continue; }
                 if (y is WaitForSeconds w) co.due = Time.timeD + w.seconds;
-                else if (y is WaitForSecondsRealtime wr) co.due = Time.unscaledTimeD + wr.seconds;
                 return;
             }
         }
@@ -357,7 +356,6 @@ namespace UnityEngine
             switch (y)
             {
                 case WaitForSeconds _: return Time.timeD + 1e-6 >= co.due;
-                case WaitForSecondsRealtime _: return Time.unscaledTimeD + 1e-6 >= co.due;
                 case CustomYieldInstruction c: return !c.keepWaiting;
                 case Coroutine other: return other.done;
                 case AsyncOperation op: return op.isDone;
@@ -486,50 +484,25 @@ namespace UnityEngine
         public bool MoveNext() => keepWaiting;
         public void Reset() { }
     }
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        internal readonly float seconds;
-        readonly double end;
-        public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; end = Time.unscaledTimeD + seconds; }
-        public override bool keepWaiting => Time.unscaledTimeD + 1e-6 < end;
-    }
     public sealed class WaitUntil : CustomYieldInstruction
     {
         readonly Func<bool> predicate;
         public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting => !predicate();
     }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
-    }
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout = true;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public Coroutine StartCoroutine(string methodName)
-        {
-            var m = Engine.FindMethod(GetType(), methodName, 0);
-            return m == null ? null : StartCoroutine((IEnumerator)m.Invoke(this, null));
-        }
         public void StopCoroutine(Coroutine routine) { if (routine != null) Engine.StopCoroutines(this, c => c == routine); }
-        public void StopCoroutine(IEnumerator routine) { if (routine != null) Engine.StopCoroutines(this, c => c.root == routine); }
-        public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.root.GetType().Name.Contains("<" + methodName + ">"));
         public void StopAllCoroutines() => Engine.StopCoroutines(this, null);
 
         public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, due = Time.timeD + time });
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, due = Time.timeD + time, rate = repeatRate });
         public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == (object)this);
-        public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == (object)this && i.method == methodName);
-        public bool IsInvoking(string methodName) => Engine.invokes.Any(i => i.owner == (object)this && i.method == methodName);
-        public bool IsInvoking() => Engine.invokes.Any(i => i.owner == (object)this);
 
-        public static void print(object message) => Debug.Log(message);
     }
 
     public static class Time
@@ -538,16 +511,10 @@ namespace UnityEngine
         internal static bool inFixedStep;
         static float scale = 1f;
         public static float time => (float)timeD;
-        public static float unscaledTime => (float)unscaledTimeD;
-        public static float realtimeSinceStartup => (float)unscaledTimeD;
-        public static float timeSinceLevelLoad => (float)(timeD - levelLoadTime);
         internal static double levelLoadTime;
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float smoothDeltaTime => deltaTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime => (float)timeD;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
         public static int frameCount { get; internal set; }
         public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
 

@@ -51,14 +51,11 @@ namespace UnityEngine
             margin = new RectOffset(other.margin.left, other.margin.right, other.margin.top, other.margin.bottom);
         }
         static GUIStyleState Copy(GUIStyleState s) => new GUIStyleState { textColor = s.textColor, background = s.background };
-        public static GUIStyle none => new GUIStyle();
         public static implicit operator GUIStyle(string name) => new GUIStyle { name = name };
-        public Vector2 CalcSize(GUIContent content) => new Vector2((content.text?.Length ?? 0) * Math.Max(fontSize, 12) * 0.6f, Math.Max(fontSize, 12) * 1.5f);
     }
 
     public class GUISkin : Object
     {
-        public Font font;
         public GUIStyle label = new GUIStyle { name = "label", normal = { textColor = Color.white }, wordWrap = true },
             button = new GUIStyle { name = "button", normal = { textColor = Color.white }, alignment = TextAnchor.MiddleCenter },
             box = new GUIStyle { name = "box", normal = { textColor = Color.white }, alignment = TextAnchor.UpperCenter },
@@ -72,18 +69,6 @@ namespace UnityEngine
             scrollView = new GUIStyle { name = "scrollview" };
     }
 
-    public class GUIContent
-    {
-        public string text = "", tooltip = "";
-        public Texture image;
-        public GUIContent() { }
-        public GUIContent(string text) { this.text = text; }
-        public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
-        public GUIContent(Texture image) { this.image = image; }
-        public static GUIContent none => new GUIContent();
-    }
-
-    public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
 
     public static class GUI
     {
@@ -100,7 +85,6 @@ namespace UnityEngine
         public static bool changed, enabled = true;
         public static int depth;
         public static Matrix4x4 matrix = Matrix4x4.identity;
-        public static string tooltip = "";
 
         internal static void Reset()
         {
@@ -157,18 +141,9 @@ namespace UnityEngine
 
         public static void Label(Rect r, string text) => Record("label", text, r);
         public static void Label(Rect r, string text, GUIStyle style) => Record("label", text, r);
-        public static void Label(Rect r, GUIContent content) => Record("label", content.text, r);
-        public static void Label(Rect r, GUIContent content, GUIStyle style) => Record("label", content.text, r);
         public static void Box(Rect r, string text) => Record("box", text, r);
-        public static void Box(Rect r, string text, GUIStyle style) => Record("box", text, r);
-        public static void Box(Rect r, GUIContent content) => Record("box", content.text, r);
-        public static void Box(Rect r, GUIContent content, GUIStyle style) => Record("box", content.text, r);
         public static bool Button(Rect r, string text) { Record("button", text, r); return Clicked(text); }
         public static bool Button(Rect r, string text, GUIStyle style) { Record("button", text, r); return Clicked(text); }
-        public static bool Button(Rect r, GUIContent content) { Record("button", content.text, r); return Clicked(content.text); }
-        public static bool Button(Rect r, GUIContent content, GUIStyle style) { Record("button", content.text, r); return Clicked(content.text); }
-        public static string TextField(Rect r, string text) => TextField(r, text, -1);
-        public static string TextField(Rect r, string text, GUIStyle style) => TextField(r, text, -1);
         public static string TextField(Rect r, string text, int maxLength, GUIStyle style) => TextField(r, text, maxLength);
         public static string TextField(Rect r, string text, int maxLength)
         {
@@ -183,16 +158,7 @@ namespace UnityEngine
             Record("slider", v.ToString(System.Globalization.CultureInfo.InvariantCulture), r, v);
             return v;
         }
-        public static bool Toggle(Rect r, bool value, string text)
-        {
-            Record("toggle", text, r, value ? 1 : 0);
-            return Clicked(text) ? !value : value;
-        }
         public static void DrawTexture(Rect r, Texture image) => Record("texture", image?.name, r);
-        public static void DrawTexture(Rect r, Texture image, ScaleMode mode) => Record("texture", image?.name, r);
-        public static void SetNextControlName(string name) { }
-        public static void FocusControl(string name) { }
-        public static string GetNameOfFocusedControl() => "";
     }
 
     public sealed class GUILayoutOption
@@ -221,23 +187,12 @@ namespace UnityEngine
 
         public static GUILayoutOption Width(float w) => new GUILayoutOption("w", w);
         public static GUILayoutOption Height(float h) => new GUILayoutOption("h", h);
-        public static GUILayoutOption MinWidth(float w) => new GUILayoutOption("minw", w);
-        public static GUILayoutOption MinHeight(float h) => new GUILayoutOption("minh", h);
-        public static GUILayoutOption ExpandWidth(bool e) => new GUILayoutOption("ew", e ? 1 : 0);
-        public static GUILayoutOption ExpandHeight(bool e) => new GUILayoutOption("eh", e ? 1 : 0);
 
         public static void Label(string text, params GUILayoutOption[] o) => GUI.Label(Next(o), text);
         public static void Label(string text, GUIStyle style, params GUILayoutOption[] o) => GUI.Label(Next(o), text);
-        public static void Label(Texture image, params GUILayoutOption[] o) => GUI.DrawTexture(Next(o), image);
-        public static void Box(string text, params GUILayoutOption[] o) => GUI.Box(Next(o), text);
-        public static void Box(string text, GUIStyle style, params GUILayoutOption[] o) => GUI.Box(Next(o), text);
         public static bool Button(string text, params GUILayoutOption[] o) => GUI.Button(Next(o), text);
         public static bool Button(string text, GUIStyle style, params GUILayoutOption[] o) => GUI.Button(Next(o), text);
-        public static string TextField(string text, params GUILayoutOption[] o) => GUI.TextField(Next(o), text);
-        public static string TextField(string text, GUIStyle style, params GUILayoutOption[] o) => GUI.TextField(Next(o), text);
-        public static string TextField(string text, int maxLength, params GUILayoutOption[] o) => GUI.TextField(Next(o), text, maxLength);
         public static float HorizontalSlider(float value, float left, float right, params GUILayoutOption[] o) => GUI.HorizontalSlider(Next(o), value, left, right);
-        public static bool Toggle(bool value, string text, params GUILayoutOption[] o) => GUI.Toggle(Next(o), value, text);
         public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] o)
         {
             Rect r = Next(o);
@@ -248,14 +203,11 @@ namespace UnityEngine
             return v;
         }
         public static void Space(float pixels) => y += pixels;
-        public static void FlexibleSpace() { }
         public static void BeginArea(Rect r) { areas.Push((area, y)); area = r; y = 0; }
         public static void EndArea() { if (areas.Count > 0) (area, y) = areas.Pop(); }
         public static void BeginHorizontal(params GUILayoutOption[] o) { }
-        public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] o) { }
         public static void EndHorizontal() { }
         public static void BeginVertical(params GUILayoutOption[] o) { }
-        public static void BeginVertical(GUIStyle style, params GUILayoutOption[] o) { }
         public static void EndVertical() { }
         public static Vector2 BeginScrollView(Vector2 scroll, params GUILayoutOption[] o) => scroll;
         public static void EndScrollView() { }

@@ -79,8 +79,6 @@ namespace UnityEngine
         // Moves the mouse by so much over the next frame (the Mouse X and Mouse Y axes).
         public static void MouseAxes(float x, float y) { Input.QueueAxis(0, x); Input.QueueAxis(1, y); }
         public static void Scroll(float delta) => Input.QueueAxis(2, delta);
-        public static void TypeKeys(string text) => Input.QueueText(text);
-        public static bool IsHeld(KeyCode key) => Input.IsHeld(key);
 
         // ---- UI ----
         // Clicks the active button of that object's name; whether it acted (an inactive or non-interactable one doesn't).
@@ -89,7 +87,6 @@ namespace UnityEngine
             var b = Object.FindObjectsOfType<Button>().FirstOrDefault(x => x.name == buttonName);
             return b != null && b.Press();
         }
-        public static bool Click(Button button) => button.Press();
         public static bool Type(string inputFieldName, string text)
         {
             var f = Object.FindObjectsOfType<InputField>().FirstOrDefault(x => x.name == inputFieldName && x.isActiveAndEnabled && x.interactable);
@@ -97,7 +94,6 @@ namespace UnityEngine
             f.Type(text);
             return true;
         }
-        public static void Type(InputField field, string text) => field.Type(text);
 
         // ---- IMGUI ----
         // Clicks the IMGUI button of that label (the n-th of that label) in the next frame's pass; whether it was there.
@@ -123,6 +119,5 @@ namespace UnityEngine
         public static IReadOnlyList<string> AnimatorLog(Animator animator) => animator.record;
         // The host closes the game: every script gets OnApplicationQuit.
         public static void Quit() => Application.Quit();
-        public static void SetLayerName(int layer, string name) => Physics.layerNames[layer] = name;
     }
 }

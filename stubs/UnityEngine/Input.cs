@@ -34,12 +34,8 @@ namespace UnityEngine
         static Dictionary<string, (KeyCode[] pos, KeyCode[] neg, int mouse)> axes;
 
         public static Vector3 mousePosition { get; internal set; }
-        public static Vector2 mouseScrollDelta => new Vector2(0, mouseAxes[2]);
         public static string inputString { get; private set; } = "";
-        public static bool anyKey => held.Count > 0;
         public static bool anyKeyDown => down.Count > 0;
-        public static bool mousePresent => true;
-        public static int touchCount => 0;
 
         internal static void Reset()
         {
@@ -52,8 +48,6 @@ namespace UnityEngine
         // What the host presses, releases, moves or types takes effect at the start of the next frame.
         internal static void Queue(KeyCode key, bool press) => queued.Add((key, press));
         internal static void QueueAxis(int axis, float value) => queuedAxes[axis] += value;
-        internal static void QueueText(string text) => queuedText += text;
-        internal static bool IsHeld(KeyCode key) => held.Contains(key);
 
         internal static void BeginFrame()
         {
@@ -80,9 +74,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-        public static bool GetKey(string name) => held.Contains(KeyFromName(name));
-        public static bool GetKeyDown(string name) => down.Contains(KeyFromName(name));
-        public static bool GetKeyUp(string name) => up.Contains(KeyFromName(name));
         public static bool GetMouseButton(int button) => held.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => down.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => up.Contains(KeyCode.Mouse0 + button);
@@ -142,12 +133,9 @@ namespace UnityEngine
         }
         public static float GetAxis(string name) => GetAxisRaw(name);
         public static bool GetButton(string name) { var a = Axis(name); return a.pos.Concat(a.neg).Any(held.Contains); }
-        public static bool GetButtonDown(string name) { var a = Axis(name); return a.pos.Concat(a.neg).Any(down.Contains); }
-        public static bool GetButtonUp(string name) { var a = Axis(name); return a.pos.Concat(a.neg).Any(up.Contains); }
     }
 
     public enum EventType { MouseDown = 0, MouseUp = 1, MouseMove = 2, MouseDrag = 3, KeyDown = 4, KeyUp = 5, ScrollWheel = 6, Repaint = 7, Layout = 8, Used = 12 }
-    public enum EventModifiers { None = 0, Shift = 1, Control = 2, Alt = 4 }
 
     public class Event
     {
@@ -156,12 +144,7 @@ namespace UnityEngine
         public KeyCode keyCode;
         public int button;
         public Vector2 mousePosition;
-        public EventModifiers modifiers;
-        public char character;
         public bool isKey => type == EventType.KeyDown || type == EventType.KeyUp;
-        public bool isMouse => type == EventType.MouseDown || type == EventType.MouseUp || type == EventType.MouseDrag || type == EventType.MouseMove;
-        public bool shift => (modifiers & EventModifiers.Shift) != 0;
-        public void Use() { type = EventType.Used; }
     }
 
     public enum CursorLockMode { None, Locked, Confined }
@@ -169,9 +152,6 @@ namespace UnityEngine
     {
         public static CursorLockMode lockState { get; set; }
         public static bool visible { get; set; } = true;
-        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode mode) { cursorTexture = texture; }
-        internal static Texture2D cursorTexture;
-        internal static void Reset() { lockState = CursorLockMode.None; visible = true; cursorTexture = null; }
+        internal static void Reset() { lockState = CursorLockMode.None; visible = true; }
     }
-    public enum CursorMode { Auto, ForceSoftware }
 }

@@ -6,7 +6,6 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideAndDontSave = 61 }
 
     public class Object
     {
@@ -14,13 +13,11 @@ namespace UnityEngine
         readonly int id = ++nextId;
         string objectName = "";
         internal bool destroyed;
-        public HideFlags hideFlags;
 
         // What is neither a scene object nor a component (a texture, material, clip...) is a loaded asset until destroyed.
         public Object() { if (this is not GameObject && this is not Component) Engine.assets.Add(this); }
 
         public virtual string name { get => objectName; set => objectName = value; }
-        public int GetInstanceID() => id;
 
         static bool Alive(Object o) => o is not null && !o.destroyed;
         public static bool operator ==(Object a, Object b)
@@ -42,10 +39,6 @@ namespace UnityEngine
             if (obj is Transform) { Debug.LogError("Destroying the transform component is not allowed."); return; }
             Engine.ScheduleDestroy(obj, Time.time + t);
         }
-        public static void DestroyImmediate(Object obj)
-        {
-            if (Alive(obj)) Engine.DestroyNow(obj);
-        }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -62,8 +55,6 @@ namespace UnityEngine
         public static T FindObjectOfType<T>(bool includeInactive) where T : Object => Engine.FindAll<T>(includeInactive).FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindAll<T>(false).ToArray();
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => Engine.FindAll<T>(includeInactive).ToArray();
-        public static Object FindObjectOfType(Type type) => Engine.FindAll<Object>(false).FirstOrDefault(type.IsInstanceOfType);
-        public static Object[] FindObjectsOfType(Type type) => Engine.FindAll<Object>(false).Where(type.IsInstanceOfType).ToArray();
     }
 
     public sealed class GameObject : Object
@@ -75,23 +66,17 @@ namespace UnityEngine
         Transform transformField;
         public string tag = "Untagged";
         public int layer;
-        public bool isStatic;
 
-        public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, new Type[0]) { }
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
             sceneField = SceneManager.GetActiveScene();
             Engine.objects.Add(this);
             transformField = new Transform();
             Attach(transformField);
-            foreach (var t in components) AddComponent(t);
         }
 
-        public GameObject gameObject => this;
         public Transform transform => transformField;
-        public Scene scene => sceneField;
         public bool activeSelf => activeSelfFlag;
         public bool activeInHierarchy => !destroyed && activeSelfFlag && (transformField.parent == null || transformField.parent.gameObject.activeInHierarchy);
         [Obsolete] public bool active { get => activeSelf; set => SetActive(value); }
@@ -124,7 +109,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
-        public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed);
         public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
@@ -141,14 +125,6 @@ namespace UnityEngine
                 if (c != null) return c;
             }
             return default;
-        }
-
-        public void SendMessage(string method) => Engine.Send(this, method);
-        public void SendMessage(string method, object value) => Engine.Send(this, method, value);
-        public void SendMessage(string method, object value, SendMessageOptions options) => Engine.Send(this, method, value);
-        public void BroadcastMessage(string method)
-        {
-            foreach (var t in transform.SelfAndDescendants()) Engine.Send(t.gameObject, method);
         }
 
         public static GameObject Find(string name)
@@ -170,19 +146,8 @@ namespace UnityEngine
         public static GameObject FindGameObjectWithTag(string tag) => Engine.objects.FirstOrDefault(o => o.tag == tag && o.activeInHierarchy);
         public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.objects.Where(o => o.tag == tag && o.activeInHierarchy).ToArray();
 
-        public static GameObject CreatePrimitive(PrimitiveType type)
-        {
-            var go = new GameObject(type.ToString());
-            go.AddComponent<MeshFilter>().mesh = new Mesh { name = type.ToString() };
-            go.AddComponent<MeshRenderer>();
-            if (type == PrimitiveType.Capsule) go.AddComponent<CapsuleCollider>();
-            else go.AddComponent<BoxCollider>();
-            return go;
-        }
     }
 
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
     public class Component : Object
     {
@@ -196,7 +161,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => gameObjectField.GetComponent<T>();
         public Component GetComponent(Type type) => gameObjectField.GetComponent(type);
-        public Component GetComponent(string type) => gameObjectField.GetComponent(type);
         public bool TryGetComponent<T>(out T component) => gameObjectField.TryGetComponent(out component);
         public T[] GetComponents<T>() => gameObjectField.GetComponents<T>();
         public T GetComponentInChildren<T>() => gameObjectField.GetComponentInChildren<T>();
@@ -204,10 +168,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() => gameObjectField.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObjectField.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => gameObjectField.GetComponentInParent<T>();
-        public void SendMessage(string method) => gameObjectField.SendMessage(method);
-        public void SendMessage(string method, object value) => gameObjectField.SendMessage(method, value);
-        public void SendMessage(string method, object value, SendMessageOptions options) => gameObjectField.SendMessage(method, value);
-        public void BroadcastMessage(string method) => gameObjectField.BroadcastMessage(method);
 
         // What the engine does when the component comes alive, is enabled, disabled or destroyed.
         internal virtual void EngineAwake() { }
@@ -236,7 +196,6 @@ namespace UnityEngine
         public static T[] FindObjectsOfTypeAll<T>() where T : Object =>
             Engine.FindAll<T>(true).Concat(Engine.assets.OfType<T>().Where(a => !a.destroyed)).ToArray();
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static Object Load(string path, Type type) => Assets.Load(path, type);
     }
 
@@ -245,17 +204,11 @@ namespace UnityEngine
     public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
     public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int min, int max) { } }
-    public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float h) { } }
     public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    public class MinAttribute : Attribute { public MinAttribute(float min) { } }
-    public class ExecuteInEditMode : Attribute { }
-    public class DisallowMultipleComponent : Attribute { }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute
     {
         public readonly Type[] types;
         public RequireComponent(Type type) { types = new[] { type }; }
-        public RequireComponent(Type a, Type b) { types = new[] { a, b }; }
     }
-    public class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
 }

@@ -9,16 +9,13 @@ namespace UnityEngine
     public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
     [Flags] public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
     public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
-    public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic, ContinuousSpeculative }
     [Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
 
-    public class PhysicMaterial : Object { public float dynamicFriction = 0.6f, staticFriction = 0.6f, bounciness; }
 
     public class Collider : Component
     {
         bool enabledField = true;
         public bool isTrigger;
-        public PhysicMaterial material, sharedMaterial;
         public bool enabled { get => enabledField; set => enabledField = value; }
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         internal bool Active => enabledField && !destroyed && gameObject != null && gameObject.activeInHierarchy;
@@ -63,13 +60,6 @@ namespace UnityEngine
         internal override Bounds LocalBox => new Bounds(center, size);
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-        internal override Bounds LocalBox => new Bounds(center, Vector3.one * radius * 2);
-    }
-
     public class CapsuleCollider : Collider
     {
         public Vector3 center;
@@ -89,7 +79,6 @@ namespace UnityEngine
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh;
-        public bool convex;
         internal override Bounds LocalBox => sharedMesh != null && sharedMesh.vertices.Length > 0 ? sharedMesh.bounds : base.LocalBox;
     }
 
@@ -119,11 +108,6 @@ namespace UnityEngine
             return collisionFlags;
         }
 
-        public bool SimpleMove(Vector3 speed)
-        {
-            Move((speed + Physics.gravity) * Time.deltaTime);
-            return isGrounded;
-        }
     }
 
     public class Rigidbody : Component
@@ -133,15 +117,9 @@ namespace UnityEngine
         public bool useGravity = true, isKinematic, detectCollisions = true;
         public RigidbodyConstraints constraints;
         public RigidbodyInterpolation interpolation;
-        public CollisionDetectionMode collisionDetectionMode;
-        public Vector3 centerOfMass;
         internal Vector3 pendingVelocity, pendingAngular;
         internal Vector3? movePosition;
-        internal Quaternion? moveRotation;
-        bool sleeping;
 
-        public float linearDamping { get => drag; set => drag = value; }
-        public Vector3 linearVelocity { get => velocity; set => velocity = value; }
         public bool freezeRotation
         {
             get => (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation;
@@ -150,22 +128,8 @@ namespace UnityEngine
         public Vector3 position { get => transform.position; set => transform.position = value; }
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 
-        public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
-        public void AddForce(float x, float y, float z) => AddForce(new Vector3(x, y, z), ForceMode.Force);
-        public void AddForce(float x, float y, float z, ForceMode mode) => AddForce(new Vector3(x, y, z), mode);
-        public void AddForce(Vector3 force, ForceMode mode) { sleeping = false; pendingVelocity += Change(force, mode); }
-        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => AddForce(transform.TransformDirection(force), mode);
-        public void AddTorque(Vector3 torque) => AddTorque(torque, ForceMode.Force);
-        public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddTorque(new Vector3(x, y, z), mode);
-        public void AddTorque(Vector3 torque, ForceMode mode) { sleeping = false; pendingAngular += Change(torque, mode); }
-        public void AddExplosionForce(float force, Vector3 at, float radius, float upwards = 0, ForceMode mode = ForceMode.Force)
-        {
-            Vector3 d = transform.position - at;
-            if (radius > 0 && d.magnitude > radius) return;
-            float falloff = radius > 0 ? 1 - d.magnitude / radius : 1;
-            AddForce((d.normalized + Vector3.up * upwards).normalized * force * falloff, mode);
-        }
-
+        public void AddForce(Vector3 force, ForceMode mode) => pendingVelocity += Change(force, mode);
+        public void AddTorque(Vector3 torque, ForceMode mode) => pendingAngular += Change(torque, mode);
         // A force becomes a change of velocity at the next fixed step.
         Vector3 Change(Vector3 f, ForceMode mode)
         {
@@ -180,17 +144,11 @@ namespace UnityEngine
         }
 
         public void MovePosition(Vector3 p) => movePosition = p;
-        public void MoveRotation(Quaternion q) => moveRotation = q;
-        public void Sleep() { sleeping = true; velocity = angularVelocity = Vector3.zero; }
-        public void WakeUp() => sleeping = false;
-        public bool IsSleeping() => sleeping;
 
         internal void Step(float dt)
         {
             if (movePosition.HasValue) { transform.position = movePosition.Value; movePosition = null; }
-            if (moveRotation.HasValue) { transform.rotation = moveRotation.Value; moveRotation = null; }
             if (isKinematic) { pendingVelocity = pendingAngular = Vector3.zero; return; }
-            if (sleeping && pendingVelocity == Vector3.zero) return;
             Bounds before = Physics.BodyBounds(this);
             velocity += pendingVelocity + (useGravity ? Physics.gravity * dt : Vector3.zero);
             angularVelocity += pendingAngular;
@@ -217,9 +175,6 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float gravityScale = 1f, mass = 1f, angularVelocity;
-        public bool isKinematic;
-        public void AddForce(Vector2 force) => velocity += force / mass * Time.fixedDeltaTime;
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
         public void MovePosition(Vector2 p) => position = p;
     }
@@ -230,7 +185,6 @@ namespace UnityEngine
         public Vector3 point, normal;
         public float distance;
         public Transform transform => collider?.transform;
-        public Rigidbody rigidbody => collider?.attachedRigidbody;
     }
 
     public struct ContactPoint
@@ -247,42 +201,24 @@ namespace UnityEngine
         public Rigidbody rigidbody => collider.attachedRigidbody;
         public Vector3 relativeVelocity { get; internal set; }
         public ContactPoint[] contacts { get; internal set; }
-        public int contactCount => contacts.Length;
-        public ContactPoint GetContact(int i) => contacts[i];
     }
 
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~4;
-        public const int IgnoreRaycastLayer = 4;
         public const int AllLayers = ~0;
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
         public static bool queriesHitTriggers = true;
-        internal static string[] layerNames = DefaultLayers();
         static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
-        static readonly HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)>();
         static GameObject mouseOver, mousePressed;
-
-        static string[] DefaultLayers()
-        {
-            var n = new string[32];
-            for (int i = 0; i < 32; i++) n[i] = "";
-            n[0] = "Default"; n[1] = "TransparentFX"; n[2] = "Ignore Raycast"; n[4] = "Water"; n[5] = "UI";
-            return n;
-        }
 
         internal static void Reset()
         {
-            gravity = new Vector3(0, -9.81f, 0); queriesHitTriggers = true; layerNames = DefaultLayers();
-            contacts.Clear(); ignored.Clear(); mouseOver = mousePressed = null;
+            gravity = new Vector3(0, -9.81f, 0); queriesHitTriggers = true;
+            contacts.Clear(); mouseOver = mousePressed = null;
         }
 
         internal static List<Collider> AllColliders() => Engine.FindAll<Collider>(false).Where(c => c.Active).ToList();
-
-        public static void IgnoreCollision(Collider a, Collider b, bool ignore = true)
-        {
-            if (ignore) { ignored.Add((a, b)); ignored.Add((b, a)); } else { ignored.Remove((a, b)); ignored.Remove((b, a)); }
-        }
 
         // ---- queries ----
         internal static bool HitBox(Bounds b, Ray ray, out float distance, out Vector3 normal)
@@ -319,16 +255,12 @@ namespace UnityEngine
                 if (Counts(c, layerMask, q) && c.Raycast(ray, out RaycastHit h, maxDistance)) hits.Add(h);
             return hits.OrderBy(h => h.distance).ToArray();
         }
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            RaycastAll(new Ray(origin, direction), maxDistance, layerMask);
-
         public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
         {
             var all = RaycastAll(ray, maxDistance, layerMask, q);
             hit = all.FirstOrDefault();
             return all.Length > 0;
         }
-        public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Raycast(ray, out _, maxDistance, layerMask);
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) =>
             Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask, q);
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) =>
@@ -351,7 +283,7 @@ namespace UnityEngine
             Rigidbody own = self.attachedRigidbody;
             foreach (var c in AllColliders())
             {
-                if (c == self || c.isTrigger || (own != null && c.attachedRigidbody == own) || ignored.Contains((self, c))) continue;
+                if (c == self || c.isTrigger || (own != null && c.attachedRigidbody == own)) continue;
                 Bounds b = c.bounds;
                 bool overXZ = after.min.x < b.max.x && after.max.x > b.min.x && after.min.z < b.max.z && after.max.z > b.min.z;
                 if (overXZ && after.min.y < b.max.y && before.min.y >= b.max.y - 0.05f && b.max.y > top) top = b.max.y;
@@ -379,7 +311,7 @@ namespace UnityEngine
                     Collider a = cols[i], b = cols[j];
                     if (!IsBody(a) && !IsBody(b)) continue;
                     if (a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody) continue;
-                    if (ignored.Contains((a, b)) || !Touching(a.bounds, b.bounds)) continue;
+                    if (!Touching(a.bounds, b.bounds)) continue;
                     now.Add((a, b));
                 }
             foreach (var p in now) Notify(p, contacts.Contains(p) ? "Stay" : "Enter");

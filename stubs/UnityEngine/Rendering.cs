@@ -7,36 +7,23 @@ using System.Linq;
 namespace UnityEngine.Rendering
 {
     public enum AmbientMode { Skybox = 0, Trilight = 1, Flat = 3, Custom = 4 }
-    public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
 }
 
 namespace UnityEngine
 {
     public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
     public enum AnisotropicFiltering { Disable, Enable, ForceEnable }
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-    public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
     public enum LightType { Spot, Directional, Point, Area }
-    public enum LightShadows { None, Hard, Soft }
-    public enum FilterMode { Point, Bilinear, Trilinear }
     public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, orthographicSize = 5f, depth;
         public bool orthographic;
         public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public int cullingMask = -1;
         public float aspect => (float)Screen.width / Screen.height;
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
 
         public static Camera main => Engine.FindAll<Camera>(false).FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
-        public static Camera current => main;
-        public static Camera[] allCameras => Engine.FindAll<Camera>(false).Where(c => c.enabled).ToArray();
-        public static int allCamerasCount => allCameras.Length;
 
         float TanHalf => Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 
@@ -66,13 +53,6 @@ namespace UnityEngine
             Vector3 v = WorldToViewportPoint(p);
             return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
         }
-        public Vector3 ViewportToWorldPoint(Vector3 v)
-        {
-            Ray r = ViewportPointToRay(v);
-            Vector3 dir = transform.rotation * new Vector3((v.x * 2 - 1) * TanHalf * aspect, (v.y * 2 - 1) * TanHalf, 1);
-            return orthographic ? r.origin + transform.forward * (v.z - nearClipPlane) : transform.position + dir * v.z;
-        }
-        public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(new Vector3(p.x / Screen.width, p.y / Screen.height, p.z));
     }
 
     public static class Screen
@@ -80,13 +60,10 @@ namespace UnityEngine
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
         public static bool fullScreen { get; set; } = true;
-        public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
-        public static float dpi => 96f;
         public static Resolution[] resolutions => new[] { Res(1280, 720), Res(1600, 900), Res(1920, 1080) };
         public static Resolution currentResolution => Res(width, height);
         static Resolution Res(int w, int h) => new Resolution { width = w, height = h, refreshRate = 60 };
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
-        public static void SetResolution(int w, int h, FullScreenMode mode) { width = w; height = h; fullScreenMode = mode; fullScreen = mode != FullScreenMode.Windowed; }
         internal static void Reset() { width = 1920; height = 1080; fullScreen = true; }
     }
 
@@ -101,9 +78,6 @@ namespace UnityEngine
         public static float shadowDistance { get; set; } = 150f;
         public static int vSyncCount { get; set; } = 1;
         public static int antiAliasing { get; set; }
-        public static float lodBias { get; set; } = 1f;
-        public static int pixelLightCount { get; set; } = 4;
-        public static int masterTextureLimit { get; set; }
         internal static void Reset() { level = 3; anisotropicFiltering = AnisotropicFiltering.Enable; shadowDistance = 150f; vSyncCount = 1; antiAliasing = 0; }
     }
 
@@ -143,19 +117,12 @@ namespace UnityEngine
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
-        public Vector2 mainTextureScale { get => props.TryGetValue("_MainTex_ST", out var v) ? (Vector2)v : Vector2.one; set => props["_MainTex_ST"] = value; }
         public void SetColor(string n, Color c) => props[n] = c;
         public Color GetColor(string n) => props.TryGetValue(n, out var v) ? (Color)v : Color.white;
-        public void SetFloat(string n, float f) => props[n] = f;
-        public float GetFloat(string n) => props.TryGetValue(n, out var v) ? (float)v : 0f;
-        public void SetInt(string n, int i) => props[n] = (float)i;
         public void SetTexture(string n, Texture t) => props[n] = t;
         public Texture GetTexture(string n) => props.TryGetValue(n, out var v) ? (Texture)v : null;
         public void SetTextureOffset(string n, Vector2 o) => props[n + "_Offset"] = o;
         public Vector2 GetTextureOffset(string n) => props.TryGetValue(n + "_Offset", out var v) ? (Vector2)v : Vector2.zero;
-        public bool HasProperty(string n) => props.ContainsKey(n);
-        public void EnableKeyword(string k) => props["kw:" + k] = true;
-        public void DisableKeyword(string k) => props.Remove("kw:" + k);
     }
 
     public class Texture : Object
@@ -163,7 +130,6 @@ namespace UnityEngine
         internal int w = 64, h = 64;
         public virtual int width { get => w; set => w = value; }
         public virtual int height { get => h; set => h = value; }
-        public FilterMode filterMode = FilterMode.Bilinear;
         public TextureWrapMode wrapMode;
         public int anisoLevel = 1;
         public bool isReadable = true;
@@ -173,7 +139,6 @@ namespace UnityEngine
     {
         Color[] pixels;
         public Texture2D(int width, int height) { w = width; h = height; pixels = Enumerable.Repeat(Color.white, width * height).ToArray(); }
-        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
         static Texture2D white;
         public static Texture2D whiteTexture => white ??= new Texture2D(4, 4) { name = "UnityWhite" };
         // A coordinate off the texture is clamped or repeated by its wrap mode, as the engine does.
@@ -191,13 +156,8 @@ namespace UnityEngine
             if (!isReadable) throw new UnityException($"Texture '{name}' is not readable.");
             return pixels[Index(x, y)];
         }
-        public Color GetPixelBilinear(float u, float v) => GetPixel((int)(u * w), (int)(v * h));
         public void SetPixel(int x, int y, Color c) => pixels[Index(x, y)] = c;
-        public Color[] GetPixels() => (Color[])pixels.Clone();
-        public void SetPixels(Color[] c) => pixels = (Color[])c.Clone();
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-        public bool Resize(int width, int height) { w = width; h = height; pixels = new Color[w * h]; return true; }
     }
 
     public class UnityException : Exception { public UnityException(string message) : base(message) { } }
@@ -221,13 +181,7 @@ namespace UnityEngine
         Material[] mats = new Material[0];
         bool instanced;
         public bool enabled { get => enabledField; set => enabledField = value; }
-        public bool isVisible => enabledField && gameObject.activeInHierarchy;
-        public int sortingOrder;
-        public string sortingLayerName = "Default";
-        public Rendering.ShadowCastingMode shadowCastingMode = Rendering.ShadowCastingMode.On;
-        public bool receiveShadows = true;
         public Material sharedMaterial { get => mats.Length > 0 ? mats[0] : null; set { mats = value == null ? new Material[0] : new[] { value }; instanced = false; } }
-        public Material[] sharedMaterials { get => (Material[])mats.Clone(); set { mats = (Material[])value.Clone(); instanced = false; } }
         // The first read of material gives the renderer its own copy, as the engine does.
         public Material material
         {
@@ -253,19 +207,10 @@ namespace UnityEngine
         }
     }
     public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; }
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
-    }
-    public class LineRenderer : Renderer
-    {
-        public int positionCount;
-        public float startWidth, endWidth;
-        readonly Dictionary<int, Vector3> positions = new Dictionary<int, Vector3>();
-        public void SetPosition(int i, Vector3 p) => positions[i] = p;
     }
 
     public class Mesh : Object
@@ -275,8 +220,6 @@ namespace UnityEngine
         public Vector3[] vertices { get => (Vector3[])verts.Clone(); set => verts = (Vector3[])value.Clone(); }
         public Vector3[] normals = new Vector3[0];
         public Vector2[] uv = new Vector2[0];
-        public Color[] colors = new Color[0];
-        public int vertexCount => verts.Length;
         public int subMeshCount { get => subMeshes.Count; set { while (subMeshes.Count < value) subMeshes.Add(new int[0]); while (subMeshes.Count > value) subMeshes.RemoveAt(subMeshes.Count - 1); } }
         public int[] triangles { get => subMeshes.SelectMany(t => t).ToArray(); set { subMeshCount = 1; subMeshes[0] = (int[])value.Clone(); } }
         public int[] GetTriangles(int submesh) => (int[])subMeshes[submesh].Clone();
@@ -290,19 +233,6 @@ namespace UnityEngine
                 return new Bounds((min + max) / 2, max - min);
             }
         }
-        public void RecalculateBounds() { }
-        public void RecalculateNormals()
-        {
-            var n = new Vector3[verts.Length];
-            var t = triangles;
-            for (int i = 0; i + 2 < t.Length; i += 3)
-            {
-                Vector3 f = Vector3.Cross(verts[t[i + 1]] - verts[t[i]], verts[t[i + 2]] - verts[t[i]]);
-                n[t[i]] += f; n[t[i + 1]] += f; n[t[i + 2]] += f;
-            }
-            normals = n.Select(v => v.normalized).ToArray();
-        }
-        public void Clear() { verts = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; subMeshes.Clear(); subMeshes.Add(new int[0]); }
     }
 
     public class MeshFilter : Component
@@ -333,8 +263,6 @@ namespace UnityEngine
     {
         public LightType type = LightType.Point;
         public float range = 10f, intensity = 1f, spotAngle = 30f, shadowStrength = 1f;
-        public Color color = Color.white;
-        public LightShadows shadows;
     }
 
     public class Animator : Behaviour
@@ -342,23 +270,8 @@ namespace UnityEngine
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         internal readonly List<string> record = new List<string>();
         public float speed = 1f;
-        public bool applyRootMotion;
-        public RuntimeAnimatorController runtimeAnimatorController;
         public void SetTrigger(string n) { parameters[n] = true; record.Add(n); }
-        public void ResetTrigger(string n) => parameters[n] = false;
-        public void SetBool(string n, bool v) { parameters[n] = v; record.Add(n + "=" + v); }
-        public bool GetBool(string n) => parameters.TryGetValue(n, out var v) && v is bool b && b;
-        public void SetFloat(string n, float v) => parameters[n] = v;
-        public float GetFloat(string n) => parameters.TryGetValue(n, out var v) && v is float f ? f : 0f;
-        public void SetInteger(string n, int v) => parameters[n] = v;
-        public int GetInteger(string n) => parameters.TryGetValue(n, out var v) && v is int i ? i : 0;
-        public void Play(string state) => record.Add(state);
-        public void Play(string state, int layer) => record.Add(state);
-        public void Play(string state, int layer, float normalizedTime) => record.Add(state);
-        public void CrossFade(string state, float duration) => record.Add(state);
-        public void Rebind() => parameters.Clear();
     }
-    public class RuntimeAnimatorController : Object { }
 
     public struct Keyframe
     {
@@ -372,14 +285,11 @@ namespace UnityEngine
         public Keyframe[] keys;
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys.OrderBy(k => k.time).ToArray(); }
         public int length => keys.Length;
-        public void AddKey(float time, float value) { keys = keys.Append(new Keyframe(time, value)).OrderBy(k => k.time).ToArray(); }
         public static AnimationCurve Linear(float t0, float v0, float t1, float v1)
         {
             float s = t1 != t0 ? (v1 - v0) / (t1 - t0) : 0;
             return new AnimationCurve(new Keyframe(t0, v0, 0, s), new Keyframe(t1, v1, s, 0));
         }
-        public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) => new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
-        public static AnimationCurve Constant(float t0, float t1, float v) => new AnimationCurve(new Keyframe(t0, v), new Keyframe(t1, v));
 
         // Hermite interpolation between the keys around t, clamped at the ends.
         public float Evaluate(float t)
@@ -412,16 +322,14 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         internal int emitted;
-        bool playing;
         internal readonly Settings settings = new Settings();
         internal sealed class Settings
         {
-            public ParticleSystemMinMaxCurve startLifetime = 5f, startSpeed = 5f, startSize = 1f, rateOverTime = 10f, gravityModifier;
+            public ParticleSystemMinMaxCurve startLifetime = 5f, startSpeed = 5f, startSize = 1f, rateOverTime = 10f;
             public ParticleSystemMinMaxGradient startColor = Color.white;
             public ParticleSystemSimulationSpace simulationSpace;
-            public bool loop = true, playOnAwake = true, emissionEnabled = true, shapeEnabled = true;
-            public float duration = 5f, radius = 1f;
-            public int maxParticles = 1000;
+            public bool loop = true, emissionEnabled = true;
+            public float radius = 1f;
             public ParticleSystemShapeType shapeType = ParticleSystemShapeType.Cone;
         }
 
@@ -431,13 +339,9 @@ namespace UnityEngine
             public ParticleSystemMinMaxCurve startLifetime { get => s.startLifetime; set => s.startLifetime = value; }
             public ParticleSystemMinMaxCurve startSpeed { get => s.startSpeed; set => s.startSpeed = value; }
             public ParticleSystemMinMaxCurve startSize { get => s.startSize; set => s.startSize = value; }
-            public ParticleSystemMinMaxCurve gravityModifier { get => s.gravityModifier; set => s.gravityModifier = value; }
             public ParticleSystemMinMaxGradient startColor { get => s.startColor; set => s.startColor = value; }
             public ParticleSystemSimulationSpace simulationSpace { get => s.simulationSpace; set => s.simulationSpace = value; }
             public bool loop { get => s.loop; set => s.loop = value; }
-            public bool playOnAwake { get => s.playOnAwake; set => s.playOnAwake = value; }
-            public float duration { get => s.duration; set => s.duration = value; }
-            public int maxParticles { get => s.maxParticles; set => s.maxParticles = value; }
         }
         public struct EmissionModule
         {
@@ -448,7 +352,6 @@ namespace UnityEngine
         public struct ShapeModule
         {
             internal Settings s;
-            public bool enabled { get => s.shapeEnabled; set => s.shapeEnabled = value; }
             public ParticleSystemShapeType shapeType { get => s.shapeType; set => s.shapeType = value; }
             public float radius { get => s.radius; set => s.radius = value; }
         }
@@ -457,24 +360,12 @@ namespace UnityEngine
             public Vector3 position, velocity;
             public float startSize, startLifetime;
             public Color32 startColor;
-            public bool applyShapeToPosition;
         }
 
         public MainModule main => new MainModule { s = settings };
         public EmissionModule emission => new EmissionModule { s = settings };
         public ShapeModule shape => new ShapeModule { s = settings };
-        public int particleCount => Math.Min(emitted, settings.maxParticles);
-        public bool isPlaying => playing;
-        public bool isStopped => !playing;
-        public void Play() => playing = true;
-        public void Play(bool withChildren) => playing = true;
-        public void Stop() => playing = false;
-        public void Stop(bool withChildren) => playing = false;
-        public void Pause() => playing = false;
-        public void Clear() => emitted = 0;
-        public void Emit(int count) => emitted += count;
         public void Emit(EmitParams p, int count) => emitted += count;
-        internal override void EngineEnable() { if (settings.playOnAwake) playing = true; }
     }
     public class ParticleSystemRenderer : Renderer { }
 
@@ -492,8 +383,5 @@ namespace UnityEngine
     {
         public static Color color { get; set; } = Color.white;
         public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawLine(Vector3 from, Vector3 to) { }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
     }
 }

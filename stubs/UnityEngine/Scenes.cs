@@ -14,12 +14,7 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         internal string sceneName;
-        internal int index;
         public string name => sceneName;
-        public int buildIndex => index;
-        public bool isLoaded => sceneName != null && SceneManager.GetActiveScene().sceneName == sceneName;
-        public bool IsValid() => sceneName != null;
-        public int rootCount => GetRootGameObjects().Length;
         public GameObject[] GetRootGameObjects()
         {
             string n = sceneName;
@@ -34,27 +29,23 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         internal static readonly List<(string name, Action build)> builders = new List<(string, Action)>();
-        static Scene active = new Scene { sceneName = "", index = -1 };
+        static Scene active = new Scene { sceneName = "" };
         static string pending;
         static readonly List<AsyncOperation> operations = new List<AsyncOperation>();
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static event UnityAction<Scene> sceneUnloaded;
 
-        public static int sceneCount => 1;
-        public static int sceneCountInBuildSettings => builders.Count;
         public static Scene GetActiveScene() => active;
-        public static Scene GetSceneByName(string name) => active.sceneName == name ? active : default;
 
         internal static void Reset()
         {
             builders.Clear(); pending = null; operations.Clear(); sceneLoaded = null; sceneUnloaded = null;
-            active = new Scene { sceneName = "", index = -1 };
+            active = new Scene { sceneName = "" };
         }
 
         internal static int IndexOf(string name) => builders.FindIndex(b => b.name == name);
 
-        public static void LoadScene(string name) => LoadScene(name, LoadSceneMode.Single);
-        public static void LoadScene(string name, LoadSceneMode mode)
+        public static void LoadScene(string name)
         {
             if (IndexOf(name) < 0)
             {
@@ -63,22 +54,14 @@ namespace UnityEngine.SceneManagement
             }
             pending = name;
         }
-        public static void LoadScene(int buildIndex)
+        public static AsyncOperation LoadSceneAsync(string name)
         {
-            if (buildIndex < 0 || buildIndex >= builders.Count) { Debug.LogError($"Cannot load scene: Invalid scene index {buildIndex}."); return; }
-            pending = builders[buildIndex].name;
-        }
-        public static AsyncOperation LoadSceneAsync(string name) => LoadSceneAsync(name, LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode)
-        {
-            LoadScene(name, mode);
+            LoadScene(name);
             if (pending != name) return null;
             var op = new AsyncOperation();
             operations.Add(op);
             return op;
         }
-        public static AsyncOperation LoadSceneAsync(int buildIndex) =>
-            buildIndex >= 0 && buildIndex < builders.Count ? LoadSceneAsync(builders[buildIndex].name) : null;
 
         // A requested load takes effect at the end of the frame.
         internal static void EndOfFrame()
@@ -99,7 +82,7 @@ namespace UnityEngine.SceneManagement
             Scene old = active;
             foreach (var go in Engine.objects.Where(o => o.transform.parent == null && !o.kept).ToList()) Engine.DestroyNow(go);
             if (old.sceneName != "") sceneUnloaded?.Invoke(old);
-            active = new Scene { sceneName = name, index = index };
+            active = new Scene { sceneName = name };
             Time.levelLoadTime = Time.timeD;
             Engine.Build(builders[index].build);
             sceneLoaded?.Invoke(active, LoadSceneMode.Single);
@@ -112,9 +95,7 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; private set; }
-        public float progress => isDone ? 1f : 0.9f;
         public bool allowSceneActivation = true;
-        public int priority;
         public event Action<AsyncOperation> completed;
         internal void Finish() { isDone = true; completed?.Invoke(this); }
     }
@@ -179,28 +160,17 @@ namespace UnityEngine
         internal static void Forget() { values = null; loadedFrom = null; }
     }
 
-    public enum RuntimePlatform { WindowsPlayer = 2, LinuxPlayer = 13, Android = 11, IPhonePlayer = 8 }
 
     public static class Application
     {
         internal static readonly List<string> openedURLs = new List<string>();
         internal static bool quitRequested;
         public static string persistentDataPath { get; internal set; } = Path.Combine(AppContext.BaseDirectory, "SaveData");
-        public static string dataPath => AppContext.BaseDirectory;
-        public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         public static int targetFrameRate { get; set; } = -1;
         public static bool isMobilePlatform => false;
-        public static bool isEditor => false;
-        public static bool isPlaying => true;
-        public static bool isFocused => true;
-        public static bool runInBackground { get; set; }
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static string version => "1.0";
-        public static string productName => "Program";
         public static event Action quitting;
 
-        public static void Quit() => Quit(0);
-        public static void Quit(int exitCode)
+        public static void Quit()
         {
             if (quitRequested) return;
             quitRequested = true;
@@ -209,7 +179,6 @@ namespace UnityEngine
         }
         public static void OpenURL(string url) => openedURLs.Add(url);
         public static bool CanStreamedLevelBeLoaded(string name) => SceneManagement.SceneManager.IndexOf(name) >= 0;
-        public static bool CanStreamedLevelBeLoaded(int index) => index >= 0 && index < SceneManagement.SceneManager.builders.Count;
 
         internal static void Reset() { openedURLs.Clear(); quitRequested = false; targetFrameRate = -1; quitting = null; }
     }
@@ -235,24 +204,10 @@ namespace UnityEngine
             if (echo) Console.WriteLine(e);
         }
         public static void Log(object message) => Add(LogType.Log, message);
-        public static void Log(object message, Object context) => Add(LogType.Log, message);
-        public static void LogFormat(string format, params object[] args) => Add(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Add(LogType.Warning, message);
-        public static void LogWarning(object message, Object context) => Add(LogType.Warning, message);
-        public static void LogWarningFormat(string format, params object[] args) => Add(LogType.Warning, string.Format(format, args));
         public static void LogError(object message) => Add(LogType.Error, message);
-        public static void LogError(object message, Object context) => Add(LogType.Error, message);
-        public static void LogErrorFormat(string format, params object[] args) => Add(LogType.Error, string.Format(format, args));
         public static void LogException(Exception e) => Add(LogType.Exception, e);
-        public static void LogException(Exception e, Object context) => Add(LogType.Exception, e);
-        public static void Assert(bool condition, object message = null) { if (!condition) Add(LogType.Assert, message ?? "Assertion failed"); }
         // Lines drawn for the editor's scene view; a built game, like this stand-in, shows none.
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
     }
 
     public class TextAsset : Object

@@ -20,8 +20,6 @@ namespace UnityEngine.Events
     {
         List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
-        public void RemoveAllListeners() => calls.Clear();
         public void Invoke() { foreach (var c in calls.ToArray()) c(); }
         internal override UnityEventBase CopyPersistent()
         {
@@ -35,8 +33,6 @@ namespace UnityEngine.Events
     {
         List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
-        public void RemoveAllListeners() => calls.Clear();
         public void Invoke(T0 arg) { foreach (var c in calls.ToArray()) c(arg); }
         internal override UnityEventBase CopyPersistent()
         {
@@ -52,18 +48,14 @@ namespace UnityEngine.EventSystems
     public abstract class UIBehaviour : MonoBehaviour, IRectComponent
     {
         public RectTransform rectTransform => transform as RectTransform;
-        public bool IsActive() => isActiveAndEnabled;
     }
 
     public class EventSystem : UIBehaviour
     {
-        public GameObject currentSelectedGameObject { get; private set; }
         public static EventSystem current => FindObjectOfType<EventSystem>();
-        public void SetSelectedGameObject(GameObject go) => currentSelectedGameObject = go;
 
         // Whether the mouse is over a graphic that takes pointer events.
-        public bool IsPointerOverGameObject() => IsPointerOverGameObject(-1);
-        public bool IsPointerOverGameObject(int pointerId)
+        public bool IsPointerOverGameObject()
         {
             Vector2 m = Input.mousePosition;
             return FindObjectsOfType<UI.Graphic>().Any(g => g.isActiveAndEnabled && g.raycastTarget && g.BlocksRaycasts() && g.ScreenRect().Contains(m));
@@ -78,9 +70,6 @@ namespace UnityEngine
     public class Canvas : Behaviour, IRectComponent
     {
         public RenderMode renderMode;
-        public int sortingOrder;
-        public Camera worldCamera;
-        public float scaleFactor = 1f;
         // A root canvas on the screen covers it, centred.
         internal override void EngineAwake()
         {
@@ -100,7 +89,6 @@ namespace UnityEngine
     public class CanvasRenderer : Component
     {
         float alpha = 1f;
-        public float GetAlpha() => alpha;
         public void SetAlpha(float a) => alpha = a;
     }
 }
@@ -111,7 +99,6 @@ namespace UnityEngine.UI
     {
         public Color color = Color.white;
         public bool raycastTarget = true;
-        public Material material;
         // A cross-fade runs from where it starts to its target over its duration.
         float fadeFrom = 1f, fadeTo = 1f, fadeDuration;
         double fadeStart;
@@ -132,9 +119,6 @@ namespace UnityEngine.UI
             fadeFrom = CurrentAlpha(); fadeTo = alpha; fadeDuration = duration; fadeUnscaled = ignoreTimeScale;
             fadeStart = ignoreTimeScale ? Time.unscaledTimeD : Time.timeD;
         }
-        public void CrossFadeColor(Color target, float duration, bool ignoreTimeScale, bool useAlpha) => color = target;
-        public void SetAllDirty() { }
-        public virtual void SetNativeSize() { }
 
         internal bool BlocksRaycasts()
         {
@@ -155,31 +139,21 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract class MaskableGraphic : Graphic { public bool maskable = true; }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = "";
-        public Font font;
-        public int fontSize = 14;
-        public FontStyle fontStyle;
-        public TextAnchor alignment;
-        public bool supportRichText = true;
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite, overrideSprite;
-        public Type type;
-        public float fillAmount = 1f;
-        public bool preserveAspect;
     }
 
-    public class RawImage : MaskableGraphic
+    public class RawImage : Graphic
     {
         public Texture texture;
-        public Rect uvRect = new Rect(0, 0, 1, 1);
     }
 
     public class Selectable : UIBehaviour
@@ -198,7 +172,6 @@ namespace UnityEngine.UI
             }
             return true;
         }
-        public virtual void Select() => EventSystem.current?.SetSelectedGameObject(gameObject);
     }
 
     public class Button : Selectable
@@ -214,15 +187,6 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Toggle : Selectable
-    {
-        public class ToggleEvent : UnityEvent<bool> { }
-        public ToggleEvent onValueChanged = new ToggleEvent();
-        bool on = true;
-        public bool isOn { get => on; set { if (on == value) return; on = value; onValueChanged.Invoke(value); } }
-        public void SetIsOnWithoutNotify(bool v) => on = v;
-    }
-
     public class Slider : Selectable
     {
         public class SliderEvent : UnityEvent<float> { }
@@ -233,8 +197,6 @@ namespace UnityEngine.UI
         public float maxValue { get => max; set { max = value; Set(current, true); } }
         public bool wholeNumbers { get => whole; set { whole = value; Set(current, true); } }
         public float value { get => current; set => Set(value, true); }
-        public float normalizedValue { get => max != min ? (current - min) / (max - min) : 0; set => value = Mathf.Lerp(min, max, value); }
-        public void SetValueWithoutNotify(float v) => Set(v, false);
         void Set(float v, bool notify)
         {
             v = Mathf.Clamp(v, min, max);
@@ -247,14 +209,11 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        public enum ContentType { Standard, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin }
         public class OnChangeEvent : UnityEvent<string> { }
         public class SubmitEvent : UnityEvent<string> { }
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         public SubmitEvent onEndEdit = new SubmitEvent();
         public int characterLimit;
-        public ContentType contentType;
-        public Graphic placeholder;
         public Text textComponent;
         string current = "";
         public bool isFocused { get; private set; }
@@ -271,9 +230,6 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(v);
             }
         }
-        public void SetTextWithoutNotify(string v) => current = v ?? "";
-        public void ActivateInputField() => isFocused = true;
-        public void DeactivateInputField() => isFocused = false;
         // What typing does: the field takes the text and ends its edit.
         internal void Type(string typed)
         {
@@ -284,9 +240,6 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Scrollbar : Selectable { public float value, size; }
-    public class GraphicRaycaster : UIBehaviour { }
-    public class CanvasScaler : UIBehaviour { }
 }
 
 namespace UnityEngine
@@ -297,13 +250,10 @@ namespace UnityEngine
 
 namespace TMPro
 {
-    public enum TextAlignmentOptions { TopLeft = 257, Center = 514, Left = 513 }
 
-    public class TMP_Text : UnityEngine.UI.MaskableGraphic
+    public class TMP_Text : UnityEngine.UI.Graphic
     {
         public string text = "";
-        public float fontSize = 36f;
-        public TextAlignmentOptions alignment = TextAlignmentOptions.TopLeft;
     }
     public class TextMeshProUGUI : TMP_Text { }
 }
