@@ -14,16 +14,22 @@ namespace UnityEngine
     public static class Host
     {
         static readonly Dictionary<FieldInfo, object> statics = new Dictionary<FieldInfo, object>();
+        static string tempData;
 
         // A fresh engine, as a new start of the game: no objects, scenes, input or logs; time at 0; saved prefs in
-        // dataPath (a new temporary folder when none is given). Script classes' static fields go back to their first values.
+        // dataPath (a new temporary folder when none is given, removed at the next reset). Script classes' static fields go back to their first values.
         public static void Reset(string dataPath = null)
         {
             Engine.Reset(); Time.Reset(); Physics.Reset(); SceneManager.Reset(); GUI.Reset(); Application.Reset();
             Screen.Reset(); Input.Reset(); Cursor.Reset(); QualitySettings.Reset(); RenderSettings.Reset();
             Debug.entries.Clear(); AudioSource.played.Clear();
             AudioListener.pause = false; AudioListener.volume = 1f;
-            Application.persistentDataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "standin-" + Guid.NewGuid().ToString("N"));
+            if (dataPath != tempData)
+            {
+                if (tempData != null && Directory.Exists(tempData)) Directory.Delete(tempData, true);
+                tempData = dataPath == null ? Path.Combine(Path.GetTempPath(), "standin-" + Guid.NewGuid().ToString("N")) : null;
+            }
+            Application.persistentDataPath = dataPath ?? tempData;
             PlayerPrefs.Forget();
             foreach (var s in statics) s.Key.SetValue(null, s.Value);
         }
