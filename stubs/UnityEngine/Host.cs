@@ -24,7 +24,7 @@ namespace UnityEngine
             Screen.Reset(); Input.Reset(); Cursor.Reset(); QualitySettings.Reset(); RenderSettings.Reset();
             Debug.entries.Clear(); AudioSource.played.Clear();
             AudioListener.pause = false; AudioListener.volume = 1f;
-            if (dataPath != tempData)
+            if (dataPath == null || dataPath != tempData)
             {
                 if (tempData != null && Directory.Exists(tempData)) Directory.Delete(tempData, true);
                 tempData = dataPath == null ? Path.Combine(Path.GetTempPath(), "standin-" + Guid.NewGuid().ToString("N")) : null;
