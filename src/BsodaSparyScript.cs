@@ -76,7 +76,9 @@ public class BsodaSparyScript : MonoBehaviour
         }
     }
 
-    void OnTriggerStay(Collider other) => Touch(other);
+    void OnTriggerStay(Collider other) {
+        Touch(other);
+    }
 
     /// <summary>
     /// Each touch by Baldi outside debug mode takes two frame-deltas off WoodTimer when Lemon is 0
