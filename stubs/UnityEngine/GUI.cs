@@ -98,7 +98,6 @@ namespace UnityEngine
         {
             drawn = new List<GuiItem>();
             seenLabels.Clear(); seenKinds.Clear(); clicked.Clear();
-            GUILayout.Reset();
             Engine.OnGUIAll();
             lastPass = drawn;
             clicks.Clear(); values.Clear();
@@ -108,6 +107,7 @@ namespace UnityEngine
             changed = false; enabled = true; depth = 0;
             color = backgroundColor = contentColor = Color.white;
             matrix = Matrix4x4.identity;
+            GUILayout.Reset();
             skin ??= defaultSkin ??= new GUISkin();
         }
 
@@ -171,18 +171,29 @@ namespace UnityEngine
     // Layout controls flow down the screen from the area they are in; each takes its asked-for size or a line's.
     public static class GUILayout
     {
-        static readonly Stack<(Rect area, float y)> areas = new Stack<(Rect, float)>();
-        static Rect area;
-        static float y;
-        internal static void Reset() { areas.Clear(); area = new Rect(0, 0, Screen.width, Screen.height); y = 0; }
+        // A group lays its controls out down the screen, or across it in a horizontal group, from where it starts.
+        sealed class Group { public float x, y, w, used, thick; public bool across; }
+        static readonly Stack<Group> groups = new Stack<Group>();
+        static Group g;
+        internal static void Reset() { groups.Clear(); g = new Group { w = Screen.width }; }
 
+        static void Take(float along, float cross) { g.used += along; g.thick = Math.Max(g.thick, cross); }
         static Rect Next(GUILayoutOption[] options)
         {
-            float w = area.width, h = 21;
+            float w = g.across ? 100 : g.w, h = 21;
             foreach (var o in options) { if (o.kind == "w") w = o.value; if (o.kind == "h") h = o.value; }
-            var r = new Rect(area.x, area.y + y, w, h);
-            y += h;
+            var r = g.across ? new Rect(g.x + g.used, g.y, w, h) : new Rect(g.x, g.y + g.used, w, h);
+            if (g.across) Take(w, h); else Take(h, w);
             return r;
+        }
+        static void Push(Rect at, bool across) { groups.Push(g); g = new Group { x = at.x, y = at.y, w = at.width, across = across }; }
+        static void Begin(bool across) => Push(g.across ? new Rect(g.x + g.used, g.y, 100, 0) : new Rect(g.x, g.y + g.used, g.w, 0), across);
+        static void End()
+        {
+            Group inner = g;
+            g = groups.Pop();
+            bool same = inner.across == g.across;
+            Take(same ? inner.used : inner.thick, same ? inner.thick : inner.used);
         }
 
         public static GUILayoutOption Width(float w) => new GUILayoutOption("w", w);
@@ -202,14 +213,20 @@ namespace UnityEngine
                 if (GUI.Clicked(texts[i]) && i != selected) v = i;
             return v;
         }
-        public static void Space(float pixels) => y += pixels;
-        public static void BeginArea(Rect r) { areas.Push((area, y)); area = r; y = 0; }
-        public static void EndArea() { if (areas.Count > 0) (area, y) = areas.Pop(); }
-        public static void BeginHorizontal(params GUILayoutOption[] o) { }
-        public static void EndHorizontal() { }
-        public static void BeginVertical(params GUILayoutOption[] o) { }
-        public static void EndVertical() { }
-        public static Vector2 BeginScrollView(Vector2 scroll, params GUILayoutOption[] o) => scroll;
-        public static void EndScrollView() { }
+        public static void Space(float pixels) => g.used += pixels;
+        // An area and a scroll view's inside are groups of their own, placed where they are given.
+        public static void BeginArea(Rect r) => Push(r, false);
+        public static void EndArea() => g = groups.Pop();
+        public static void BeginHorizontal(params GUILayoutOption[] o) => Begin(true);
+        public static void EndHorizontal() => End();
+        public static void BeginVertical(params GUILayoutOption[] o) => Begin(false);
+        public static void EndVertical() => End();
+        public static Vector2 BeginScrollView(Vector2 scroll, params GUILayoutOption[] o)
+        {
+            Rect view = Next(o);
+            Push(new Rect(view.x - scroll.x, view.y - scroll.y, view.width, 0), false);
+            return scroll;
+        }
+        public static void EndScrollView() => g = groups.Pop();
     }
 }

@@ -157,6 +157,7 @@ namespace UnityEngine
             return pixels[Index(x, y)];
         }
         public void SetPixel(int x, int y, Color c) => pixels[Index(x, y)] = c;
+        // Uploads the pixels to the graphics card, which the stand-in has none of: they are already in place.
         public void Apply() { }
     }
 
