@@ -445,12 +445,7 @@ public class CharacterTests
         {
             var gc = Controller(difficulty);
             MainCamera(); Player();
-            var answer = Ui<InputField>("AnswerField");
-            Add<MathGameScript>("MathGame").playerAnswer = answer;
-            quiz = Add<MathProblemGames>("MathProblems");
-            quiz.questionText = Ui<Text>("Question");
-            quiz.playerAnswer = answer;
-            quiz.checkButton = Ui<Button>("CheckButton");
+            quiz = MathQuiz();
             Box("Notebook", V(0, 0, 3), Vector3.one, "Notebook");
             Obj("FinalChaseDoor19"); Obj("Nawi").AddComponent<MeshRenderer>(); Obj("Liscar");
             f = Add<FinalChaseManager>("FinalChase");

@@ -15,13 +15,7 @@ public class LearningTests
         Start(() =>
         {
             Controller(difficulty);
-            var answer = Ui<InputField>("AnswerField");
-            Add<MathGameScript>("MathGame").playerAnswer = answer;
-            quiz = Add<MathProblemGames>("MathProblems");
-            quiz.questionText = Ui<Text>("Question");
-            quiz.playerAnswer = answer;
-            quiz.checkButton = Ui<Button>("CheckButton");
-            quiz.resultList = Ui<Text>("Results");
+            quiz = MathQuiz();
             quiz.EndingText = Ui<Text>("Ending");
         });
         Host.Step();

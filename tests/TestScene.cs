@@ -60,6 +60,19 @@ static class TestScene
         return ps;
     }
 
+    // "MathProblems" with its question, answer field, check button and results, and the learning game it drives.
+    public static MathProblemGames MathQuiz()
+    {
+        var answer = Ui<InputField>("AnswerField");
+        Add<MathGameScript>("MathGame").playerAnswer = answer;
+        var quiz = Add<MathProblemGames>("MathProblems");
+        quiz.questionText = Ui<Text>("Question");
+        quiz.playerAnswer = answer;
+        quiz.checkButton = Ui<Button>("CheckButton");
+        quiz.resultList = Ui<Text>("Results");
+        return quiz;
+    }
+
     // "Main Camera" tagged MainCamera, looking along the z axis.
     public static Camera MainCamera(Vector3 position = default) => Add<Camera>("Main Camera", "MainCamera", position);
 
