@@ -311,7 +311,7 @@ namespace UnityEngine
                 Debug.LogError($"Coroutine couldn't be started because the game object '{owner.name}' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, root = routine };
+            var co = new Coroutine { owner = owner };
             co.stack.Push(routine);
             coroutines.Add(co);
             Advance(co);
@@ -348,29 +348,24 @@ namespace UnityEngine
             }
         }
 
-        static bool Ready(Coroutine co, bool endOfFrame)
+        static bool Ready(Coroutine co)
         {
-            object y = co.wait;
-            if (y is WaitForEndOfFrame) return endOfFrame;
-            if (endOfFrame) return false;
-            switch (y)
+            switch (co.wait)
             {
                 case WaitForSeconds _: return Time.timeD + 1e-6 >= co.due;
                 case CustomYieldInstruction c: return !c.keepWaiting;
                 case Coroutine other: return other.done;
-                case AsyncOperation op: return op.isDone;
-                case WaitForFixedUpdate _: return Time.frameCount > co.waitFrame;
                 default: return Time.frameCount > co.waitFrame;
             }
         }
 
-        static void RunCoroutines(bool endOfFrame)
+        static void RunCoroutines()
         {
             foreach (var co in coroutines.ToArray())
             {
                 if (co.done) continue;
                 if (co.owner.destroyed || !co.owner.gameObject.activeInHierarchy) { co.done = true; coroutines.Remove(co); continue; }
-                if (Ready(co, endOfFrame)) Advance(co);
+                if (Ready(co)) Advance(co);
             }
         }
 
@@ -439,10 +434,9 @@ namespace UnityEngine
             Message("Update");
             AI.NavMeshAgent.StepAll(Time.deltaTime);
             RunInvokes();
-            RunCoroutines(false);
+            RunCoroutines();
             Message("LateUpdate");
             GUI.Pass();
-            RunCoroutines(true);
             RunDestroys();
             SceneManager.EndOfFrame();
             Input.EndFrame();
@@ -463,7 +457,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
         internal double due;
@@ -475,8 +468,6 @@ namespace UnityEngine
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
