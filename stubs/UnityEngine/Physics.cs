@@ -149,7 +149,8 @@ namespace UnityEngine
         {
             if (movePosition.HasValue) { transform.position = movePosition.Value; movePosition = null; }
             if (isKinematic) { pendingVelocity = pendingAngular = Vector3.zero; return; }
-            Bounds before = Physics.BodyBounds(this);
+            Collider own = GetComponentsInChildren<Collider>().FirstOrDefault(c => !c.isTrigger && c.Active);
+            Bounds before = own != null ? own.bounds : default;
             velocity += pendingVelocity + (useGravity ? Physics.gravity * dt : Vector3.zero);
             angularVelocity += pendingAngular;
             pendingVelocity = pendingAngular = Vector3.zero;
@@ -163,7 +164,6 @@ namespace UnityEngine
             transform.position += velocity * dt;
             if (angularVelocity.sqrMagnitude > 0)
                 transform.rotation = Quaternion.AngleAxis(angularVelocity.magnitude * dt * Mathf.Rad2Deg, angularVelocity) * transform.rotation;
-            Collider own = GetComponentsInChildren<Collider>().FirstOrDefault(c => !c.isTrigger && c.Active);
             if (own != null && velocity.y <= 0 && Physics.Support(own, before, own.bounds, out float top))
             {
                 transform.position += new Vector3(0, top - own.bounds.min.y, 0);
@@ -270,12 +270,6 @@ namespace UnityEngine
             AllColliders().Where(c => Counts(c, layerMask, q) && (c.ClosestPoint(position) - position).sqrMagnitude <= radius * radius).ToArray();
 
         // ---- bodies ----
-        internal static Bounds BodyBounds(Rigidbody rb)
-        {
-            Collider c = rb.GetComponentsInChildren<Collider>().FirstOrDefault(x => !x.isTrigger && x.Active);
-            return c != null ? c.bounds : new Bounds(rb.transform.position, Vector3.zero);
-        }
-
         // Whether a body that moved from one box to another came down onto a solid collider; the top it rests on.
         internal static bool Support(Collider self, Bounds before, Bounds after, out float top)
         {
