@@ -35,4 +35,9 @@ public class FPSCounter : MonoBehaviour
             time = 0;
         }
     }
+
+    void GetFPS()
+    {
+        fps = (int)(1/Time.unscaledDeltaTime);
+    }
 }

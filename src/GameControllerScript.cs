@@ -4,7 +4,8 @@ using UnityEngine.UI;
 /// <summary>
 /// The game's state, on "Game Controller": notebook and exit counts, the difficulty and mode flags,
 /// the item slots with their icons and the hand, pausing and the mouse lock. It also counts a
-/// notebook when the player clicks or presses E on one within reach.
+/// notebook when the player clicks or presses E on one within reach, and opens a fresh copy of the
+/// level's learning game for it; a right click uses the selected item.
 /// </summary>
 public class GameControllerScript : MonoBehaviour
 {
@@ -39,6 +40,13 @@ public class GameControllerScript : MonoBehaviour
     public RawImage[] itemSlot;
     public RawImage Hand;
     public BaldiScript baldiScrpt;
+    /// <summary>
+    /// The level's learning game, held as a prefab; each notebook opens a copy.
+    /// </summary>
+    public GameObject learningGame;
+    public GameObject bsodaSpray;
+    public GameObject icySoda;
+    public float doorLockTime;
 
     void Update()
     {
@@ -73,7 +81,48 @@ public class GameControllerScript : MonoBehaviour
             {
                 notebooks++;
                 hit.collider.gameObject.SetActive(false);
+                if (learningGame != null)
+                {
+                    Instantiate(learningGame);
+                }
             }
+        }
+
+        if (Input.GetMouseButtonDown(1) && Camera.main != null)
+        {
+            UseItem();
+        }
+    }
+
+    /// <summary>
+    /// A soda (4, or the icy one, 10) is sprayed from the camera along its forward; the tape (6)
+    /// goes into the tape player and the lock (2) onto the last door aimed at within 10. A used
+    /// item leaves its slot; anything else stays.
+    /// </summary>
+    void UseItem()
+    {
+        Transform cam = Camera.main.transform;
+        RaycastHit hit;
+        bool aimed = Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, 10f);
+        if (item[itemSelected] == 4)
+        {
+            Instantiate(bsodaSpray, cam.position, cam.rotation).GetComponent<BsodaSparyScript>().gc = this;
+            ResetItem();
+        }
+        else if (item[itemSelected] == 10)
+        {
+            Instantiate(icySoda, cam.position, cam.rotation);
+            ResetItem();
+        }
+        else if (item[itemSelected] == 6 && aimed && hit.collider.GetComponent<TapePlayerScript>() != null)
+        {
+            hit.collider.GetComponent<TapePlayerScript>().Play();
+            ResetItem();
+        }
+        else if (item[itemSelected] == 2 && aimed && hit.collider.GetComponent<LastDoorScript>() != null)
+        {
+            hit.collider.GetComponent<LastDoorScript>().LockDoor(doorLockTime);
+            ResetItem();
         }
     }
 

@@ -84,8 +84,15 @@ public class CharacterTests
             pause.pauseSound = pause.selectedAudioSource = pause.gameObject.AddComponent<AudioSource>();
         });
         var audio = tape.GetComponent<AudioSource>();
+        var gc = Object.FindObjectOfType<GameControllerScript>();
         Host.Step();
-        tape.Play();
+        gc.CollectItem(2);
+        RightClick();
+        Assert.Equal(2, gc.item[0]);
+        Assert.False(audio.isPlaying);
+        gc.ResetItem(); gc.CollectItem(6);
+        RightClick();
+        Assert.Equal(0, gc.item[0]);
         Assert.Same(tape.closedSprite, tape.sprite.sprite);
         Assert.True(audio.isPlaying);
         Assert.Equal(30f, baldi.antiHearingTime, 1);
@@ -339,7 +346,7 @@ public class CharacterTests
         ProPigScript pig = null;
         Start(() =>
         {
-            Player(V(0, 0, touching ? 0.5f : 30));
+            Player(V(0, 0, touching ? 0.5f : 30)).GetComponent<Rigidbody>().isKinematic = false;
             pig = Box("ProPig", Vector3.zero, Vector3.one).gameObject.AddComponent<ProPigScript>();
             pig.gameObject.AddComponent<NavMeshAgent>().speed = 10;
             pig.gameObject.AddComponent<AudioSource>();
@@ -437,15 +444,16 @@ public class CharacterTests
         Near(trigger.fleeTarget.position, agent.destination);
     }
 
-    // The school at its last notebook: the quiz answered to problem 5, the final chase manager and two listed characters.
+    // The school before its last notebook, with the final chase manager and two listed characters: L (19 notebooks),
+    // then E on the notebook opens the quiz, answered to problem 5.
     static FinalChaseManager FinalChase(float difficulty)
     {
-        FinalChaseManager f = null; MathProblemGames quiz = null;
+        FinalChaseManager f = null;
         Start(() =>
         {
             var gc = Controller(difficulty);
             MainCamera(); Player();
-            quiz = MathQuiz();
+            MathQuiz(gc);
             Box("Notebook", V(0, 0, 3), Vector3.one, "Notebook");
             Obj("FinalChaseDoor19"); Obj("Nawi").AddComponent<MeshRenderer>(); Obj("Liscar");
             f = Add<FinalChaseManager>("FinalChase");
@@ -456,8 +464,13 @@ public class CharacterTests
             f.baldiObject = Obj("FinalBaldi"); f.baldiObject.SetActive(false);
         });
         Host.Step();
+        Host.Tap(KeyCode.L);
+        Assert.Equal(19, f.gc.notebooks);
+        var quiz = OpenQuiz();
+        Assert.Equal(20, f.gc.notebooks);
         for (int i = 0; i < 5; i++)
         {
+            Assert.False(f.activatableObject.activeSelf);
             var p = quiz.questionText.text.Split(' ');
             Host.Type("AnswerField", p.Length == 2 ? "666" : (int.Parse(p[0]) + int.Parse(p[2])).ToString());
             Assert.True(Host.Click("CheckButton"));
@@ -474,11 +487,7 @@ public class CharacterTests
         {
             var f = FinalChase(d);
             var nawi = GameObject.Find("Nawi");
-            Host.Tap(KeyCode.L);
-            Assert.Equal(19, f.gc.notebooks);
-            Assert.False(f.activatableObject.activeSelf);
-            Host.Tap(KeyCode.E);
-            Assert.True(f.gc.notebooks == 20 && f.activatableObject.activeSelf);
+            Assert.True(f.activatableObject.activeSelf);
             Assert.False(GameObject.Find("FinalChaseDoor19"));
             Near(V(10000, 100, -6000), nawi.transform.position);
             Near(V(10000, 100, -6000), GameObject.Find("Liscar").transform.position);
@@ -499,7 +508,7 @@ public class CharacterTests
         Start(() =>
         {
             gc = Controller();
-            gc.notebooks = 9; gc.finaleMode = true; gc.exitsReached = -1;
+            gc.notebooks = 9; gc.finaleMode = true; gc.exitsReached = -1; gc.doorLockTime = 5;
             gc.baldiScrpt = baldi = Teacher(V(30, 0, 0));
             Walker();
             door = Door("LastDoor", 6, gc, baldi);
@@ -511,7 +520,9 @@ public class CharacterTests
         Assert.True(door.barrier.enabled && door.obstacle.activeSelf);
         gc.notebooks = 10; Host.Step();
         Assert.False(door.barrier.enabled || door.obstacle.activeSelf);
-        door.LockDoor(5f);
+        gc.CollectItem(2);
+        RightClick();
+        Assert.Equal(0, gc.item[0]);
         Assert.True(door.inside.sharedMaterial == door.locked && door.barrier.enabled);
         Walk(KeyCode.W, () => Z > 3.6f);
         Assert.Same(door.locked, door.outside.sharedMaterial);

@@ -289,47 +289,56 @@ public class ItemTests
     [Fact]
     public void I8_Sprays()
     {
-        BsodaSparyScript spray = null, worn = null;
+        BsodaSparyScript prefab = null;
         Start(() =>
         {
             World();
-            BsodaSparyScript Spray(string name, float z, float life)
-            {
-                var s = Box(name, new Vector3(0, 0, z), Vector3.one * 0.5f).gameObject.AddComponent<BsodaSparyScript>();
-                s.GetComponent<BoxCollider>().isTrigger = true;
-                s.gameObject.AddComponent<Rigidbody>().useGravity = false;
-                s.gc = gc; s.lifeSpan = life;
-                s.Sprite = Obj(name + "Sprite"); s.Sprite.SetActive(false);
-                return s;
-            }
-            spray = Spray("Spray", 5, 0.9f);
-            worn = Spray("Worn", 150, 30f);
-            var baldi = Box("Baldi", new Vector3(0, 0, 650), new Vector3(4, 4, 1000));
+            var holder = Obj("Prefabs");
+            holder.SetActive(false);
+            prefab = Box("Spray", Vector3.zero, Vector3.one * 0.5f).gameObject.AddComponent<BsodaSparyScript>();
+            prefab.transform.SetParent(holder.transform);
+            prefab.GetComponent<BoxCollider>().isTrigger = true;
+            prefab.gameObject.AddComponent<Rigidbody>().useGravity = false;
+            prefab.lifeSpan = 0.9f;
+            prefab.Sprite = Obj("SpraySprite");
+            prefab.Sprite.transform.SetParent(prefab.transform);
+            prefab.Sprite.SetActive(false);
+            gc.bsodaSpray = prefab.gameObject;
+            gc.icySoda = Add<IcySodaScript>("Icy").gameObject;
+            gc.icySoda.transform.SetParent(holder.transform);
+            gc.icySoda.AddComponent<Rigidbody>();
+            gc.icySoda.GetComponent<IcySodaScript>().speed = 50f;
+            gc.icySoda.GetComponent<IcySodaScript>().lifeSpan = 0.5f;
+            var baldi = Box("Baldi", new Vector3(0, 0, 550), new Vector3(4, 4, 1000));
             baldi.isTrigger = true;
             baldi.gameObject.AddComponent<NavMeshAgent>().gameObject.AddComponent<BaldiScript>();
         });
-        Host.Step(4);
-        Assert.Equal(5f, spray.transform.position.z, 3);
+        Host.Step();
+        gc.CollectItem(4);
+        Click(1);
+        Assert.Equal(0, gc.item[0]);
+        var spray = Object.FindObjectOfType<BsodaSparyScript>();
+        Assert.Same(gc, spray.gc);
         Host.Step(2);
+        Assert.Equal(0f, spray.transform.position.z, 3);
+        Host.Step(3);
         Assert.True(spray.Sprite.activeSelf);
         Assert.Equal(new Vector3(0, 0, 120), spray.GetComponent<Rigidbody>().velocity);
         float z = spray.transform.position.z;
-        Host.Run(0.5f);
-        Assert.Equal(z + 60f, spray.transform.position.z, 2);
         Host.Run(0.3f);
-        Assert.False(spray);
-        Assert.True(worn && worn.WoodTimer < 5f);
-        Assert.True(Host.RunUntil(() => !worn, 3f));
-        Assert.True(Time.time < 4f);
+        Assert.Equal(z + 36f, spray.transform.position.z, 2);
+        Host.Run(0.35f);
+        Assert.True(spray && spray.WoodTimer < 5f);
+        Assert.True(Host.RunUntil(() => !spray, 0.2f));
+        prefab.lifeSpan = 30f;
+        gc.CollectItem(4);
+        Click(1);
+        Assert.True(Host.RunUntil(() => !Object.FindObjectOfType<BsodaSparyScript>(), 3.5f));
 
-        IcySodaScript icy = null;
-        Start(() =>
-        {
-            icy = Add<IcySodaScript>("Icy");
-            icy.gameObject.AddComponent<Rigidbody>();
-            icy.speed = 50f; icy.lifeSpan = 0.5f;
-        });
-        Host.Step();
+        gc.CollectItem(10);
+        Click(1);
+        Assert.Equal(0, gc.item[0]);
+        var icy = Object.FindObjectOfType<IcySodaScript>();
         Assert.Equal(1f, icy.transform.position.z, 3);
         Host.Step(5);
         Assert.Equal(1f, icy.transform.position.z, 3);

@@ -9,17 +9,18 @@ using static TestScene;
 
 public class LearningTests
 {
+    // The school with two notebooks ahead of the camera: the quiz that E on the first opens.
     static MathProblemGames Quiz(float difficulty)
     {
-        MathProblemGames quiz = null;
         Start(() =>
         {
-            Controller(difficulty);
-            quiz = MathQuiz();
-            quiz.EndingText = Ui<Text>("Ending");
+            MathQuiz(Controller(difficulty)).EndingText = Ui<Text>("Ending");
+            MainCamera();
+            Box("Notebook", new Vector3(0, 0, 3), Vector3.one, "Notebook");
+            Box("Notebook", new Vector3(0, 0, 6), Vector3.one, "Notebook");
         });
         Host.Step();
-        return quiz;
+        return OpenQuiz();
     }
 
     // The shown question's answer: "a + b =" or "a - b =".
@@ -40,6 +41,7 @@ public class LearningTests
     {
         var quiz = Quiz(1);
         var gc = Object.FindObjectOfType<GameControllerScript>();
+        Assert.Equal(1, gc.notebooks);
         Assert.True(gc.learningActive);
         Answer(Solve(quiz).ToString());
         Assert.EndsWith("(Correct)\n", quiz.resultList.text);
@@ -53,14 +55,18 @@ public class LearningTests
         Answer("abc");
         Assert.EndsWith("Invalid Input (Wrong)\n", quiz.resultList.text);
         Assert.False(gc.spoopMode);
-        for (int i = 0; i < 2; i++) { Host.Run(0.5f); Answer("0"); }
-        Assert.Equal(5, quiz.currentProblem);
-        Host.Run(1.5f);
-        Assert.False(GameObject.Find("MathGame"));
-        Assert.False(gc.learningActive);
         gc.notebooks = 20;
         Host.Step();
         Assert.Equal(" " + quiz.randomNumber, quiz.EndingText.text);
+        for (int i = 0; i < 2; i++) { Host.Run(0.5f); Answer("0"); }
+        Assert.Equal(5, quiz.currentProblem);
+        Host.Run(0.6f);
+        Assert.True(Host.Click("CheckButton"));
+        Host.Run(0.9f);
+        Assert.False(quiz.gameObject.activeInHierarchy);
+        Assert.False(gc.learningActive);
+        var next = OpenQuiz();
+        Assert.True(next != quiz && next.currentProblem == 0 && gc.learningActive);
     }
 
     [Fact]

@@ -199,9 +199,11 @@ public class PlayerTests
         Host.Press(KeyCode.LeftControl);
         Host.Step();
         Assert.Equal(1f, t.GetComponent<CapsuleCollider>().height);
+        Host.Run(0.5f);
         Host.Release(KeyCode.LeftControl);
-        Host.Run(1);
+        Host.Run(0.5f);
         Assert.Equal(2f, t.GetComponent<CapsuleCollider>().height);
+        Assert.Equal(0.2f, t.position.y, 0.01f);
         Assert.Equal(95f, sp.staminaSlider.value, 0.5f);
         Host.Tap(KeyCode.Space);
         Assert.True(t.GetComponent<Rigidbody>().velocity.y > 4);
@@ -316,8 +318,10 @@ public class PlayerTests
             belt = box.gameObject.AddComponent<Conveyor>();
             belt.speed = 20; belt.visualSpeedScalar = 0.1f;
             crate = Box("Crate", new Vector3(0, 0.5f, 0), Vector3.one).gameObject.AddComponent<Rigidbody>();
+            Add<CharacterController>("Player", "Player", new Vector3(5, 1, 5));
         });
         Host.Run(1);
+        Assert.DoesNotContain(Host.Log, e => e.type == LogType.Exception);
         Assert.Equal(-2f, belt.GetComponent<Renderer>().material.mainTextureOffset.x, 0.001f);
         Assert.True(crate.position.x > 1);
         Assert.Equal(0f, crate.position.z, 0.001f);

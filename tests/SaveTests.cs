@@ -397,5 +397,8 @@ public class SaveTests
         Host.FrameTime = 0.02f;
         Host.Step();
         Assert.Equal("FPS: 25", Object.FindObjectOfType<FPSCounter>().FPSCounterText.text);
+        Host.Run(5);
+        Assert.Equal("FPS: 50", Object.FindObjectOfType<FPSCounter>().FPSCounterText.text);
+        Assert.DoesNotContain(Host.Log, e => e.type == LogType.Error);
     }
 }

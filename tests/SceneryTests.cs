@@ -285,7 +285,10 @@ public class SceneryTests
             amb = Add<AmbienceScript>("Ambience");
             amb.audioDevice = amb.gameObject.AddComponent<AudioSource>();
             amb.sounds = new[] { Clip("s0"), Clip("s1"), Clip("s2") };
-            amb.aiLocation = spot = Obj("AILocation", position: new Vector3(4, 0, 9)).transform;
+            var selector = Add<AILocationSelectorScript>("AILocation");
+            selector.newLocation = new[] { spot = Obj("Spot", position: new Vector3(4, 0, 9)).transform };
+            selector.ambience = amb;
+            amb.aiLocation = selector.transform;
             var music = Add<AudioSource>("Music");
             music.gameObject.AddComponent<RandomMusicPlayer>().musicTracks = tracks;
             var speaker = Box("Speaker", Vector3.zero, new Vector3(2, 2, 2)); speaker.isTrigger = true;
@@ -296,8 +299,9 @@ public class SceneryTests
             Walker(Vector3.zero);
         });
         Host.Step();
-        for (int i = 0; i < 200 && !amb.audioDevice.isPlaying; i++) amb.PlayAudio();
-        for (int i = 0; i < 50; i++) amb.PlayAudio();
+        var wanderer = UnityEngine.Object.FindObjectOfType<AILocationSelectorScript>();
+        for (int i = 0; i < 200 && !amb.audioDevice.isPlaying; i++) wanderer.GetNewTarget();
+        for (int i = 0; i < 50; i++) wanderer.GetNewTarget();
         var ambient = Host.Played.Where(p => p.source == amb.audioDevice).ToList();
         Assert.Single(ambient);
         Assert.Contains(ambient[0].clip, amb.sounds);

@@ -60,17 +60,35 @@ static class TestScene
         return ps;
     }
 
-    // "MathProblems" with its question, answer field, check button and results, and the learning game it drives.
-    public static MathProblemGames MathQuiz()
+    // The level's learning game, held as a prefab under an inactive holder and set on the controller: "MathGame"
+    // with "MathProblems" and its question, answer field, check button and results. A notebook opens a copy.
+    public static MathProblemGames MathQuiz(GameControllerScript gc)
     {
-        var answer = Ui<InputField>("AnswerField");
-        Add<MathGameScript>("MathGame").playerAnswer = answer;
-        var quiz = Add<MathProblemGames>("MathProblems");
-        quiz.questionText = Ui<Text>("Question");
+        var holder = Obj("Prefabs");
+        holder.SetActive(false);
+        var game = gc.learningGame = Obj("MathGame");
+        game.transform.SetParent(holder.transform);
+        T Part<T>(string name) where T : Component
+        {
+            var go = Obj(name);
+            go.transform.SetParent(game.transform);
+            return go.AddComponent<T>();
+        }
+        var answer = Part<InputField>("AnswerField");
+        game.AddComponent<MathGameScript>().playerAnswer = answer;
+        var quiz = Part<MathProblemGames>("MathProblems");
+        quiz.questionText = Part<Text>("Question");
         quiz.playerAnswer = answer;
-        quiz.checkButton = Ui<Button>("CheckButton");
-        quiz.resultList = Ui<Text>("Results");
+        quiz.checkButton = Part<Button>("CheckButton");
+        quiz.resultList = Part<Text>("Results");
         return quiz;
+    }
+
+    // E on the notebook in view: the learning game that it opens.
+    public static MathProblemGames OpenQuiz()
+    {
+        Host.Tap(KeyCode.E);
+        return UnityEngine.Object.FindObjectOfType<MathProblemGames>();
     }
 
     // "Main Camera" tagged MainCamera, looking along the z axis.

@@ -51,13 +51,26 @@ static class Play
         var cs = cam.AddComponent<CameraScript>();
         cs.player = player; cs.ps = ps; cs.baldi = baldi.transform;
 
-        var answer = Make("AnswerField", parent: canvas).AddComponent<InputField>();
-        Make("MathGame").AddComponent<MathGameScript>().playerAnswer = answer;
-        var quiz = Make("MathProblems").AddComponent<MathProblemGames>();
-        quiz.questionText = Make("Question", parent: canvas).AddComponent<Text>();
-        quiz.resultList = Make("Results", parent: canvas).AddComponent<Text>();
+        // Notebooks ahead of the player, in the camera's view.
+        for (int i = 1; i <= 2; i++)
+        {
+            var notebook = Make("Notebook", "Notebook").AddComponent<BoxCollider>();
+            notebook.transform.position = new Vector3(0, 2, 3 * i);
+        }
+
+        // The learning game, held as a prefab outside the live scene, with the quiz and its UI under it.
+        var prefabs = Make("Prefabs");
+        prefabs.SetActive(false);
+        var game = Make("MathGame", parent: prefabs.transform);
+        game.AddComponent<Canvas>();
+        var answer = Make("AnswerField", parent: game.transform).AddComponent<InputField>();
+        game.AddComponent<MathGameScript>().playerAnswer = answer;
+        var quiz = Make("MathProblems", parent: game.transform).AddComponent<MathProblemGames>();
+        quiz.questionText = Make("Question", parent: game.transform).AddComponent<Text>();
+        quiz.resultList = Make("Results", parent: game.transform).AddComponent<Text>();
         quiz.playerAnswer = answer;
-        quiz.checkButton = Make("CheckButton", parent: canvas).AddComponent<Button>();
+        quiz.checkButton = Make("CheckButton", parent: game.transform).AddComponent<Button>();
+        gc.learningGame = game;
 
         var pause = Make("PauseMenu").AddComponent<PauseMenu>();
         pause.pauseSound = pause.gameObject.AddComponent<AudioSource>();
@@ -65,17 +78,26 @@ static class Play
     }
 
     static readonly Dictionary<string, string> shown = new Dictionary<string, string>();
+    static Text[] seen = new Text[0];
 
-    // Prints each text, IMGUI label and the scene whose content changed since the last look.
+    // Prints each text, IMGUI label and the scene whose content changed since the last look; a text that left the
+    // screen says what it last said before it goes.
     static void Show()
     {
         var now = new Dictionary<string, string> { ["scene"] = Host.Scene };
-        foreach (var t in UnityEngine.Object.FindObjectsOfType<Text>()) now["text " + t.name] = t.text;
+        var texts = UnityEngine.Object.FindObjectsOfType<Text>();
+        foreach (var t in texts) now["text " + t.name] = t.text;
         now["gui"] = string.Join(" | ", Host.Gui.Where(g => g.text != "").Select(g => g.text));
         foreach (var kv in now)
             if (!shown.TryGetValue(kv.Key, out var old) || old != kv.Value)
                 Console.WriteLine($"{kv.Key}: {kv.Value.Replace("\n", " / ").Trim()}");
-        foreach (var k in shown.Keys.Except(now.Keys).ToList()) Console.WriteLine($"{k}: (gone)");
+        foreach (var k in shown.Keys.Except(now.Keys).ToList())
+        {
+            var last = seen.FirstOrDefault(t => t != null && "text " + t.name == k && t.text != shown[k]);
+            if (last != null) Console.WriteLine($"{k}: {last.text.Replace("\n", " / ").Trim()}");
+            Console.WriteLine($"{k}: (gone)");
+        }
+        seen = texts;
         shown.Clear();
         foreach (var kv in now) shown[kv.Key] = kv.Value;
         foreach (var e in Host.Log.Where(e => e.type != LogType.Log)) Console.WriteLine(e);
@@ -88,7 +110,8 @@ static class Play
         Host.Reset(System.IO.Path.Combine(AppContext.BaseDirectory, "SaveData"));
         Host.Register("School", School);
         Host.Load("School");
-        Host.Step();
+        // The first half second, before a player's first input: the camera settles its start yaw (CameraScript).
+        Host.Run(0.5f);
         Show();
         string line;
         while ((line = Console.ReadLine()) != null)

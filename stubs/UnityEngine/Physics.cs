@@ -270,7 +270,8 @@ namespace UnityEngine
             AllColliders().Where(c => Counts(c, layerMask, q) && (c.ClosestPoint(position) - position).sqrMagnitude <= radius * radius).ToArray();
 
         // ---- bodies ----
-        // Whether a body that moved from one box to another came down onto a solid collider; the top it rests on.
+        // Whether a body that moved from one box to another came down onto a solid collider, or grew into one that
+        // up is the shortest way out of (the engine pushes it out); the top it rests on.
         internal static bool Support(Collider self, Bounds before, Bounds after, out float top)
         {
             top = float.NegativeInfinity;
@@ -279,13 +280,15 @@ namespace UnityEngine
             {
                 if (c == self || c.isTrigger || (own != null && c.attachedRigidbody == own)) continue;
                 Bounds b = c.bounds;
-                bool overXZ = after.min.x < b.max.x && after.max.x > b.min.x && after.min.z < b.max.z && after.max.z > b.min.z;
-                if (overXZ && after.min.y < b.max.y && before.min.y >= b.max.y - 0.05f && b.max.y > top) top = b.max.y;
+                float side = Math.Min(Math.Min(after.max.x - b.min.x, b.max.x - after.min.x), Math.Min(after.max.z - b.min.z, b.max.z - after.min.z));
+                bool landed = before.min.y >= b.max.y - 0.05f || (after.max.y > b.min.y && b.max.y - after.min.y <= side);
+                if (side > 0 && after.min.y < b.max.y && landed && b.max.y > top) top = b.max.y;
             }
             return !float.IsNegativeInfinity(top);
         }
 
         static bool IsBody(Collider c) => c is CharacterController || c.attachedRigidbody != null;
+        static bool Dynamic(Collider c) => c.attachedRigidbody != null && !c.attachedRigidbody.isKinematic;
 
         static bool Touching(Bounds a, Bounds b)
         {
@@ -304,6 +307,8 @@ namespace UnityEngine
                 {
                     Collider a = cols[i], b = cols[j];
                     if (!IsBody(a) && !IsBody(b)) continue;
+                    // Collisions need a non-kinematic body on one side; triggers any body.
+                    if (!a.isTrigger && !b.isTrigger && !Dynamic(a) && !Dynamic(b)) continue;
                     if (a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody) continue;
                     if (!Touching(a.bounds, b.bounds)) continue;
                     now.Add((a, b));

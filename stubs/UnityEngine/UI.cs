@@ -172,6 +172,13 @@ namespace UnityEngine.UI
             }
             return true;
         }
+
+        // What the event system does around a pointer or keyboard event: a listener that throws is logged, and the game goes on.
+        internal static void Handle(Action handler)
+        {
+            try { handler(); }
+            catch (Exception e) { Debug.LogException(e); }
+        }
     }
 
     public class Button : Selectable
@@ -182,7 +189,7 @@ namespace UnityEngine.UI
         internal bool Press()
         {
             if (!isActiveAndEnabled || !IsInteractable()) return false;
-            onClick.Invoke();
+            Handle(onClick.Invoke);
             return true;
         }
     }
@@ -234,9 +241,9 @@ namespace UnityEngine.UI
         internal void Type(string typed)
         {
             isFocused = true;
-            text = typed;
+            Handle(() => text = typed);
             isFocused = false;
-            onEndEdit.Invoke(current);
+            Handle(() => onEndEdit.Invoke(current));
         }
     }
 
