@@ -14,10 +14,11 @@ static class TestScene
         Host.Load(name);
     }
 
-    public static GameObject Obj(string name, string tag = "Untagged", Vector3 position = default)
+    public static GameObject Obj(string name, string tag = "Untagged", Vector3 position = default, Transform parent = null)
     {
         var go = new GameObject(name) { tag = tag };
         go.transform.position = position;
+        go.transform.SetParent(parent);
         return go;
     }
 
@@ -29,9 +30,7 @@ static class TestScene
     {
         var canvas = GameObject.Find("Canvas") ?? Obj("Canvas");
         if (canvas.GetComponent<Canvas>() == null) canvas.AddComponent<Canvas>();
-        var go = Obj(name);
-        go.transform.SetParent(canvas.transform);
-        return go.AddComponent<T>();
+        return Obj(name, parent: canvas.transform).AddComponent<T>();
     }
 
     public static AudioClip Clip(string name, float seconds = 1f) => AudioClip.Create(name, (int)(44100 * seconds), 1, 44100, false);
@@ -66,14 +65,8 @@ static class TestScene
     {
         var holder = Obj("Prefabs");
         holder.SetActive(false);
-        var game = gc.learningGame = Obj("MathGame");
-        game.transform.SetParent(holder.transform);
-        T Part<T>(string name) where T : Component
-        {
-            var go = Obj(name);
-            go.transform.SetParent(game.transform);
-            return go.AddComponent<T>();
-        }
+        var game = gc.learningGame = Obj("MathGame", parent: holder.transform);
+        T Part<T>(string name) where T : Component => Obj(name, parent: game.transform).AddComponent<T>();
         var answer = Part<InputField>("AnswerField");
         game.AddComponent<MathGameScript>().playerAnswer = answer;
         var quiz = Part<MathProblemGames>("MathProblems");
