@@ -122,7 +122,7 @@ public class AchievementScript : MonoBehaviour
         Debug.Log("Refreshing achievement objects...");
 
         // Find all AchievementObjects in the scene
-        AchievementObject[] foundObjects = FindObjectsOfType<AchievementObject>();
+        AchievementObject[] foundObjects = FindObjectsOfType<AchievementObject>(true);
         Debug.Log($"Found {foundObjects.Length} AchievementObjects in the scene.");
 
         // Reassign objects by matching IDs
@@ -173,7 +173,7 @@ public class AchievementScript : MonoBehaviour
         // Ensure foundObjects is populated only if not passed
         if (foundObjects == null)
         {
-            foundObjects = FindObjectsOfType<AchievementObject>();
+            foundObjects = FindObjectsOfType<AchievementObject>(true);
         }
 
         foreach (var obj in foundObjects)

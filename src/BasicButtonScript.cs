@@ -47,9 +47,9 @@ public class BasicButtonScript : MonoBehaviour
             {
                 // العثور على الكائنات التي تريد تعديل تفعيلها
                 GameObject titleScreen = GameObject.Find("TitleScreen");
-                // This lookup comes after the title screen check but finds only active objects, so
-                // Buildings must already be active to be found.
-                GameObject buildings = GameObject.Find("Buildings");
+                // GameObject.Find skips inactive objects, so Buildings is looked up among all
+                // transforms, inactive ones included.
+                GameObject buildings = System.Array.Find(FindObjectsOfType<Transform>(true), t => t.name == "Buildings")?.gameObject;
 
                 // إذا تم العثور على TitleScreen، يتم تعطيله
                 if (titleScreen != null)

@@ -43,7 +43,7 @@ public class CircularMotion : MonoBehaviour
 
         for (int i = 0; i < rectTransforms.Length; i++)
         {
-            if (rectTransforms[i] != GetComponent<RectTransform>())
+            if (rectTransforms[i] != GetComponent<RectTransform>() && rectTransforms[i] != referenceRect)
             {
                 Vector3 referencePosition = referenceRect.anchoredPosition;
                 Vector3 relativeOffset = relativeOffsets[i];

@@ -136,7 +136,7 @@ public class DailyGiftManager : MonoBehaviour
             PlayerPrefs.Save();
 
             lastClaimedTime = DateTime.UtcNow;
-            PlayerPrefs.SetString(LastClaimedKey, lastClaimedTime.ToString(DateTimeFormat));
+            PlayerPrefs.SetString(LastClaimedKey, lastClaimedTime.ToString(DateTimeFormat, CultureInfo.InvariantCulture));
             PlayerPrefs.Save();
 
             canClaim = false;

@@ -68,7 +68,7 @@ public class MouseAppearingScript : MonoBehaviour
 		else if (Physics.Raycast(ray, out hit) && hit.collider.tag == "Notebook" & Vector3.Distance(playerTransform.position, hit.transform.position) <= 10f)
 		{
 			InteractCursor.SetActive(true);
-			if (Physics.Raycast(ray, out hit) && hit.collider.tag == "Door" & Vector3.Distance(playerTransform.position, hit.transform.position) <= 5f)
+			if (Physics.Raycast(ray, out hit) && hit.collider.tag == "Notebook" & Vector3.Distance(playerTransform.position, hit.transform.position) <= 5f)
 			{
 				MouseCursor.SetActive(true);
 			}

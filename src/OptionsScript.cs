@@ -139,12 +139,15 @@ public class OptionsScript : MonoBehaviour
 
         while (newKey == KeyCode.None)
         {
-            Event e = Event.current;
-            if (e.isKey)
+            // Event.current is null outside OnGUI, so the key is read from Input. Mouse buttons
+            // are not keys.
+            foreach (KeyCode keyCode in System.Enum.GetValues(typeof(KeyCode)))
             {
-                newKey = e.keyCode;
-                break;
+                if (keyCode < KeyCode.Mouse0 && Input.GetKeyDown(keyCode))
+                    newKey = keyCode;
             }
+            if (newKey != KeyCode.None)
+                break;
             yield return null;
         }
 

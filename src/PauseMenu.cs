@@ -38,9 +38,9 @@ public class PauseMenu : MonoBehaviour
         selectedAudioSource.ignoreListenerPause = true;
 
         resolutions = Screen.resolutions;
-        // The last entry of Screen.resolutions is the default. A stored index must still fit this
-        // display's list, because ApplyGraphicsSettings indexes it directly.
-        selectedResolutionIndex = PlayerPrefs.GetInt("ResolutionIndex", resolutions.Length - 1);
+        // The last entry of Screen.resolutions is the default. A stored index past this display's
+        // list falls back to it, because ApplyGraphicsSettings indexes the list directly.
+        selectedResolutionIndex = Mathf.Min(PlayerPrefs.GetInt("ResolutionIndex", resolutions.Length - 1), resolutions.Length - 1);
         selectedQualityIndex = PlayerPrefs.GetInt("QualityIndex", QualitySettings.GetQualityLevel());
 
         ApplyGraphicsSettings();

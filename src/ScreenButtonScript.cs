@@ -58,7 +58,7 @@ public class ScreenButtonScript : MonoBehaviour
             StartCoroutine(ActivateDelayed());
         }
         isMouseDown = false;
-        cubeRenderer.material.color = new Color(1f, 1f, 0.5f);
+        cubeRenderer.material.color = isMouseOver ? new Color(1f, 1f, 0.5f) : originalColor;
     }
 
     public void ScreenButtonPressed()

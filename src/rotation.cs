@@ -19,11 +19,12 @@ public class rotation : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Each call adds another repeating invoke on top of any running one. clickOff or disabling
-	/// cancels all of them.
+	/// Restarts the repeating invoke, so repeated calls keep a single one running. clickOff or
+	/// disabling cancels it.
 	/// </summary>
 	public void clickOn ()
 	{
+		CancelInvoke();
 		InvokeRepeating("rotate", 0f, 0.0167f);
 	}
 

@@ -162,11 +162,12 @@ public class MenuTests
     public void M6_BasicButtons()
     {
         AudioClip pip = Clip("pip");
-        GameObject screen = null, title = null;
+        GameObject screen = null, title = null, buildings = null;
         Menu(() =>
         {
             screen = Obj("Screen"); screen.SetActive(false);
             title = Obj("TitleScreen");
+            buildings = Obj("Buildings"); buildings.SetActive(false);
             Obj("StartButton");
             var b = Ui<Button>("Open").gameObject.AddComponent<BasicButtonScript>();
             b.screen = screen; b.pip = pip; b.ButtonSounds = b.gameObject.AddComponent<AudioSource>();
@@ -181,6 +182,7 @@ public class MenuTests
         Assert.True(title.activeSelf);
         Host.Tap(KeyCode.Return);
         Assert.False(title.activeSelf);
+        Assert.True(buildings.activeSelf);
     }
 
     [Fact]
@@ -397,6 +399,8 @@ public class MenuTests
         Assert.True(m.MouseCursor.activeSelf);
         m = Cursors(null);
         Assert.False(m.MouseCursor.activeSelf || m.InteractCursor.activeSelf);
+        m = Cursors("Notebook");
+        Assert.True(m.MouseCursor.activeSelf && m.InteractCursor.activeSelf);
     }
 
     // A game over screen whose random draw was the rare image, or not.

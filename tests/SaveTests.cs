@@ -108,7 +108,12 @@ public class SaveTests
         Host.Step(2);
         Assert.False(rocket.activeSelf);
         Assert.Equal("Daily Gift Ready!", timer.text);
-        Assert.True(Host.Click("GiftButton"));
+        // Claimed on a device whose culture writes times as 10.30.00; the next start still reads it.
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("fi-FI");
+        bool claimed = Host.Click("GiftButton");
+        System.Globalization.CultureInfo.CurrentCulture = culture;
+        Assert.True(claimed);
         Assert.InRange(Coins, 1, 20);
         Assert.Equal($"You won {Coins} BCoins!", won.text);
         Assert.False(Host.Click("GiftButton"));
@@ -201,6 +206,9 @@ public class SaveTests
         Assert.False(PlayerPrefs.HasKey("ACHV_a") || a.activeSelf);
         Assert.Equal(0f, keeper.GetCategoryProgress(AchievementScript.AchievementCategory.Math));
         keeper.UnlockAchievement("a");
+        keeper.UnlockAchievement("b");
+        Assert.True(b.activeSelf);
+        PlayerPrefs.DeleteKey("ACHV_b");
         Host.Build(() => Add<AchievementScript>("Copy"));
         Host.Step();
         Assert.Null(GameObject.Find("Copy"));
@@ -260,6 +268,7 @@ public class SaveTests
         {
             Controller(); Player(); MainCamera();
             Source("Music", true);
+            PlayerPrefs.SetInt("ResolutionIndex", 5);
             var p = Add<PauseMenu>("Pause");
             p.pauseSound = Source("PauseSound"); p.selectedAudioSource = Source("Select");
             p.guiOpenSound = Clip("open"); p.buttonPressSound = Clip("press");

@@ -198,6 +198,7 @@ public class SceneryTests
             centre.gameObject.AddComponent<CircularMotion>().referenceRect = centre;
             dot = Ui<Image>("Dot").rectTransform; dot.anchoredPosition = new Vector2(130, 50);
             Add<CircularMotion>("Unset");
+            Add<CircularMotion>("Mover").referenceRect = centre;
         });
         Host.Step();
         Assert.True(Host.Logged(LogType.Error, "Reference RectTransform not assigned!"));

@@ -98,7 +98,9 @@ namespace UnityEngine
         {
             drawn = new List<GuiItem>();
             seenLabels.Clear(); seenKinds.Clear(); clicked.Clear();
+            Event.current = Input.frameEvent;
             Engine.OnGUIAll();
+            Event.current = null;
             lastPass = drawn;
             clicks.Clear(); values.Clear();
         }

@@ -36,13 +36,15 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; internal set; }
         public static string inputString { get; private set; } = "";
         public static bool anyKeyDown => down.Count > 0;
+        // This frame's event, which Event.current shows only while OnGUI runs.
+        internal static Event frameEvent;
 
         internal static void Reset()
         {
             held.Clear(); down.Clear(); up.Clear(); queued.Clear();
             Array.Clear(mouseAxes); Array.Clear(queuedAxes); queuedText = ""; inputString = "";
             mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
-            Event.current = new Event();
+            frameEvent = new Event();
         }
 
         // What the host presses, releases, moves or types takes effect at the start of the next frame.
@@ -66,7 +68,7 @@ namespace UnityEngine
             if (pressed != KeyCode.None) { e.type = EventType.KeyDown; e.keyCode = pressed; }
             else if (down.Any(k => k >= KeyCode.Mouse0)) { e.type = EventType.MouseDown; e.button = down.First(k => k >= KeyCode.Mouse0) - KeyCode.Mouse0; }
             e.mousePosition = new Vector2(mousePosition.x, Screen.height - mousePosition.y);
-            Event.current = e;
+            frameEvent = e;
         }
 
         internal static void EndFrame() { down.Clear(); up.Clear(); }
@@ -139,7 +141,7 @@ namespace UnityEngine
 
     public class Event
     {
-        public static Event current { get; internal set; } = new Event();
+        public static Event current { get; internal set; }
         public EventType type = EventType.Repaint;
         public KeyCode keyCode;
         public int button;
