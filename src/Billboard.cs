@@ -62,7 +62,12 @@ public class Billboard : MonoBehaviour
             else if (RenderSettings.fogMode == FogMode.ExponentialSquared)
             {
                 // الضباب الأسّي التربيعي
-                fogFactor = 1.0f - Mathf.Exp(-fogDensity * distance * distance);
+                fogFactor = 1.0f - Mathf.Exp(-(fogDensity * distance) * (fogDensity * distance));
+            }
+            else if (RenderSettings.fogMode == FogMode.Linear)
+            {
+                // الضباب الخطي
+                fogFactor = Mathf.Clamp01((distance - RenderSettings.fogStartDistance) / (RenderSettings.fogEndDistance - RenderSettings.fogStartDistance));
             }
 
             // تغيير لون الصورة بناءً على عامل الضباب

@@ -108,7 +108,7 @@ public class ClockScript : MonoBehaviour
 
         if (closestDoor != null)
         {
-            baldi.transform.position = closestDoor.transform.position;
+            baldiAgent.Warp(closestDoor.transform.position);
             Debug.Log("Baldi teleported to: " + closestDoor.name + " at position " + closestDoor.transform.position);
         }
         else

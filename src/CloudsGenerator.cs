@@ -27,7 +27,7 @@ public class CloudsGenerator : MonoBehaviour
             {
                 curZ.x += Random.Range(Density / 5, Density * 5);
                 int px = (int)(HeightMap.width * curZ.x / (EndPos - StartPos).x);
-                int py = (int)(HeightMap.height * curZ.z / (EndPos - StartPos).x);
+                int py = (int)(HeightMap.height * curZ.z / (EndPos - StartPos).z);
 
                 var treshold = HeightMap.GetPixel(px, py).g;
                 // A cloud is placed only where the height map's green channel is 0.75 or more.

@@ -24,7 +24,7 @@ public class FinalChaseManager : MonoBehaviour
     readonly string[] objectNames = new string[]
 {
     "Nawi", "Baldi", "TutorBaldi", "1st Prize", "Gotta Sweep",
-    "Ayata", "Fridge", "Liscar", "MrJumpscare, Its a Bully"
+    "Ayata", "Fridge", "Liscar", "MrJumpscare", "Its a Bully"
 };
 
     private GameObject[] foundObjects;

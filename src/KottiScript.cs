@@ -93,7 +93,7 @@ public class KottiScript : MonoBehaviour
         {
             HandlePlayerTouchEffects();
         }
-        else if (!agent.isStopped && !isShrinking)
+        else if (agent.enabled && !agent.isStopped && !isShrinking)
         {
             HandleMovement();
         }

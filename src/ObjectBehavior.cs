@@ -54,7 +54,7 @@ public class ObjectBehavior : MonoBehaviour
 
     private System.Collections.IEnumerator WaitForAudioAndReturn()
     {
-        yield return new WaitForSeconds(soundEffect.length);
+        yield return new WaitForSeconds(soundEffect != null ? soundEffect.length : 0f);
 
         skipButton.gameObject.SetActive(false);
         transform.position = originalPosition;

@@ -4,8 +4,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
-/// Boss that loses health when hit by objects named "AntiProPigObject". Touching the player wipes
-/// saved progress. At zero health it sets completion flags, shows an achievement and loads a
+/// Boss that loses health when hit by objects named "AntiProPigObject". Touching the player while
+/// alive wipes saved progress. At zero health it sets completion flags, shows an achievement and loads a
 /// results scene after 5 seconds.
 /// </summary>
 public class ProPigScript : MonoBehaviour
@@ -104,7 +104,7 @@ public class ProPigScript : MonoBehaviour
 
             Destroy(collision.gameObject);
         }
-        else if (collision.gameObject.CompareTag(playerTagName))
+        else if (!isDead && collision.gameObject.CompareTag(playerTagName))
         {
             // Wipes every PlayerPrefs key, including options and bindings, then writes the five
             // test keys back as 0.
@@ -174,6 +174,7 @@ public class ProPigScript : MonoBehaviour
 
     private void StopProPigMovement()
     {
+        StopAllCoroutines();
         if (navMeshAgent != null && navMeshAgent.isActiveAndEnabled)
         {
             navMeshAgent.speed = 0;

@@ -252,7 +252,7 @@ public class CharacterTests
     {
         var k = Kotti(0, false);
         var player = GameObject.Find("Player").transform;
-        Assert.False(Nav(k).enabled);
+        Assert.False(Nav(k).enabled || Host.Logged(LogType.Error, "SetDestination"));
         k.gc.spoopMode = true; Host.Step();
         Assert.True(Nav(k).enabled);
         Near(V(0, 0, 70), Nav(k).destination);
@@ -374,7 +374,9 @@ public class CharacterTests
         Assert.False(GameObject.Find("AntiProPigObject"));
         Assert.True(new[] { 1, 2, 3, 4, 5 }.All(i => PlayerPrefs.GetFloat("test5" + i) == 1) && PlayerPrefs.GetInt("Planet2") == 1);
         Assert.Contains(Object.FindObjectsOfType<Text>(), t => t.text == "Achievement Get!");
+        GameObject.Find("Player").transform.position = V(0, 0, 0.5f);
         Host.Run(4.9f);
+        Assert.True(PlayerPrefs.GetInt("Planet2") == 1 && Nav(pig).speed == 0);
         Assert.Equal("Test", Host.Scene);
         Host.Run(0.2f);
         Assert.Equal("Results4", Host.Scene);
@@ -455,7 +457,7 @@ public class CharacterTests
             MainCamera(); Player();
             MathQuiz(gc);
             Box("Notebook", V(0, 0, 3), Vector3.one, "Notebook");
-            Obj("FinalChaseDoor19"); Obj("Nawi").AddComponent<MeshRenderer>(); Obj("Liscar");
+            Obj("FinalChaseDoor19"); Obj("Nawi").AddComponent<MeshRenderer>(); Obj("Liscar"); Obj("Its a Bully");
             f = Add<FinalChaseManager>("FinalChase");
             f.gc = gc;
             f.audioSource = f.gameObject.AddComponent<AudioSource>();
@@ -486,13 +488,14 @@ public class CharacterTests
         foreach (float d in new[] { 1f, -1f })
         {
             var f = FinalChase(d);
-            var nawi = GameObject.Find("Nawi");
+            var nawi = GameObject.Find("Nawi"); var bully = GameObject.Find("Its a Bully");
             Assert.True(f.activatableObject.activeSelf);
             Assert.False(GameObject.Find("FinalChaseDoor19"));
             Near(V(10000, 100, -6000), nawi.transform.position);
             Near(V(10000, 100, -6000), GameObject.Find("Liscar").transform.position);
+            Near(V(10000, 100, -6000), bully.transform.position);
             Assert.True(Host.RunUntil(() => !nawi.activeSelf, 2.1f));
-            Assert.False(nawi.GetComponent<MeshRenderer>().enabled || GameObject.Find("Liscar"));
+            Assert.False(nawi.GetComponent<MeshRenderer>().enabled || GameObject.Find("Liscar") || bully.activeSelf);
             Assert.Same(f.secondVoiceline, f.audioSource.clip);
             Host.Run(d == 1 ? 13.9f : 14.9f);
             Assert.False(f.baldiObject.activeSelf);

@@ -495,5 +495,7 @@ public class MenuTests
         Assert.False(ob.skipButton.gameObject.activeSelf);
         Host.Step();
         Assert.Equal("OutsideMenu", Host.Scene);
+        ob = Cutscene(null);
+        Assert.True(Host.RunUntil(() => Host.Scene == "OutsideMenu", 3f));
     }
 }

@@ -93,6 +93,10 @@ public class SceneryTests
         Host.Step();
         Near(270, sprite.transform.eulerAngles.y);
         Near(Mathf.Exp(-1), sprite.color.r, 1e-4f);
+        RenderSettings.fogMode = FogMode.ExponentialSquared; Host.Step();
+        Near(Mathf.Exp(-1), sprite.color.r, 1e-4f);
+        RenderSettings.fogMode = FogMode.Linear; RenderSettings.fogEndDistance = 20; Host.Step();
+        Near(0.5f, sprite.color.r, 1e-4f);
     }
 
     [Fact]

@@ -26,6 +26,8 @@ namespace UnityEngine.AI
             return true;
         }
 
+        public bool Warp(Vector3 newPosition) { transform.position = newPosition; velocity = Vector3.zero; return true; }
+
         internal override void EngineDisable() { target = null; velocity = Vector3.zero; }
 
         // Each frame, every enabled agent that isn't stopped moves at its speed toward its destination and faces its way.
