@@ -91,6 +91,7 @@ public class BCoin : MonoBehaviour
 
         // Destruction waits for the clip length so the pickup sound can finish.
         transform.position = Vector3.zero; // Moves it to the origin
+        GetComponent<Collider>().enabled = false; // So it can't be collected again there
         Destroy(gameObject, pickupSound.length); // Destroys after sound plays
     }
 

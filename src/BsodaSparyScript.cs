@@ -76,6 +76,13 @@ public class BsodaSparyScript : MonoBehaviour
         }
     }
 
+    // A spray destroyed before StaffTimer passes 7 puts the time scale back itself.
+    void OnDestroy() {
+        if (Staff == 1f) {
+            Time.timeScale = 1f;
+        }
+    }
+
     void OnTriggerStay(Collider other) {
         Touch(other);
     }

@@ -287,7 +287,7 @@ private void HandleBeltPickup(GameObject belt)
     Screen.SetActive(true);
     ScreenTime = 5f;
     
-    if (ScreenTime < 0.1f)
+    if (ScreenTime > 0.1f)
     {
         belt.transform.position = hiddenPosition;
         permanentlyDisabledItems.Add(belt);
@@ -305,7 +305,6 @@ private void HandleWindUpPhonty(GameObject phonty)
     }
     else
     {
-        phonty.transform.position = hiddenPosition;
         permanentlyDisabledItems.Add(phonty);
     }
 }
@@ -314,9 +313,9 @@ private void HandleWindUpPhonty(GameObject phonty)
     {
         foreach (GameObject item in pickupItems)
         {
-            // Hidden and dropped items are never toggled here. Others are active only within 35
-            // units of the player.
-            if (item == null || item.transform.position == hiddenPosition || droppedItems.Contains(item)) continue;
+            // Hidden, disabled and dropped items are never toggled here. Others are active only
+            // within 35 units of the player.
+            if (item == null || item.transform.position == hiddenPosition || permanentlyDisabledItems.Contains(item) || droppedItems.Contains(item)) continue;
 
             bool shouldBeVisible = Vector3.Distance(player.position, item.transform.position) < 35f;
 

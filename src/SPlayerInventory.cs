@@ -17,7 +17,7 @@ public class SPlayerInventory : MonoBehaviour
     [Header("Item Management")]
     public string[] inventoryItems;
 
-    public Color highlightedColor = new Color(1.3f, 1.3f, 1.3f, 1.0f);
+    public Color highlightedColor = new Color(1.0f, 1.0f, 0.5f, 1.0f);
 
     private void Start()
     {

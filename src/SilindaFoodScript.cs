@@ -46,7 +46,7 @@ public class SilindaFoodScript : MonoBehaviour
         hasCorrectItem = gc.item[gc.itemSelected] == 28;
         // This is straight-line distance, so walls between the two do not block feeding.
         isSilindaInRange = Vector3.Distance(player.transform.position, silinda.transform.position) < 30f;
-        if (isRightClick && hasCorrectItem && isSilindaInRange)
+        if (isRightClick && hasCorrectItem && isSilindaInRange && canGiveFood)
         {
             bs.Eating = 28f;
             bs.GivenFood = true;
@@ -89,9 +89,8 @@ public class SilindaFoodScript : MonoBehaviour
         }
         if (bs.GivenFood)
         {
-            bs.speed = 60f;
-            // Once set, GivenFood holds speed at 60 every frame until bs.Eating falls below 2.6.
-            // This script only ever sets Eating to 28.
+            // Eating falls 1 per second from 28, so GivenFood clears after about 25.4 s.
+            bs.Eating -= 1f * Time.deltaTime;
             if (bs.Eating < 2.6f)
             {
                 bs.GivenFood = false;

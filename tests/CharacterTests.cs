@@ -181,7 +181,10 @@ public class CharacterTests
         (_, bs, _) = Feeding<SilindaFoodScript>(28);
         RightClick(); Host.Run(1);
         Assert.True(Host.PlayedClip(bs.Meat1) && bs.GivenFood && bs.FoodCounter == 1);
-        Assert.Equal(60f, Nav(bs).speed);
+        Assert.Equal(2f, Nav(bs).speed, 3);
+        Host.Run(25f);
+        Assert.False(bs.GivenFood);
+        Assert.Equal(2f, Nav(bs).speed, 3);
 
         var (gc3, _, albert) = Feeding<AlbertSpawnScript>(30);
         RightClick();

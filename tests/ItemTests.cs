@@ -64,18 +64,22 @@ public class ItemTests
     [Fact]
     public void I2_Pickups()
     {
-        Transform bsoda = null, far = null, bin = null;
+        Transform bsoda = null, far = null, bin = null, belt = null; GameObject off = null;
         Action build = () =>
         {
             World();
             bsoda = Box("Pickup_BSODA", new Vector3(0, 0, 5), Vector3.one, "Item").transform;
             far = Box("Pickup_Quarter", new Vector3(-2, 0, 12), Vector3.one, "Item").transform;
             bin = Box("BinItem", new Vector3(2, 0, 5), Vector3.one).transform;
+            belt = Box("Belt", new Vector3(-2, 0, 5), Vector3.one).transform;
+            off = Box("Pickup_Key", new Vector3(0, 0, 20), Vector3.one, "Item").gameObject;
+            off.SetActive(false);
             var pick = Add<PickupScript>("Pickups");
-            pick.gc = gc; pick.player = ps.transform;
+            pick.gc = gc; pick.player = ps.transform; pick.Screen = Obj("Screen");
         };
         Start(() => { PlayerPrefs.SetInt("GiveBSODA", 1); build(); });
         Host.Step();
+        Assert.False(off.activeSelf);
         Assert.Equal(new[] { 4, 0, 0 }, gc.item);
         Assert.Equal(0, PlayerPrefs.GetInt("GiveBSODA"));
         Aim(bsoda.position); Host.Tap(KeyCode.E);
@@ -84,6 +88,9 @@ public class ItemTests
         Aim(far.position); Host.Tap(KeyCode.E);
         Assert.Equal(0, gc.item[2]);
         Assert.Equal(new Vector3(-2, 0, 12), far.position);
+        Aim(belt.position); Host.Tap(KeyCode.E);
+        Assert.Equal(1, PlayerPrefs.GetInt("Belt"));
+        Assert.Equal(new Vector3(50000f, -1000f, -50000f), belt.position);
 
         Host.Register("Again", build);
         Host.Load("Again");
@@ -196,6 +203,8 @@ public class ItemTests
         Host.Tap(KeyCode.Alpha2);
         Assert.Equal(1, inv.selectedSlot);
         Assert.Equal(inv.highlightedColor, inv.inventorySlots[1].color);
+        var hc = inv.highlightedColor; // shown colours clamp at 1, so one channel must be below it
+        Assert.True(hc.r < 1f || hc.g < 1f || hc.b < 1f);
         Assert.Equal(Color.white, inv.inventorySlots[0].color);
         for (int i = 0; i < 3; i++) { Host.Scroll(1); Host.Step(); }
         Assert.Equal(0, inv.selectedSlot);
@@ -332,6 +341,12 @@ public class ItemTests
         gc.CollectItem(4);
         Click(1);
         Assert.True(Host.RunUntil(() => !Object.FindObjectOfType<BsodaSparyScript>(), 3.5f));
+        prefab.Staff = 1f;
+        gc.CollectItem(4);
+        Click(1);
+        Assert.Equal(7f, Time.timeScale);
+        Assert.True(Host.RunUntil(() => !Object.FindObjectOfType<BsodaSparyScript>(), 1f));
+        Assert.Equal(1f, Time.timeScale);
 
         gc.CollectItem(10);
         Click(1);
