@@ -54,7 +54,7 @@ public class BaldiFoodScript : MonoBehaviour
         hasCorrectItem = gc.item[gc.itemSelected] == 12;
         isSilindaInRange = Vector3.Distance(player.transform.position, silinda.transform.position) < 7.0f;
 
-        if (isRightClick && hasCorrectItem && isSilindaInRange)
+        if (isRightClick && hasCorrectItem && isSilindaInRange && canGiveFood)
         {
             bs.BaldiSoda = 1f;
             bs.LemonBerry = 1f;

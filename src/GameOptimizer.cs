@@ -133,7 +133,6 @@ public class GameOptimizer : MonoBehaviour
 
         // Retrieve all enabled Materials in the scene
         Renderer[] allRenderers = FindObjectsOfType<Renderer>();
-        List<Texture2D> originals = new List<Texture2D>();
         foreach (Renderer r in allRenderers)
         {
             // Reading r.materials gives this renderer its own material instances, so other
@@ -162,13 +161,12 @@ public class GameOptimizer : MonoBehaviour
                             }
                         }
                         newTex.Apply();
-                        if (!originals.Contains(tex)) originals.Add(tex); // cleaned up once every material has its copy
+                        Destroy(tex); // optional - clean up original
                         m.mainTexture = newTex;
                     }
                 }
             }
         }
-        foreach (Texture2D original in originals) Destroy(original); // optional - clean up originals
     }
 
     private List<Color> GeneratePalette(int count)
