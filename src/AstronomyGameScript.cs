@@ -92,9 +92,9 @@ public class AstronomyGameScript : MonoBehaviour
             mathGameScript.CheckAnswer();
         }
 
-        // This runs after the block above, so a wrong pick in round 3 submits five times and plays
-        // the sound twice.
-        if (choice != correctAnswer && round == 3)
+        // This runs after the block above, so a wrong pick from round 3 on, "Failed to load"
+        // included, submits five times and plays the sound twice.
+        if (choice != correctAnswer && round >= 3)
         {
             audioSource.PlayOneShot(incorrectSound);
 

@@ -86,7 +86,8 @@ public class GeometryScript : MonoBehaviour
 
     private void CheckAnswer(string choice)
     {
-        // Any wrong pick submits once; at round 3 the block below adds four more, five in all.
+        // Any wrong pick submits once; from round 3 on, "Failed to load" included, the block below
+        // adds four more, five in all.
         if (choice != correctAnswer)
         {
             audioSource.PlayOneShot(incorrectSound);
@@ -94,7 +95,7 @@ public class GeometryScript : MonoBehaviour
             mathGameScript.CheckAnswer();
         }
 
-        if (choice != correctAnswer && round == 3)
+        if (choice != correctAnswer && round >= 3)
         {
             audioSource.PlayOneShot(incorrectSound);
             for (int i = 0; i < 4; i++)

@@ -102,9 +102,9 @@ public class ICTScript : MonoBehaviour
             mathGameScript.playerAnswer.text = mathGameScript.solution.ToString();
             mathGameScript.CheckAnswer();
         }
-        // When round is 3, a wrong pick also plays the incorrect sound again and repeats that call
-        // four more times.
-        if (choice != correctAnswer && round == 3)
+        // From round 3 on, "Failed to load" included, a wrong pick also plays the incorrect sound
+        // again and repeats that call four more times, which ends the math game.
+        if (choice != correctAnswer && round >= 3)
         {
             audioSource.PlayOneShot(incorrectSound);
             for (int i = 0; i < 4; i++)

@@ -111,6 +111,7 @@ public class MathNumberManager : MonoBehaviour
             {
                 Debug.Log("Correct answer! Triggering the ending...");
                 TriggerEnding();
+                CloseGui();
             }
             else
             {

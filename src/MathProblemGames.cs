@@ -113,13 +113,13 @@ public class MathProblemGames : MonoBehaviour
 
     IEnumerator PlayAnswerDigitsForProblem()
     {
-        // The answer is read once, when the coroutine starts.
-        int answer = answers[currentProblem];
-
-        // Loop until the game or problem is complete
-        while (currentProblem < answers.Length && playerAnswer != null && string.IsNullOrEmpty(playerAnswer.text))
+        // Loop until the game is complete; nothing is spoken while the player is typing
+        while (currentProblem < answers.Length && playerAnswer != null)
         {
-            yield return PlayAnswerDigits(answer);
+            // The answer is read on each pass, so it is the shown problem's answer.
+            int answer = answers[currentProblem];
+            if (string.IsNullOrEmpty(playerAnswer.text))
+                yield return PlayAnswerDigits(answer);
             yield return new WaitForSeconds(2f); // Delay before restarting the loop
         }
     }
@@ -150,7 +150,7 @@ public class MathProblemGames : MonoBehaviour
 
     void Update()
     {
-        if (canCheckAnswer && (Input.GetKeyDown(KeyCode.LeftControl) ||
+        if (canCheckAnswer && currentProblem < problems.Length && (Input.GetKeyDown(KeyCode.LeftControl) ||
                                Input.GetKeyDown(KeyCode.LeftShift) ||
                                Input.GetKeyDown(KeyCode.Slash) ||
                                Input.GetKeyDown(KeyCode.Return) ||
@@ -426,6 +426,13 @@ public class MathProblemGames : MonoBehaviour
             {
                 HandleWrongAnswer();
                 AppendToResultList(problems[currentProblem] + " = Invalid Input (Wrong)");
+
+                // Activate spoopMode only if gc.difficulty is 0, 2, or 3
+                if (gc.difficulty == 0 || gc.difficulty == 2 || gc.difficulty == 3)
+                {
+                    gc.ActivateSpoopMode();
+                }
+
                 currentProblem++;
             }
         }
@@ -593,7 +600,7 @@ public class MathProblemGames : MonoBehaviour
         // This matches the 0.5 s in GenerateNextProblemWithDelay. By the time it resumes,
         // currentProblem already points at the next problem.
         yield return new WaitForSeconds(0.5f);
-        if (checkButton != null)
+        if (checkButton != null && currentProblem < problems.Length)
         {
             checkButton.gameObject.SetActive(true);
         }

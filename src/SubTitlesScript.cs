@@ -49,7 +49,7 @@ public class SubTitlesScript : MonoBehaviour
         if(said == 0 && gc.spoopMode == false && gc.notebooks == 1 && ps.YCTP < 0.1f)
         {
             Subt = 1.5f;
-            Clock = 0.001f;
+            Clock = 5;
             // Moving said to 1 keeps this block and the spoop-mode opener below from running
             // again.
             said = 1;

@@ -636,6 +636,16 @@ public class CharacterTests
         Host.Run(0.3f);
         Assert.False(sub.bg.activeSelf);
         Assert.Equal(2, bs.Talked);
+        Start(() =>
+        {
+            Controller().notebooks = 1;
+            Player();
+            sub = Add<SubTitlesScript>("Subtitles");
+            (sub.bg, sub.Sub) = (Ui<Image>("SubtitleBg").gameObject, Add<Text>("Subtitle"));
+        });
+        Host.Run(1f);
+        Assert.StartsWith("For a prize", sub.Sub.text);
+        Assert.True(sub.bg.activeSelf);
     }
 
     [Fact]

@@ -61,7 +61,7 @@ public class LearningTests
         for (int i = 0; i < 2; i++) { Host.Run(0.5f); Answer("0"); }
         Assert.Equal(5, quiz.currentProblem);
         Host.Run(0.6f);
-        Assert.True(Host.Click("CheckButton"));
+        Assert.False(Host.Click("CheckButton"));
         Host.Run(0.9f);
         Assert.False(quiz.gameObject.activeInHierarchy);
         Assert.False(gc.learningActive);
@@ -82,6 +82,8 @@ public class LearningTests
         {
             quiz = Quiz(d);
             Answer("999");
+            Assert.True(Object.FindObjectOfType<GameControllerScript>().spoopMode);
+            Quiz(d); Answer("abc");
             Assert.True(Object.FindObjectOfType<GameControllerScript>().spoopMode);
         }
     }
@@ -113,11 +115,9 @@ public class LearningTests
             Assert.Equal(2, mgs.problem);
             for (int i = 0; i < 3; i++) Assert.True(Host.Click(shown()));
             Assert.Equal("Failed to load", prompt.text);
-            Host.Click(options[0]);
-            Host.Click(options[0]);
-            Assert.Equal(4, mgs.problem);
             Assert.True(mgs.gameObject.activeSelf);
             Host.Click(options[0]);
+            Assert.Equal(4, mgs.problem);
             Assert.False(mgs.gameObject.activeSelf);
             Assert.False(Object.FindObjectOfType<GameControllerScript>().learningActive);
         }
