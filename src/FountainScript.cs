@@ -67,7 +67,7 @@ public class FountainScript : MonoBehaviour
                 player.stamina += 10;
                 Debug.Log("Stamina set to 100");
             }
-            if (player.stamina > 90 && player.stamina < 101)
+            if (player.stamina >= 90 && player.stamina < 101)
             {
                 player.stamina = 100; // Set stamina to 100
                 Debug.Log("Stamina set to 100");

@@ -13,6 +13,7 @@ public class PlayerHeightControlScript : MonoBehaviour
     private float transitionSpeed = 5f;
     private PlayerScript playerScript;
     private bool isCrouching = false;
+    private bool speedsHalved = false;
 
     void Start()
     {
@@ -45,7 +46,7 @@ public class PlayerHeightControlScript : MonoBehaviour
                 // past.
                 if (playerScript.stamina < 99)
                 {
-                    playerScript.stamina += 2 * Time.fixedDeltaTime;
+                    playerScript.stamina += 2 * Time.deltaTime;
                 }
             }
             else if (Input.GetKeyUp(KeyCode.LeftControl))
@@ -70,16 +71,17 @@ public class PlayerHeightControlScript : MonoBehaviour
     {
         if (playerScript != null)
         {
-            if (isCrouching)
+            if (isCrouching && !speedsHalved)
             {
                 playerScript.walkSpeed /= 2;
                 playerScript.runSpeed /= 2;
             }
-            else
+            else if (!isCrouching && speedsHalved)
             {
                 playerScript.walkSpeed *= 2;
                 playerScript.runSpeed *= 2;
             }
+            speedsHalved = isCrouching;
 
             if (Input.GetButton("Forward") || Input.GetButton("Strafe"))
             {

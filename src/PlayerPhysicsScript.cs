@@ -186,8 +186,8 @@ public class PlayerPhysicsScript : MonoBehaviour
             // Adjust player speed when crouched
             if (isCrouching)
             {
-                // Speeds are reassigned every frame from the defaults, so crouching gives walk 5
-                // and run 12, and standing gives walk 10 and run 24.
+                // Speeds are reassigned every frame from the defaults, which the speed button
+                // raises, so crouching gives walk 5 and run 12, and standing gives walk 10 and run 24.
                 playerScript.walkSpeed = defaultWalkSpeed / 2f; 
                 playerScript.runSpeed = defaultRunSpeed / 2f; 
             }
@@ -273,24 +273,24 @@ public class PlayerPhysicsScript : MonoBehaviour
                     if (Input.GetKey(KeyCode.W))
                     {
                         moveDirection += transform.forward;
-                        // Standing, this gives walkSpeed * 2, which is 20 with the defaults. While
+                        // Standing, this gives walkSpeed, which is 10 with the defaults. While
                         // crouching, walkSpeed is already halved by HandleCrouch.
-                        targetSpeed = isCrouching ? playerScript.walkSpeed : playerScript.walkSpeed*2;
+                        targetSpeed = isCrouching ? playerScript.walkSpeed : playerScript.walkSpeed;
                     }
                     if (Input.GetKey(KeyCode.S))
                     {
                         moveDirection -= transform.forward;
-                        targetSpeed = isCrouching ? playerScript.walkSpeed : playerScript.walkSpeed*2;
+                        targetSpeed = isCrouching ? playerScript.walkSpeed : playerScript.walkSpeed;
                     }
                     if (Input.GetKey(KeyCode.D))
                     {
                         moveDirection += transform.right;
-                        targetSpeed = isCrouching ? playerScript.walkSpeed : playerScript.walkSpeed*2;
+                        targetSpeed = isCrouching ? playerScript.walkSpeed : playerScript.walkSpeed;
                     }
                     if (Input.GetKey(KeyCode.A))
                     {
                         moveDirection -= transform.right;
-                        targetSpeed = isCrouching ? playerScript.walkSpeed : playerScript.walkSpeed*2;
+                        targetSpeed = isCrouching ? playerScript.walkSpeed : playerScript.walkSpeed;
                     }
                 }
             }
@@ -400,11 +400,11 @@ public class PlayerPhysicsScript : MonoBehaviour
             {
                 // t runs from 0 to 1 over jumpDuration, so the extra push fades from jumpForce to
                 // 0. The first pass runs in the same frame as the initial force, with t at 0. Each
-                // frame adds its own velocity change, so the total depends on frame rate: at 60
-                // fps about 12 passes add roughly 65 on top of the initial 10.
+                // frame's change is scaled by its share of a fixed step, so at any frame rate the
+                // passes add roughly 55 on top of the initial 10.
                 float t = (Time.time - jumpStartTime) / jumpDuration;
                 float newJumpForce = Mathf.Lerp(jumpForce, 0f, t);
-                rb.AddForce(Vector3.up * newJumpForce, ForceMode.VelocityChange);
+                rb.AddForce(Vector3.up * newJumpForce * Time.deltaTime / Time.fixedDeltaTime, ForceMode.VelocityChange);
 
                 elapsedTime += Time.deltaTime;
                 yield return null;
@@ -444,7 +444,7 @@ public class PlayerPhysicsScript : MonoBehaviour
             Debug.LogWarning("Invalid input. Please enter a valid number.");
         }
 
-        ps.walkSpeed = speed;
-        ps.runSpeed = speed;
+        defaultWalkSpeed += speed;
+        defaultRunSpeed += speed;
     }
 }
