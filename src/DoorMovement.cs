@@ -129,7 +129,8 @@ public class DoorMovement : MonoBehaviour
             if (silindaWaitTimer <= 0f)
             {
                 // When the wait ends, only a Silinda still within 5 units gets her agent back and
-                // the door opened. If she has left, waiting ends without a cooldown.
+                // the door opened, unless it is open or moving already. If she has left, waiting ends
+                // without a cooldown.
                 foreach (Collider collider in Physics.OverlapSphere(transform.position, 5f))
                 {
                     if (collider.name == "Silinda")
@@ -139,7 +140,10 @@ public class DoorMovement : MonoBehaviour
                         {
                             navMeshAgent.enabled = true;
                         }
-                        StartCoroutine(MoveDoor(true));
+                        if (!isMoving && !isDoorOpen)
+                        {
+                            StartCoroutine(MoveDoor(true));
+                        }
                         silindaCooldown = 20f; // Reset cooldown
                         break;
                     }
@@ -221,7 +225,7 @@ public class DoorMovement : MonoBehaviour
         // fires.
         if (!isMoving && !isDoorOpen && IsNPCInRange() && !IsNPCTooClose())
         {
-            if (name == "Silinda" && silindaIsWaiting)
+            if (silindaIsWaiting)
             {
                 return; // Don't open if in wait mode
             }
@@ -319,8 +323,9 @@ public class DoorMovement : MonoBehaviour
             }
         }
 
-        // Knocked-down doors ignore the key. Any NPC within 2 units also blocks the player.
-        if (!hasFallen && Input.GetKeyDown(moveKey) && !isMoving && !IsNPCTooClose())
+        // The principal's door answers the key above alone. Knocked-down doors ignore the key. Any
+        // NPC within 2 units also blocks the player.
+        else if (!hasFallen && Input.GetKeyDown(moveKey) && !isMoving && !IsNPCTooClose())
         {
             // Touching the trigger stands in for both the range check and the aim check.
             if ((IsPlayerInRange() || playerTouching) && (IsCameraPointingAtDoor() || playerTouching))
@@ -334,9 +339,10 @@ public class DoorMovement : MonoBehaviour
                         StartCoroutine(MoveDoor(false));
                     }
                     }
-                    if (TutorialKey)
+                    if (gc.item[gc.itemSelected] == (TutorialKey ? 41 : 3))
                     {
-                        // Tutorial key doors need item 41 instead of item 3.
+                        // Tutorial key doors need item 41 instead of item 3. Without the right
+                        // item, the else below plays the inactive sound.
                         if (gc.item[gc.itemSelected] == 41)
                     {
                         StartCoroutine(MoveDoor(false));
@@ -502,13 +508,13 @@ private void OnTriggerEnter(Collider other)
 
         if (rb == null)
     {
-        // Only a Rigidbody added here is made dynamic. One found in Start keeps the isKinematic
-        // value set there.
+        // A Rigidbody added here gets gravity and mass. One found in Start keeps its own.
         rb = gameObject.AddComponent<Rigidbody>();
         rb.isKinematic = false;
         rb.useGravity = true;
         rb.mass = 10f; // Adjust as needed
     }
+    rb.isKinematic = false; // Start made a found one kinematic, which forces would not move
 
     // Get the Collider component
     BoxCollider boxCollider = GetComponent<BoxCollider>();
@@ -599,7 +605,7 @@ private void OnTriggerEnter(Collider other)
                     {
                         navMeshAgent.enabled = true;
                     }
-                    StartCoroutine(MoveDoor(true));
+                    isNPC = true; // This opening is hers
                     silindaCooldown = 20f;
                     break;
                 }
@@ -729,7 +735,7 @@ private void OnTriggerEnter(Collider other)
             {
                 if (RequiredKey)
                 {
-                    if (gc.item[gc.itemSelected] == 3)
+                    if (gc.item[gc.itemSelected] == (TutorialKey ? 41 : 3))
                 {
                     GUI.Box(messageRect, "E: Open");
                 }

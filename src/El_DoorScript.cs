@@ -41,9 +41,8 @@ public class El_DoorScript : MonoBehaviour
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
             if (Physics.Raycast(ray, out RaycastHit hit))
             {
-                // The hit is matched by object name, not by this transform, so any object named
-                // EL_Door in range of this door opens it.
-                if (hit.transform.name == "EL_Door" && Vector3.Distance(player.position, transform.position) < playerTriggerDistance)
+                // Only an object named EL_Door that is this door or part of it opens it.
+                if (hit.transform.name == "EL_Door" && hit.transform.GetComponentInParent<El_DoorScript>() == this && Vector3.Distance(player.position, transform.position) < playerTriggerDistance)
                 {
                     OpenDoor();
                 }

@@ -115,6 +115,7 @@ public class LanguageDoorBehavior : MonoBehaviour
                 NavMeshAgent agent = obj.GetComponent<NavMeshAgent>();
                 if (agent != null)
                 {
+                    agent.enabled = false; // Off at once, so it can't move the object back this frame
                     Object.Destroy(agent); // Unity's proper way of destroying components
                     Debug.Log("Removed NavMeshAgent from: " + obj.name);
                 }

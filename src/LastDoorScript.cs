@@ -90,7 +90,7 @@ public class LastDoorScript : MonoBehaviour
 
 	private void OnTriggerEnter(Collider other)
 	{
-		if (this.gc.notebooks < 0 && other.tag == "Player")
+		if (this.gc.notebooks < 10 && other.tag == "Player")
 		{
 			this.myAudio.PlayOneShot(this.baldiDoor, 1f);
 			return;

@@ -463,6 +463,7 @@ public class LearningTests
         gc.notebooks = 19;
         Host.Step();
         Assert.False(doors.Locked2.activeSelf || doors.Locked3.activeSelf);
+        GameObject.Find("Sam").GetComponent<NavMeshAgent>().SetDestination(Vector3.one);
         gc.notebooks = 20;
         Host.Step();
         foreach (var n in new[] { "Principal of the Thing", "Sweep", "Sam", "Flasic", "Phonty" })

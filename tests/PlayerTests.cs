@@ -439,6 +439,21 @@ public class PlayerTests
         Host.Run(2);
         Host.Tap(KeyCode.E);
         Opens(d);
+        d = Door(x => { x.isPrincipals = x.NotebookRequirements = x.FinalChase = true; x.door = Add<DoorScript>("Office"); });
+        Host.Tap(KeyCode.E);
+        Opens(d, false);
+
+        // Silinda at the pivot opens it once; the end of her stall at an open door doesn't push it further.
+        d = Door();
+        Host.Build(() => Box("Silinda", Vector3.up, Vector3.one * 0.1f));
+        Host.Tap(KeyCode.E);
+        Opens(d);
+        d = Door();
+        Host.Tap(KeyCode.E);
+        Opens(d);
+        Host.Build(() => Box("Silinda", new Vector3(3, 1, 0), Vector3.one * 0.2f).gameObject.AddComponent<UnityEngine.AI.NavMeshAgent>());
+        Host.Run(10);
+        Opens(d);
 
         foreach (var (name, clip) in new[] { ("Baldi", "inactive"), ("Silinda", "break") })
         {
@@ -484,18 +499,23 @@ public class PlayerTests
     [Fact]
     public void D3_ElevatorDoor()
     {
-        Animator anim = null; Transform player = null;
+        Animator anim = null, other = null; Transform player = null;
         Start(() =>
         {
             player = Player(new Vector3(0, 1, -4)).transform;
             MainCamera(new Vector3(0, 1, -4));
-            var door = Add<El_DoorScript>("Elevator", position: new Vector3(0, 1, 0));
-            door.player = player;
-            door.doorAnimator = anim = door.gameObject.AddComponent<Animator>();
-            Box("EL_Door", new Vector3(0, 1, 0), new Vector3(2, 2, 0.2f));
+            foreach (float x in new[] { 2.5f, 0 })
+            {
+                var door = Add<El_DoorScript>("Elevator", position: new Vector3(x, 1, 0));
+                door.player = player;
+                other = anim;
+                door.doorAnimator = anim = door.gameObject.AddComponent<Animator>();
+                Box("EL_Door", new Vector3(x, 1, 0), new Vector3(2, 2, 0.2f)).transform.SetParent(door.transform);
+            }
         });
         Host.Tap(KeyCode.E);
         Assert.Equal(new[] { "Open" }, Host.AnimatorLog(anim));
+        Assert.Empty(Host.AnimatorLog(other));
         Host.Run(1.9f);
         Assert.Single(Host.AnimatorLog(anim));
         Host.Run(0.1f);
