@@ -305,6 +305,7 @@ private void HandleWindUpPhonty(GameObject phonty)
     }
     else
     {
+        phonty.transform.position = hiddenPosition;
         permanentlyDisabledItems.Add(phonty);
     }
 }

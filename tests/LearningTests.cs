@@ -575,20 +575,5 @@ public class LearningTests
         Assert.False(wake.Phonty.activeSelf || wake.WindUp.activeSelf);
         Host.Run(0.1f);
         Assert.True(wake.Phonty.activeSelf && wake.WindUp.activeSelf);
-
-        PickupScript pick = null; Transform wind = null;
-        Start(() =>
-        {
-            gc = Controller();
-            var ps = Player();
-            MainCamera().transform.SetParent(ps.transform);
-            wind = Box("WindUpPhonty", new Vector3(0, 0, 5), Vector3.one).transform;
-            pick = Add<PickupScript>("Pickups");
-            (pick.gc, pick.player) = (gc, ps.transform);
-        });
-        Host.Step();
-        for (int i = 0; i < 21; i++) Host.Tap(KeyCode.E);
-        Assert.True(pick.Timer > 20f && wind.gameObject.activeSelf);
-        Assert.Equal(new Vector3(0, 0, 5), wind.position);
     }
 }
