@@ -26,11 +26,11 @@ public class SweepScript1 : MonoBehaviour
 		// second only break even.
 		if (Space > 0) { Space -= 2 * Time.deltaTime; }
 
-		if (ps.sweeping == true)
+		if (ps.sweeping)
         {
             SweepSpace.SetActive(true);
 			// A held key counts once. The axis must drop to 0 before the next press scores.
-			if (Input.GetAxis("Jump") > 0 && jumpKeyReleased == true)
+			if (Input.GetAxis("Jump") > 0 && jumpKeyReleased)
 			{
 				Space += 0.5f;
 				jumpKeyReleased = false;
@@ -48,7 +48,7 @@ public class SweepScript1 : MonoBehaviour
             }
 		}
 
-        else if (ps.sweeping == false)
+        else if (!ps.sweeping)
             SweepSpace.SetActive(false);
 
         spaceSlider.value = Space;
