@@ -383,7 +383,7 @@ public class DoorMovement : MonoBehaviour
     {
         isFindingPhonty = true;
 
-        while (retryCount < 3 && phonty == null)
+        while (retryCount < maxRetries && phonty == null)
         {
             yield return new WaitForSeconds(5f);
             phonty = GameObject.Find("Phonty");
