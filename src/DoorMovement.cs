@@ -626,7 +626,7 @@ private void OnTriggerEnter(Collider other)
         float elapsedTime = 0f;
         // A locked door opens three times faster for an NPC, e.g. a moveDuration of 1 gives 0.33
         // seconds. Every other case uses moveDuration.
-        float duration = LockedFor > 0 ? (isNPC ? moveDuration / 3f : moveDuration) : (isNPC ? moveDuration : moveDuration);
+        float duration = LockedFor > 0 ? (isNPC ? moveDuration / 3f : moveDuration) : moveDuration;
 
         while (elapsedTime < duration)
         {
@@ -647,7 +647,7 @@ private void OnTriggerEnter(Collider other)
         }
 
         // Move the door back to its original position
-        StartCoroutine((CloseDoor()));
+        StartCoroutine(CloseDoor());
     }
 
     private bool AreNPCsCloseEnoughToKeepDoorOpen()
