@@ -251,22 +251,22 @@ public class PlayerPhysicsScript : MonoBehaviour
                 if (Input.GetKey(KeyCode.W))
                 {
                     moveDirection += transform.forward;
-                    targetSpeed = isCrouching ? playerScript.walkSpeed : playerScript.walkSpeed;
+                    targetSpeed = playerScript.walkSpeed;
                 }
                 if (Input.GetKey(KeyCode.S))
                 {
                     moveDirection -= transform.forward;
-                    targetSpeed = isCrouching ? playerScript.walkSpeed : playerScript.walkSpeed;
+                    targetSpeed = playerScript.walkSpeed;
                 }
                 if (Input.GetKey(KeyCode.D))
                 {
                     moveDirection += transform.right;
-                    targetSpeed = isCrouching ? playerScript.walkSpeed : playerScript.walkSpeed;
+                    targetSpeed = playerScript.walkSpeed;
                 }
                 if (Input.GetKey(KeyCode.A))
                 {
                     moveDirection -= transform.right;
-                    targetSpeed = isCrouching ? playerScript.walkSpeed : playerScript.walkSpeed;
+                    targetSpeed = playerScript.walkSpeed;
                 }
                 else
                 {
@@ -275,22 +275,22 @@ public class PlayerPhysicsScript : MonoBehaviour
                         moveDirection += transform.forward;
                         // Standing, this gives walkSpeed, which is 10 with the defaults. While
                         // crouching, walkSpeed is already halved by HandleCrouch.
-                        targetSpeed = isCrouching ? playerScript.walkSpeed : playerScript.walkSpeed;
+                        targetSpeed = playerScript.walkSpeed;
                     }
                     if (Input.GetKey(KeyCode.S))
                     {
                         moveDirection -= transform.forward;
-                        targetSpeed = isCrouching ? playerScript.walkSpeed : playerScript.walkSpeed;
+                        targetSpeed = playerScript.walkSpeed;
                     }
                     if (Input.GetKey(KeyCode.D))
                     {
                         moveDirection += transform.right;
-                        targetSpeed = isCrouching ? playerScript.walkSpeed : playerScript.walkSpeed;
+                        targetSpeed = playerScript.walkSpeed;
                     }
                     if (Input.GetKey(KeyCode.A))
                     {
                         moveDirection -= transform.right;
-                        targetSpeed = isCrouching ? playerScript.walkSpeed : playerScript.walkSpeed;
+                        targetSpeed = playerScript.walkSpeed;
                     }
                 }
             }
