@@ -101,7 +101,7 @@ public class JumpScript : MonoBehaviour
         {
             // A new coroutine starts every frame while the flag is set; each one clears it after 1
             // s.
-            StartCoroutine(RestoreJumpForceAfterDelay(1f));
+            StartCoroutine(ClearCeilingTouchAfterDelay(1f));
         }
     }
 
@@ -135,7 +135,7 @@ public class JumpScript : MonoBehaviour
         }
     }
 
-    private IEnumerator RestoreJumpForceAfterDelay(float delay)
+    private IEnumerator ClearCeilingTouchAfterDelay(float delay)
     {
         yield return new WaitForSeconds(delay);
         isTouchingCeiling = false; // Reset the flag
