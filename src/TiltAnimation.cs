@@ -26,16 +26,16 @@ public class TiltAnimation : MonoBehaviour
     {
         // Angles are absolute world rotations with yaw forced to 0, so any Y rotation the object
         // had is replaced. Amplitude shrinks from 30 to 5, alternating sign.
-        yield return TiltToRandomAngle(-30f, 30f);  // Tilt right
-        yield return TiltToRandomAngle(25f, -25f);   // Tilt left
-        yield return TiltToRandomAngle(-20f, 20f);   // Tilt right
-        yield return TiltToRandomAngle(15f, -15f);   // Tilt left
-        yield return TiltToRandomAngle(-10f, 10f);   // Tilt right
-        yield return TiltToRandomAngle(5f, -5f);     // Tilt left
+        yield return RockToAngle(-30f, 30f);  // Tilt right
+        yield return RockToAngle(25f, -25f);   // Tilt left
+        yield return RockToAngle(-20f, 20f);   // Tilt right
+        yield return RockToAngle(15f, -15f);   // Tilt left
+        yield return RockToAngle(-10f, 10f);   // Tilt right
+        yield return RockToAngle(5f, -5f);     // Tilt left
         yield return TiltToAngle(0f, 0f, returnDuration); // Faster return to level (0° x and z)
     }
 
-    IEnumerator TiltToRandomAngle(float xAngle, float zAngle, float duration = -1f)
+    IEnumerator RockToAngle(float xAngle, float zAngle, float duration = -1f)
     {
         // A negative duration means use tiltDuration. A duration of 0 skips the loop and snaps
         // straight to the end rotation.
