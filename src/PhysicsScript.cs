@@ -25,9 +25,7 @@ public class PhysicsScript : MonoBehaviour
 
     void Update()
     {
-        float movementSpeed = playerScript.playerSpeed;
-
-        if (playerScript.guilt > 0 && movementSpeed >= speedThreshold)
+        if (playerScript.guilt > 0 && playerScript.playerSpeed >= speedThreshold)
         {
             // The flag stops Play being called every frame, which would restart the clip from the
             // start.
