@@ -11,13 +11,13 @@ public class LanguageNotebookManager : MonoBehaviour
     void Start()
     {
         GameObject[] allObjects = GameObject.FindGameObjectsWithTag("Notebook");
-        List<GameObject> objectsWithNameA = new List<GameObject>();
-        List<GameObject> objectsWithNameC = new List<GameObject>();
+        List<GameObject> languageNotebooks = new List<GameObject>();
+        List<GameObject> matRedNotebooks = new List<GameObject>();
         foreach (GameObject obj in allObjects)
         {
             if (obj.name.Contains("LanguageNB"))
             {
-                objectsWithNameA.Add(obj);
+                languageNotebooks.Add(obj);
             }
         }
         // This returns the same set. A name containing both substrings is in both lists and can be
@@ -27,29 +27,29 @@ public class LanguageNotebookManager : MonoBehaviour
         {
             if (obj.name.Contains("MatRed"))
             {
-                objectsWithNameC.Add(obj);
+                matRedNotebooks.Add(obj);
             }
         }
 
-        if (objectsWithNameA.Count > 17)
+        if (languageNotebooks.Count > 17)
         {
-            while (objectsWithNameA.Count > 17)
+            while (languageNotebooks.Count > 17)
             {
-                int randomIndex = UnityEngine.Random.Range(0, objectsWithNameA.Count);
+                int randomIndex = UnityEngine.Random.Range(0, languageNotebooks.Count);
                 // Destroy takes effect at the end of the frame, so the object can still be found
                 // elsewhere this frame. RemoveAt lowers the count so the loop ends.
-                Destroy(objectsWithNameA[randomIndex]);
-                objectsWithNameA.RemoveAt(randomIndex);
+                Destroy(languageNotebooks[randomIndex]);
+                languageNotebooks.RemoveAt(randomIndex);
             }
         }
 
-        if (objectsWithNameC.Count > 20)
+        if (matRedNotebooks.Count > 20)
         {
-            while (objectsWithNameC.Count > 20)
+            while (matRedNotebooks.Count > 20)
             {
-                int randomIndex = UnityEngine.Random.Range(0, objectsWithNameC.Count);
-                Destroy(objectsWithNameC[randomIndex]);
-                objectsWithNameC.RemoveAt(randomIndex);
+                int randomIndex = UnityEngine.Random.Range(0, matRedNotebooks.Count);
+                Destroy(matRedNotebooks[randomIndex]);
+                matRedNotebooks.RemoveAt(randomIndex);
             }
         }
 
