@@ -92,13 +92,13 @@ public class BsodaSparyScript : MonoBehaviour
     /// and one otherwise. Update destroys the spray once WoodTimer goes below 0.
     /// </summary>
     public void Touch(Collider other) {
-        if (other.transform.name == "Baldi" & gc.debugMode != true) {
+        if (other.transform.name == "Baldi" & !gc.debugMode) {
             if (Lemon == 0f) {
                 WoodTimer -= Time.deltaTime;
             }
             WoodTimer -= Time.deltaTime;
         }
-        if (other.transform.name == "Baldi" & gc.debugMode != true) {
+        if (other.transform.name == "Baldi" & !gc.debugMode) {
             if (Lemon == 1f) {
                 // Destroy takes effect after this frame, so Lemon is still set to 2.
                 Destroy(gameObject, 0f);
