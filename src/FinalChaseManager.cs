@@ -218,26 +218,26 @@ public class FinalChaseManager : MonoBehaviour
 
         // Turn off the specified GameObjects
         Debug.Log("Turning off specified GameObjects...");
-        foreach (var name in objectNames)
+        foreach (var objectName in objectNames)
         {
             // Looks each name up again rather than using the cached array. Find skips inactive
             // objects, so ones already disabled are logged as not found.
-            GameObject gameObject = GameObject.Find(name);
-            if (gameObject != null)
+            GameObject found = GameObject.Find(objectName);
+            if (found != null)
             {
                 // The renderer is turned off too, so the object stays invisible if something
                 // reactivates it.
-                gameObject.SetActive(false);
-                Renderer renderer = gameObject.GetComponent<Renderer>();
+                found.SetActive(false);
+                Renderer renderer = found.GetComponent<Renderer>();
                 if (renderer != null)
                 {
                     renderer.enabled = false;
                 }
-                Debug.Log($"{name} has been turned off.");
+                Debug.Log($"{objectName} has been turned off.");
             }
             else
             {
-                Debug.LogWarning($"{name} not found in the scene!");
+                Debug.LogWarning($"{objectName} not found in the scene!");
             }
         }
 
