@@ -21,10 +21,10 @@ public class ClockScript : MonoBehaviour
     {
         baldiAgent = baldi.GetComponent<NavMeshAgent>();
         audioSource = GetComponent<AudioSource>();
-        StartCoroutine(RotateBasedOnNotebooks());
+        StartCoroutine(RotateBasedOnAnger());
     }
 
-    IEnumerator RotateBasedOnNotebooks()
+    IEnumerator RotateBasedOnAnger()
     {
         while (true)
         {
