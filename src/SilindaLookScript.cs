@@ -21,11 +21,11 @@ public class SilindaLookScript : MonoBehaviour
     /// </summary>
     void CheckIfLookingAtBaldi()
     {
-        // Get the screen-space position of Baldi
-        Vector3 screenPoint = mainCamera.WorldToViewportPoint(baldi.position);
+        // Get the viewport position of Baldi
+        Vector3 viewportPoint = mainCamera.WorldToViewportPoint(baldi.position);
 
         // Check if Baldi is in front of the camera and within its viewport
-        if (screenPoint.z > 0 && screenPoint.x > 0 && screenPoint.x < 1 && screenPoint.y > 0 && screenPoint.y < 1)
+        if (viewportPoint.z > 0 && viewportPoint.x > 0 && viewportPoint.x < 1 && viewportPoint.y > 0 && viewportPoint.y < 1)
         {
             // Baldi is within the viewport
             isLookingAtBaldi = true;
