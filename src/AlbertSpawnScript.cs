@@ -60,7 +60,7 @@ public class AlbertSpawnScript : MonoBehaviour
             audioDevice.PlayOneShot(Spawn);
             ALBRT.SetActive(true);
         }
-        if (bs.GivenFood == true) {
+        if (bs.GivenFood) {
             // While GivenFood is set, Eating falls 1 per second and the flag clears below 2.6;
             // from 3 that takes about 0.4 s.
             bs.Eating -= 1f * Time.deltaTime;

@@ -75,7 +75,7 @@ public class BaldiFoodScript : MonoBehaviour
             GiveFoodToSilinda();
         }
         // Eating falls 1 per second from 3, so GivenFood clears after about 0.4 s.
-        if (bs.GivenFood == true) {
+        if (bs.GivenFood) {
             bs.Eating -= 1f * Time.deltaTime;
             if (bs.Eating < 2.6f) {bs.GivenFood = false;}
         }

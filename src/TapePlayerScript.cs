@@ -19,7 +19,7 @@ public class TapePlayerScript : MonoBehaviour
 	{
 		// The tape pauses while the game is paused, and resumes only while Baldi's anti-hearing
 		// time remains.
-		if (audioDevice.isPlaying == true & Time.timeScale == 0f)
+		if (audioDevice.isPlaying & Time.timeScale == 0f)
 		{
 			audioDevice.Pause();
 		}
