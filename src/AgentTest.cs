@@ -32,7 +32,6 @@ public class AgentTest : MonoBehaviour
         // that, with no sight check.
         if (this.gameObject.name == "TutorBaldi")
         {
-            Vector3 dirToPlayer = player.position - transform.position;
             if (Vector3.Distance (transform.position, player.position) < 15)
             {
                 agent.SetDestination(transform.position);
