@@ -179,14 +179,13 @@ public class EventsScript : MonoBehaviour
         yield return new WaitForSeconds(Random.Range(30f, 50f));
 
         float elapsedTime = 0f;
-        float targetFogDensity = currentFogDensity;
 
         while (elapsedTime < 2f)
         {
             elapsedTime += Time.deltaTime;
             // This fades from 0.2 back to the stored density over 2 s. Lerp clamps t at 1, so the
             // last frame lands on the stored value.
-            RenderSettings.fogDensity = Mathf.Lerp(0.2f, targetFogDensity, elapsedTime / 2f);
+            RenderSettings.fogDensity = Mathf.Lerp(0.2f, currentFogDensity, elapsedTime / 2f);
             yield return null;
         }
         if (sunLight != null)
