@@ -37,7 +37,7 @@ public class AnswerDisplay : MonoBehaviour
     {
         // off makes activation above 19 notebooks happen once, but the check below 10 still hides
         // the object on every frame it holds.
-        if (gc.notebooks > 19 && off == false) {targetObject.SetActive(true);off=true;}
+        if (gc.notebooks > 19 && !off) {targetObject.SetActive(true);off=true;}
         // Shuama is only switched on in this script, never off.
         if (gc.notebooks > 0) {Shuama.SetActive(true);}
         if (gc.notebooks < 10) {targetObject.SetActive(false);}

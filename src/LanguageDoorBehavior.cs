@@ -55,7 +55,7 @@ public class LanguageDoorBehavior : MonoBehaviour
         {
             Numbers.SetActive(false);
         }
-        if (gc.spoopMode == true)
+        if (gc.spoopMode)
         {
             Locked1.SetActive(false);
             NiceSilinda.SetActive(false);

@@ -72,7 +72,7 @@ public class MathProblemGames : MonoBehaviour
             baldiScript = FindObjectOfType<BaldiScript>();
         }
 
-        if (gc != null && gc.LanguageLevel == true)
+        if (gc != null && gc.LanguageLevel)
         {
             GameObject baldiGameObject = GameObject.Find("Baldi");
             if (baldiGameObject != null)
