@@ -107,7 +107,7 @@ public class CustomGUI : MonoBehaviour
             // Unpicked rows are null, so they always count as wrong.
             if (playerOrder[i] != correctOrder[i])
             {
-                GameControllerScript gameControllerScript = FindObjectOfType<GameControllerScript>(); ;
+                GameControllerScript gameControllerScript = FindObjectOfType<GameControllerScript>();
                 gameControllerScript.Yeah = 0;
                 gameControllerScript.LockMouse();
                 Debug.Log("Wrong answer!");
