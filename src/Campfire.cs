@@ -63,8 +63,7 @@ public class Campfire : MonoBehaviour
         {
             // Scale tracks remaining time, so 30 seconds left means 30× size, and the fire shrinks
             // to nothing.
-            Vector3 targetScale = new Vector3(Timerz, Timerz, Timerz);
-            transform.localScale = targetScale;
+            transform.localScale = new Vector3(Timerz, Timerz, Timerz);
         }
         ThirdTimer -= 1f * Time.deltaTime;
         // Notebooks are cleared 0.2 seconds after feeding, inside the one-second cooldown set

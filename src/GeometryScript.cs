@@ -77,8 +77,7 @@ public class GeometryScript : MonoBehaviour
         }
         else
         {
-            int correctIndex = Random.Range(0, options.Count);
-            correctAnswer = options[correctIndex];
+            correctAnswer = options[Random.Range(0, options.Count)];
             textDisplay.text = "Select: " + correctAnswer;
         }
         round +=1;
