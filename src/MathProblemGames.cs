@@ -211,9 +211,9 @@ public class MathProblemGames : MonoBehaviour
     {
         currentProblem = 0; // Reset currentProblem to 0 when generating new problems
 
-        // Next(0, 9) excludes 9, so prefix, num1 and num2 are 0..8. This bounds the answers: sums
+        // Next(0, 9) excludes 9, so thirdNumber, num1 and num2 are 0..8. This bounds the answers: sums
         // up to 24, products up to 512, differences down to -8.
-        int prefix = random.Next(0, 9); // Define prefix here
+        int thirdNumber = random.Next(0, 9);
 
         for (int i = 0; i < 5; i++)
         {
@@ -263,13 +263,13 @@ public class MathProblemGames : MonoBehaviour
                         switch (i)
                         {
                             case 0:
-                                problems[i] = $"{num1} + {num2} + {prefix}";
-                                answers[i] = num1 + num2 + prefix;
+                                problems[i] = $"{num1} + {num2} + {thirdNumber}";
+                                answers[i] = num1 + num2 + thirdNumber;
                                 break;
 
                             case 1:
-                                problems[i] = $"{num1} * {num2} * {prefix}";
-                                answers[i] = num1 * num2 * prefix;
+                                problems[i] = $"{num1} * {num2} * {thirdNumber}";
+                                answers[i] = num1 * num2 * thirdNumber;
                                 break;
 
                             case 2:
