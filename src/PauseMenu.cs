@@ -171,11 +171,11 @@ public class PauseMenu : MonoBehaviour
         );
 
         // Base UI dimensions (in native pixels)
-        float sww = nativeWidth * 0.3f;
-        float swh = nativeHeight * 0.5f;
+        float areaWidth = nativeWidth * 0.3f;
+        float areaHeight = nativeHeight * 0.5f;
         // Centers the 576-wide area: (1920 - 576) / 2 = 672.
-        float xxxxx = (nativeWidth - sww) / 2f;
-        float moreuiwidk = nativeHeight * 0.4f;
+        float areaX = (nativeWidth - areaWidth) / 2f;
+        float areaY = nativeHeight * 0.4f;
         // Text settings
         GUIStyle labelStyle = new GUIStyle()
         {
@@ -188,10 +188,10 @@ public class PauseMenu : MonoBehaviour
         GUIStyle outlineStyle = new GUIStyle(labelStyle);
         outlineStyle.normal.textColor = Color.black;
 
-        DrawOutlineText("PAUSED", outlineStyle, labelStyle, nativeWidth / 2, moreuiwidk - nativeHeight * 0.15f);
+        DrawOutlineText("PAUSED", outlineStyle, labelStyle, nativeWidth / 2, areaY - nativeHeight * 0.15f);
 
         // Button styling
-        GUILayout.BeginArea(new Rect(xxxxx, moreuiwidk, sww, swh));
+        GUILayout.BeginArea(new Rect(areaX, areaY, areaWidth, areaHeight));
 
         if (!isOptions)
         {
