@@ -175,7 +175,7 @@ public class GameOptimizer : MonoBehaviour
         for (int i = 0; i < count; i++)
         {
             // Simple hue variation across the color space.
-            float hue = (float)i / (float)count;
+            float hue = (float)i / count;
             Color c = Color.HSVToRGB(hue, 1f, 1f);
             p.Add(c);
         }
