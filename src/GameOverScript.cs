@@ -47,7 +47,7 @@ public class GameOverScript : MonoBehaviour
                 // app quits at 35 s.
                 image.transform.localScale = new Vector3(5.0f, 5.0f, 1.0f);
                 image.color = Color.red;
-                if (audioDevice.isPlaying == false)
+                if (!audioDevice.isPlaying)
                 {
                     audioDevice.Play();
                 }
