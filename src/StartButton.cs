@@ -18,7 +18,7 @@ public class StartButton : MonoBehaviour
         // With neither, nothing ever calls StartGame.
         if (GetComponent<Collider>() == null && GetComponent<Button>() == null)
         {
-            Debug.LogWarning($"SceneChanger: No Collider or Button found on {gameObject.name}. Cannot detect clicks or UI clicks.");
+            Debug.LogWarning($"StartButton: No Collider or Button found on {gameObject.name}. Cannot detect clicks or UI clicks.");
         }
 
         Button button = GetComponent<Button>();
