@@ -24,16 +24,16 @@ public class TeleportTrigger : MonoBehaviour
 
             // Moves the objects named "Player" and "MainCamera", not the collider that entered,
             // and puts both at the same point.
-            GameObject targetObject1 = GameObject.Find("Player");
-            GameObject targetObject2 = GameObject.Find("MainCamera");
+            GameObject playerObject = GameObject.Find("Player");
+            GameObject cameraObject = GameObject.Find("MainCamera");
 
-            if (targetObject1 != null)
+            if (playerObject != null)
             {
-                targetObject1.transform.position = teleportPosition;
+                playerObject.transform.position = teleportPosition;
             }
-            if (targetObject2 != null)
+            if (cameraObject != null)
             {
-                targetObject2.transform.position = teleportPosition;
+                cameraObject.transform.position = teleportPosition;
             }
         }
     }
