@@ -16,18 +16,18 @@ public class CloudsGenerator : MonoBehaviour
     void Start()
     {
         var Count = 0;
-        var curZ = StartPos;
-        while (curZ.z < EndPos.z)
+        var curPos = StartPos;
+        while (curPos.z < EndPos.z)
         {
             // Row spacing is Density/2 to 1.5 × Density (1 to 3 with the default of 2). Column
             // spacing is Density/5 to 5 × Density (0.4 to 10).
-            curZ.z += Random.Range(Density / 2, Density * 1.5f);
-            curZ.x = StartPos.x;
-            while (curZ.x < EndPos.x)
+            curPos.z += Random.Range(Density / 2, Density * 1.5f);
+            curPos.x = StartPos.x;
+            while (curPos.x < EndPos.x)
             {
-                curZ.x += Random.Range(Density / 5, Density * 5);
-                int px = (int)(HeightMap.width * curZ.x / (EndPos - StartPos).x);
-                int py = (int)(HeightMap.height * curZ.z / (EndPos - StartPos).z);
+                curPos.x += Random.Range(Density / 5, Density * 5);
+                int px = (int)(HeightMap.width * curPos.x / (EndPos - StartPos).x);
+                int py = (int)(HeightMap.height * curPos.z / (EndPos - StartPos).z);
 
                 var treshold = HeightMap.GetPixel(px, py).g;
                 // A cloud is placed only where the height map's green channel is 0.75 or more.
@@ -39,10 +39,10 @@ public class CloudsGenerator : MonoBehaviour
                 var scale = HeightMap.GetPixel(px, py).b * 40;
                 scale *= 5;
 
-                curZ.y = 150;
+                curPos.y = 150;
                 var prefabIndex = Random.Range(0, Prefabs.Length);
                 Count++;
-                var cloud = Instantiate(Prefabs[prefabIndex], curZ, Quaternion.identity);
+                var cloud = Instantiate(Prefabs[prefabIndex], curPos, Quaternion.identity);
 
                 cloud.transform.localScale = new Vector3(scale, 10, scale);
                 cloud.transform.parent = transform;
