@@ -8,14 +8,14 @@ public class PickupAnimationScript : MonoBehaviour
 {
 
     // reference to transform component
-    Transform itemPosition;
+    Transform itemTransform;
 
     // Start is called before the first frame update
     void Start()
     {
 
         // get transform component
-        itemPosition = GetComponent<Transform>();
+        itemTransform = GetComponent<Transform>();
 
     }
 
@@ -25,7 +25,7 @@ public class PickupAnimationScript : MonoBehaviour
 
         // basic sine function to create a bobbing effect
         // bob's The Builder Ahh
-        itemPosition.localPosition = new Vector3(0, Mathf.Sin(Time.frameCount * 2f) / 1000 + 0.5f, 0);
+        itemTransform.localPosition = new Vector3(0, Mathf.Sin(Time.frameCount * 2f) / 1000 + 0.5f, 0);
         
     }
 }
