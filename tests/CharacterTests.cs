@@ -63,7 +63,7 @@ public class CharacterTests
     }
 
     [Fact]
-    public void C1_HearingAndTape()
+    public void HearingAndTape()
     {
         BaldiScript baldi = null; TapePlayerScript tape = null; LastDoorScript a = null, b = null;
         Start(() =>
@@ -109,7 +109,7 @@ public class CharacterTests
     }
 
     [Fact]
-    public void C2_Clock()
+    public void Clock()
     {
         ClockScript clock = null;
         Start(() =>
@@ -159,7 +159,7 @@ public class CharacterTests
     }
 
     [Fact]
-    public void C3_Feeding()
+    public void FeedingCharacters()
     {
         var (gc, bs, food) = Feeding<BaldiFoodScript>(12, 12);
         Host.Tap(KeyCode.Alpha3); RightClick();
@@ -192,7 +192,7 @@ public class CharacterTests
     }
 
     [Fact]
-    public void C4_Lisca()
+    public void Lisca()
     {
         LiscaScript lisca = null; BaldiScript bs = null;
         Start(() =>
@@ -251,7 +251,7 @@ public class CharacterTests
     }
 
     [Fact]
-    public void C5_Kotti()
+    public void KottiChaseAndFood()
     {
         var k = Kotti(0, false);
         var player = GameObject.Find("Player").transform;
@@ -280,7 +280,7 @@ public class CharacterTests
     }
 
     [Fact]
-    public void C6_Muti()
+    public void Muti()
     {
         MutiScript muti = null;
         Start(() =>
@@ -313,7 +313,7 @@ public class CharacterTests
     }
 
     [Fact]
-    public void C7_MrJumpscare()
+    public void MrJumpscare()
     {
         MrJumpscareScript mj = null; PlayerScript ps = null;
         Start(() =>
@@ -366,7 +366,7 @@ public class CharacterTests
     }
 
     [Fact]
-    public void C8_ProPig()
+    public void ProPig()
     {
         var pig = Pig(false, false);
         Assert.True(Host.RunUntil(() => pig.healthSlider.value == 1, 2));
@@ -406,7 +406,7 @@ public class CharacterTests
     }
 
     [Fact]
-    public void C9_Wanderer()
+    public void WanderingAgents()
     {
         var a = Wanderer("Wanderer", 20, true);
         bool atA = false, atB = false;
@@ -428,7 +428,7 @@ public class CharacterTests
     }
 
     [Fact]
-    public void C10_Crafters()
+    public void Crafters()
     {
         CraftersTriggerScript trigger = null;
         Start(() =>
@@ -486,7 +486,7 @@ public class CharacterTests
     }
 
     [Fact]
-    public void C11_FinalChase()
+    public void FinalChaseByDifficulty()
     {
         foreach (float d in new[] { 1f, -1f })
         {
@@ -508,7 +508,7 @@ public class CharacterTests
     }
 
     [Fact]
-    public void C12_Exits()
+    public void Exits()
     {
         GameControllerScript gc = null; BaldiScript baldi = null; LastDoorScript door = null; NearExitTriggerScript exit = null;
         Start(() =>
@@ -573,7 +573,7 @@ public class CharacterTests
     }
 
     [Fact]
-    public void C13_RandomEvents()
+    public void RandomEvents()
     {
         var ev = Events(false);
         var seen = new System.Collections.Generic.HashSet<bool>();
@@ -604,7 +604,7 @@ public class CharacterTests
     }
 
     [Fact]
-    public void C14_Subtitles()
+    public void Subtitles()
     {
         SubTitlesScript sub = null; BaldiScript bs = null;
         Start(() =>
@@ -649,7 +649,7 @@ public class CharacterTests
     }
 
     [Fact]
-    public void C15_ModMenu()
+    public void ModMenu()
     {
         Slider[] sliders = null; GameObject[] chars = null; GameObject menu = null;
         Start(() =>
@@ -674,7 +674,7 @@ public class CharacterTests
     }
 
     [Fact]
-    public void C16_SilindaLook()
+    public void SilindaLook()
     {
         SilindaLookScript look = null;
         Start(() =>

@@ -29,7 +29,7 @@ public class ItemTests
     static Sprite Spr(string name) { var t = Tex(name); return Sprite.Create(t, new Rect(0, 0, 4, 4), Vector2.one / 2); }
 
     [Fact]
-    public void I1_Inventory()
+    public void Inventory()
     {
         Start(() => gc = Controller());
         Host.Step();
@@ -62,7 +62,7 @@ public class ItemTests
     }
 
     [Fact]
-    public void I2_Pickups()
+    public void Pickups()
     {
         Transform bsoda = null, far = null, bin = null, belt = null; GameObject off = null;
         Action build = () =>
@@ -104,7 +104,7 @@ public class ItemTests
     }
 
     [Fact]
-    public void I3_TrashBin()
+    public void TrashBin()
     {
         BinScript bin = null;
         AudioClip put = Clip("put"), take = Clip("take");
@@ -148,7 +148,7 @@ public class ItemTests
     }
 
     [Fact]
-    public void I4_Belt()
+    public void BeltStorage()
     {
         BeltMenu belt = null;
         Start(() => { gc = Controller(); belt = Belt(); });
@@ -186,7 +186,7 @@ public class ItemTests
     }
 
     [Fact]
-    public void I5_Hotbar()
+    public void Hotbar()
     {
         SPlayerInventory inv = null;
         Start(() =>
@@ -213,7 +213,7 @@ public class ItemTests
     }
 
     [Fact]
-    public void I6_ThinningAtStart()
+    public void ThinningAtStart()
     {
         Start(() =>
         {
@@ -263,7 +263,7 @@ public class ItemTests
     }
 
     [Fact]
-    public void I7_Staff()
+    public void Staff()
     {
         HandTextureChanger hand = null;
         Start(() =>
@@ -296,7 +296,7 @@ public class ItemTests
     }
 
     [Fact]
-    public void I8_Sprays()
+    public void Sprays()
     {
         BsodaSparyScript prefab = null;
         Start(() =>
@@ -384,7 +384,7 @@ public class ItemTests
     }
 
     [Fact]
-    public void I9_Throwing()
+    public void Throwing()
     {
         ThrowableObject near = null, far = null, side = null;
         Start(() =>
@@ -414,7 +414,7 @@ public class ItemTests
     }
 
     [Fact]
-    public void I10_Fountain()
+    public void Fountain()
     {
         AudioClip drink = Clip("drink");
         Start(() =>

@@ -37,7 +37,7 @@ public class LearningTests
     }
 
     [Fact]
-    public void L1_MathQuiz()
+    public void MathQuizAnswers()
     {
         var quiz = Quiz(1);
         var gc = Object.FindObjectOfType<GameControllerScript>();
@@ -70,7 +70,7 @@ public class LearningTests
     }
 
     [Fact]
-    public void L1_WrongAnswerByDifficulty()
+    public void WrongAnswerByDifficulty()
     {
         var quiz = Quiz(-1);
         string question = quiz.questionText.text;
@@ -89,7 +89,7 @@ public class LearningTests
     }
 
     [Fact]
-    public void L2_SubjectQuizzes()
+    public void SubjectQuizzes()
     {
         foreach (var type in new[] { typeof(AstronomyGameScript), typeof(GeometryScript), typeof(ICTScript) })
         {
@@ -124,7 +124,7 @@ public class LearningTests
     }
 
     [Fact]
-    public void L3_LanguagePad()
+    public void LanguagePad()
     {
         LanguagePadScript pad = null; MathGameScript mgs = null; BaldiScript baldi = null;
         const string line = " THE CAT SAT ";
@@ -191,7 +191,7 @@ public class LearningTests
     }
 
     [Fact]
-    public void L4_ColourOrder()
+    public void ColourOrder()
     {
         var (gui, hint, fade) = Colours(false);
         Assert.Equal(gui.correctOrder[0], hint.text);
@@ -223,7 +223,7 @@ public class LearningTests
     }
 
     [Fact]
-    public void L5_NumberPad()
+    public void NumberPad()
     {
         MathProblemGames quiz = null; GameObject panel = null; Camera view = null, ending = null; Text shown = null;
         Start(() =>
@@ -270,7 +270,7 @@ public class LearningTests
     }
 
     [Fact]
-    public void L6_CodePanel()
+    public void CodePanel()
     {
         NumControllerScript code = null; RandomNumberController rnc = null; AudioSource music = null; BaldiScript baldi = null;
         var success = Clip("success");
@@ -332,7 +332,7 @@ public class LearningTests
     }
 
     [Fact]
-    public void L7_SliderCode()
+    public void SliderCode()
     {
         RandomNumberController rnc = null; SliderController sc = null;
         Start(() =>
@@ -359,7 +359,7 @@ public class LearningTests
     }
 
     [Fact]
-    public void L8_TwoSliders()
+    public void TwoSliders()
     {
         PlayerScript ps = null; NumberSlider2 ns2 = null;
         Start(() =>
@@ -400,7 +400,7 @@ public class LearningTests
     }
 
     [Fact]
-    public void L9_ArtSliders()
+    public void ArtSliders()
     {
         PlayerScript ps = null; ArtSlider art = null;
         Start(() =>
@@ -434,7 +434,7 @@ public class LearningTests
     }
 
     [Fact]
-    public void L10_LanguageDoors()
+    public void LanguageDoors()
     {
         LanguageDoorBehavior doors = null; GameControllerScript gc = null; GameObject baldi = null;
         Start(() =>
@@ -506,7 +506,7 @@ public class LearningTests
     }
 
     [Fact]
-    public void L11_Campfire()
+    public void CampfireFuel()
     {
         var cf = Fire(100f);
         var fire = GameObject.Find("Fire").transform;
@@ -527,7 +527,7 @@ public class LearningTests
     }
 
     [Fact]
-    public void L12_Phonty()
+    public void Phonty()
     {
         GameControllerScript gc = null; PhontyDown down = null;
         Start(() =>

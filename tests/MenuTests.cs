@@ -37,7 +37,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M1_WarningScreen()
+    public void WarningScreen()
     {
         Warning w = null;
         Menu(() => { Add<WarningScreenScript>("Screen"); w = Add<Warning>("Timer"); }, "OutsideMenu");
@@ -49,7 +49,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M2_MenuButtonsByName()
+    public void MenuButtonsByName()
     {
         Action build = () =>
         {
@@ -83,7 +83,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M3_DifficultyButtons3D()
+    public void DifficultyButtons3D()
     {
         GameControllerScript gc = null;
         Menu(() =>
@@ -103,7 +103,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M4_ScreenCubeButton()
+    public void ScreenCubeButton()
     {
         GameObject target = null, cube = null;
         Menu(() =>
@@ -134,7 +134,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M5_BackButtons()
+    public void BackButtons()
     {
         GameObject ui = null, world = null;
         Menu(() =>
@@ -159,7 +159,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M6_BasicButtons()
+    public void BasicButtons()
     {
         AudioClip pip = Clip("pip");
         GameObject screen = null, title = null, buildings = null;
@@ -186,7 +186,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M7_ExitAndLinks()
+    public void ExitAndLinks()
     {
         Menu(() =>
         {
@@ -217,7 +217,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M8_LoadSceneByName()
+    public void LoadSceneByName()
     {
         Menu(() =>
         {
@@ -235,7 +235,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M9_TutorialText()
+    public void TutorialText()
     {
         GameObject buildings = null, tutorial = null;
         Text text = null;
@@ -265,7 +265,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M10_FirstLaunchTutorial()
+    public void FirstLaunchTutorial()
     {
         GameObject show = null;
         Action build = () => { show = Obj("TutorShow"); Add<TutorialScript>("Tutorial").TutorShow = show; };
@@ -279,7 +279,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M11_TimedTitleScreens()
+    public void TimedTitleScreens()
     {
         GameObject locked = null, ending = null, buttons = null;
         Menu(() =>
@@ -305,7 +305,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M12_TitleBackground()
+    public void TitleBackground()
     {
         TitleBGManager bg = null;
         SpriteRenderer sr = null;
@@ -347,7 +347,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M13_MenuToys()
+    public void MenuToys()
     {
         Rigidbody rb = null;
         Menu(() =>
@@ -386,7 +386,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M14_Cursor()
+    public void CursorLockAndIcons()
     {
         var m = Cursors("Door");
         Assert.True(m.MouseCursor.activeSelf && m.InteractCursor.activeSelf);
@@ -425,7 +425,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M15_EndScreens()
+    public void EndScreens()
     {
         var scream = Clip("scream");
         var img = GameOver(false, scream);
@@ -474,7 +474,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void M16_Cutscene()
+    public void CutsceneAndSkip()
     {
         var clip = Clip("voice");
         var ob = Cutscene(clip);

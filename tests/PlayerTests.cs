@@ -26,7 +26,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void P1_Walking()
+    public void Walking()
     {
         var ps = Walker();
         var pp = ps.GetComponent<PlayerPhysicsScript>();
@@ -82,7 +82,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void P2_CrouchAndStamina()
+    public void CrouchAndStamina()
     {
         PlayerScript ps = null;
         Start(() => { ps = Player(); ps.stamina = 50; Add<PlayerHeightControlScript>("HeightControl"); });
@@ -108,7 +108,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void P3_MouseLookAndSpeed()
+    public void MouseLookAndSpeed()
     {
         var ps = Walker();
         ps.mouseSensitivity = 2;
@@ -145,7 +145,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void P4_Jumps()
+    public void Jumps()
     {
         PlayerScript ps = null;
         Start(() => { ps = Jumper(); ps.gameObject.AddComponent<JumpScript>(); });
@@ -182,7 +182,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void P5_SecondController()
+    public void SecondController()
     {
         SPlayerScript sp = null; SCameraScript cam = null;
         var wood = Clip("wood");
@@ -229,7 +229,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void P6_FollowCamera()
+    public void FollowCamera()
     {
         CameraScript cs = null; Animator anim = null;
         Start(() =>
@@ -268,7 +268,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void P7_Sweep()
+    public void Sweep()
     {
         SweepScript1 sw = null;
         Start(() =>
@@ -295,7 +295,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void P8_RunningSound()
+    public void RunningSound()
     {
         var clip = Clip("run");
         var ps = Walker(p =>
@@ -322,7 +322,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void P9_Conveyor()
+    public void ConveyorBelt()
     {
         Conveyor belt = null; Rigidbody crate = null;
         Start(() =>
@@ -371,7 +371,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void D1_SlidingDoor()
+    public void SlidingDoor()
     {
         var d = Door(x => x.OpenAtNotebooks = 2);
         Assert.Contains("E: Locked", Host.GuiTexts);
@@ -403,7 +403,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void D1_KeysLocksAndCharacters()
+    public void DoorKeysLocksAndCharacters()
     {
         Start(() => Add<DoorMovement>("Door"));
         Host.Step();
@@ -467,7 +467,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void D2_SlideDoorWithoutLocks()
+    public void SlideDoorWithoutLocks()
     {
         DoorMovementUpDown d = null;
         var open = Clip("open"); var close = Clip("close");
@@ -497,7 +497,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void D3_ElevatorDoor()
+    public void ElevatorDoor()
     {
         Animator anim = null, other = null; Transform player = null;
         Start(() =>
@@ -532,7 +532,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void D4_Detention()
+    public void Detention()
     {
         DoorScript door = null; Text text = null;
         Start(() =>
@@ -552,7 +552,7 @@ public class PlayerTests
     }
 
     [Fact]
-    public void D5_Tilt()
+    public void Tilt()
     {
         TiltAnimation tilt = null;
         Start(() =>

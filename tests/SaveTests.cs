@@ -17,7 +17,7 @@ public class SaveTests
     }
 
     [Fact]
-    public void E1_BCoin()
+    public void CoinPickup()
     {
         BCoin coin = null;
         Start(() =>
@@ -45,7 +45,7 @@ public class SaveTests
     }
 
     [Fact]
-    public void E1_BetaButton()
+    public void BetaButton()
     {
         foreach (var (had, left) in new[] { (1000, 1), (5, 5) })
         {
@@ -66,7 +66,7 @@ public class SaveTests
     }
 
     [Fact]
-    public void E2_Shop()
+    public void Shop()
     {
         foreach (var (had, left) in new[] { (25, 5), (10, 10) })
         {
@@ -93,7 +93,7 @@ public class SaveTests
     static void Gift() => Add<DailyGiftManager>("Gift").dailyGiftButton = Ui<Button>("GiftButton");
 
     [Fact]
-    public void E3_DailyGift()
+    public void DailyGift()
     {
         TMPro.TextMeshProUGUI won = null, timer = null;
         GameObject rocket = null;
@@ -156,7 +156,7 @@ public class SaveTests
     }
 
     [Fact]
-    public void E4_CoinsAndTrophies()
+    public void CoinsAndTrophies()
     {
         var m = CoinPanel(0, 1);
         Assert.Equal(8, PlayerPrefs.GetFloat("MouseSensitivity"));
@@ -181,7 +181,7 @@ public class SaveTests
     }
 
     [Fact]
-    public void E5_Achievements()
+    public void Achievements()
     {
         AchievementScript keeper = null;
         GameObject a = null, b = null;
@@ -228,7 +228,7 @@ public class SaveTests
     }
 
     [Fact]
-    public void E6_OptionsPanel()
+    public void OptionsPanel()
     {
         PlayerScript ps = null;
         Start(() => { ps = Player(); Add<OptionsScript>("Options"); });
@@ -262,7 +262,7 @@ public class SaveTests
     }
 
     [Fact]
-    public void E7_PauseMenu()
+    public void PauseMenuActions()
     {
         Start(() =>
         {
@@ -303,7 +303,7 @@ public class SaveTests
     }
 
     [Fact]
-    public void E7_LearningClosesPause()
+    public void LearningClosesPause()
     {
         Start(() =>
         {
@@ -339,7 +339,7 @@ public class SaveTests
     }
 
     [Fact]
-    public void E8_Graphics()
+    public void GraphicsSettings()
     {
         var gra = Graphics(false);
         Assert.Equal(new[] { 0.3f, 0.7f }, new[] { gra[0].value, gra[1].value });
@@ -361,7 +361,7 @@ public class SaveTests
     }
 
     [Fact]
-    public void E9_DifficultySlider()
+    public void DifficultySlider()
     {
         DifficultySliderScript d = null;
         Start(() =>
@@ -387,7 +387,7 @@ public class SaveTests
     }
 
     [Fact]
-    public void E10_FrameRates()
+    public void FrameRates()
     {
         Start(() =>
         {

@@ -30,7 +30,7 @@ public class SceneryTests
     }
 
     [Fact]
-    public void V1_Spinners()
+    public void Spinners()
     {
         rotation spin = null; FanScript fan = null; animate bob = null; TestScript sine = null;
         PickupAnimationScript icon = null; randomParticleRotation turn = null; SpecialEndingAnimationScript swing = null;
@@ -77,7 +77,7 @@ public class SceneryTests
     }
 
     [Fact]
-    public void V2_Billboard()
+    public void BillboardInFog()
     {
         SpriteRenderer sprite = null;
         Start(() =>
@@ -100,7 +100,7 @@ public class SceneryTests
     }
 
     [Fact]
-    public void V3_Clouds()
+    public void Clouds()
     {
         CloudsGenerator clouds = null;
         Start(() =>
@@ -129,7 +129,7 @@ public class SceneryTests
     }
 
     [Fact]
-    public void V4_ImageAnimation()
+    public void ImageAnimation()
     {
         var frames = new[] { Tex("f0"), Tex("f1"), Tex("f2") };
         var sprites = new[] { Sprite.Create(frames[0], default, default), Sprite.Create(frames[1], default, default) };
@@ -175,7 +175,7 @@ public class SceneryTests
     }
 
     [Fact]
-    public void V5_UICircles()
+    public void UICircles()
     {
         RectTransform dot = null, other = null, hidden = null;
         Start(() =>
@@ -213,7 +213,7 @@ public class SceneryTests
     }
 
     [Fact]
-    public void V6_TimedSceneChanges()
+    public void TimedSceneChanges()
     {
         Light lamp = null; GameObject[] blurs = null; GameObject on1 = null, on2 = null, old = null, wall = null, marzia = null;
         DebugFirstPrizeScript prize = null;
@@ -281,7 +281,7 @@ public class SceneryTests
     }
 
     [Fact]
-    public void V7_Sounds()
+    public void Sounds()
     {
         AmbienceScript amb = null; Transform spot = null; AudioClip[] tracks = { Clip("t0"), Clip("t1") };
         AudioClip step = Clip("step");
@@ -324,7 +324,7 @@ public class SceneryTests
     }
 
     [Fact]
-    public void V8_Teleports()
+    public void Teleports()
     {
         GameObject silinda = null, other = null; AudioClip zap = Clip("zap");
         var spot = new Vector3(-340.652f, 39.93f, 1854.43f);
@@ -362,7 +362,7 @@ public class SceneryTests
     }
 
     [Fact]
-    public void V9_Clickable()
+    public void Clickable()
     {
         GameObject hint = null;
         Start(() =>
