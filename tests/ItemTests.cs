@@ -136,7 +136,7 @@ public class ItemTests
         var belt = Add<BeltMenu>("BeltMenu");
         belt.beltUI = Ui<Image>("BeltUI").gameObject;
         belt.beltButtons = new Button[13];
-        for (int i = 0; i < 13; i++)
+        for (int i = 0; i < belt.beltButtons.Length; i++)
         {
             var img = Ui<Image>("BeltSlot" + i);
             img.transform.SetParent(belt.beltUI.transform);

@@ -204,7 +204,7 @@ public class LearningTests
         Assert.Equal(1f, Object.FindObjectOfType<GameControllerScript>().Yeah);
         var colours = new List<string> { "Red", "Yellow", "Green", "Blue", "Pink" };
         var wrong = gui.correctOrder.ToList();
-        wrong[2] = colours[(colours.IndexOf(wrong[2]) + 1) % 5];
+        wrong[2] = colours[(colours.IndexOf(wrong[2]) + 1) % colours.Count];
         Pick(wrong);
         Assert.True(Host.Logged(LogType.Log, "Wrong answer!"));
         Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
@@ -340,7 +340,7 @@ public class LearningTests
             rnc = Add<RandomNumberController>("RandomNumbers");
             sc = Add<SliderController>("SliderCode");
             sc.randomNumberController = rnc;
-            for (int i = 0; i < 11; i++) { sc.sliders[i] = Bar("Slider" + i, 0, 10); sc.sliderValues[i] = Ui<Text>("Value" + i); }
+            for (int i = 0; i < sc.sliders.Length; i++) { sc.sliders[i] = Bar("Slider" + i, 0, 10); sc.sliderValues[i] = Ui<Text>("Value" + i); }
             sc.incorrectSlidersText = Ui<Text>("Incorrect");
             sc.allCorrectText = Ui<Text>("AllCorrect");
         });
@@ -349,7 +349,7 @@ public class LearningTests
         int[] code = rnc.randomNumbers;
         int wrong = (code[4] + 1) % 11;
         Drag("Slider4", wrong);
-        for (int i = 0; i < 11; i++) if (i != 4) Drag("Slider" + i, code[i]);
+        for (int i = 0; i < sc.sliders.Length; i++) if (i != 4) Drag("Slider" + i, code[i]);
         Assert.Equal($"Incorrect Sliders: 5 ({wrong}) [{code[4]}]", sc.incorrectSlidersText.text);
         Assert.False(sc.allCorrectText.gameObject.activeSelf);
         Drag("Slider4", code[4]);

@@ -326,7 +326,7 @@ public class SaveTests
         System.Action build = () =>
         {
             if (!relaunch) { PlayerPrefs.SetFloat("Gra1", 0.3f); Obj("Settings"); }
-            for (int i = 0; i < 5; i++) { gra[i] = Ui<Slider>("Gra" + (i + 1)); gra[i].value = 0.7f; }
+            for (int i = 0; i < gra.Length; i++) { gra[i] = Ui<Slider>("Gra" + (i + 1)); gra[i].value = 0.7f; }
             var o = Add<GameOptimizer>("Optimizer");
             o.qualityLevel = 2; o.lightSourceDistance = 35; o.anisoLevel = 4;
             Add<Light>("Lamp"); Add<Light>("Sun").type = LightType.Directional;

@@ -42,7 +42,7 @@ static class TestScene
         var gc = Add<GameControllerScript>("Game Controller");
         gc.difficulty = difficulty;
         gc.itemTextures = new Texture[50];
-        for (int i = 0; i < 50; i++) gc.itemTextures[i] = Tex("item" + i);
+        for (int i = 0; i < gc.itemTextures.Length; i++) gc.itemTextures[i] = Tex("item" + i);
         gc.itemSlot = new[] { Ui<RawImage>("Slot0"), Ui<RawImage>("Slot1"), Ui<RawImage>("Slot2") };
         gc.Hand = Ui<RawImage>("Hand");
         return gc;
