@@ -59,7 +59,7 @@ namespace UnityEngine
                 if (!press && held.Remove(key)) up.Add(key);
             }
             queued.Clear();
-            Array.Copy(queuedAxes, mouseAxes, 3);
+            Array.Copy(queuedAxes, mouseAxes, mouseAxes.Length);
             Array.Clear(queuedAxes);
             inputString = queuedText;
             queuedText = "";
