@@ -207,7 +207,6 @@ namespace UnityEngine
         public static void LogWarning(object message) => Add(LogType.Warning, message);
         public static void LogError(object message) => Add(LogType.Error, message);
         public static void LogException(Exception e) => Add(LogType.Exception, e);
-        // Lines drawn for the editor's scene view; a built game, like this stand-in, shows none.
     }
 
     public class TextAsset : Object
