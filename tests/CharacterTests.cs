@@ -449,7 +449,7 @@ public class CharacterTests
         Near(trigger.fleeTarget.position, agent.destination);
     }
 
-    // The school before its last notebook, with the final chase manager and two listed characters: L (19 notebooks),
+    // The school before its last notebook, with the final chase manager and three listed characters: L (19 notebooks),
     // then E on the notebook opens the quiz, answered to problem 5.
     static FinalChaseManager FinalChase(float difficulty)
     {
