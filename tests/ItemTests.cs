@@ -26,7 +26,7 @@ public class ItemTests
     static void Click(int button) { Host.MouseDown(button); Host.Step(); Host.MouseUp(button); Host.Step(); }
     static void Many(string name, int n, string tag = "Untagged") { for (int i = 0; i < n; i++) Obj(name, tag); }
     static int Count(string name) => Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
-    static Sprite Spr(string name) { var t = Tex(name); return Sprite.Create(t, new Rect(0, 0, 4, 4), Vector2.one / 2); }
+    static Sprite Spr(string name) => Sprite.Create(Tex(name), new Rect(0, 0, 4, 4), Vector2.one / 2);
 
     [Fact]
     public void Inventory()
