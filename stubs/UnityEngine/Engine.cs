@@ -75,7 +75,7 @@ namespace UnityEngine
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var t in rc.types)
                     if (go.GetComponent(t) == null) AddComponent(go, t);
-            Host.SeeType(type);
+            Host.RememberStatics(type);
             var c = (Component)Activator.CreateInstance(type, true);
             if (c is IRectComponent && go.transform is not RectTransform) MakeRect(go);
             go.Attach(c);

@@ -35,7 +35,7 @@ namespace UnityEngine
         }
 
         // Remembers a script class's static fields as they first were, to restore at Reset.
-        internal static void SeeType(Type t)
+        internal static void RememberStatics(Type t)
         {
             if (t.Assembly == typeof(Host).Assembly) return;
             foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
